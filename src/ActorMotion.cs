@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour of its own.
+/// </summary>
+public class ActorMotion : MonoBehaviour
+{
+	public ActorMotion()
+	{
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// 【スキル防御】自分生物＋
+public class Additive209 : Additive
+{
+    int _value1 = 0;
+
+	public Additive209()
+	{
+	}
+
+	public override void Add()
+	{
+        this.isBuff = true;
+
+        // Percent of skill defence without bonuses, saved so Remove undoes the same amount.
+        this._value1 = (int)((targetActor.SKILL_DEF - targetActor.additive.SKILL_DEF) * this.addValue / 100f);
+        this.targetActor.additive.SKILL_DEF = this.targetActor.additive.SKILL_DEF + this._value1;
+	}
+
+	public override void Remove()
+	{
+        this.targetActor.additive.SKILL_DEF = this.targetActor.additive.SKILL_DEF - this._value1;
+        this._value1 = 0;
+	}
+}

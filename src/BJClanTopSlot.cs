@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BJClanSlot : MonoBehaviour {
+	
+}
+public class BJClanTopSlot :MonoBehaviour
+{
+}

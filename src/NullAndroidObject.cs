@@ -1,0 +1,7 @@
+public class NullAndroidObject {
+	public void CallStatic(string str, params object[] args) {
+	}
+
+	public void Call(string str, params object[] args) {
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using ZALLEREX;
+
+/// <summary>
+/// Holds no state or behaviour.
+/// </summary>
+public class SkillQ  {
+	public SkillQ() {	
+	}
+}
