@@ -61,6 +61,8 @@ public class Connector : MonoBehaviour
         if (_instance == null)
         {
             DontDestroyOnLoad(gameObject);
+            // The game server key is the same resource entry ChatManager gives ChatConnector.
+            this._key = (string)LitJson.JsonMapper.ToObject(Resources.Load<TextAsset>("key").text)["data"]["etmServerKey"];
         }
         else
         {
@@ -82,6 +84,11 @@ public class Connector : MonoBehaviour
 		this.Query (input, receiver, method, string.Empty, true);
 	}
 
+	public void Query(string input, GameObject receiver, string method, string errorMethod)
+	{
+		this.Query (input, receiver, method, errorMethod, true);
+	}
+
 	public void Query(string input, GameObject receiver, string method, string errorMethod, bool autoError) 
 	{
 		if (isLoading) {
@@ -97,6 +104,11 @@ public class Connector : MonoBehaviour
 		StartCoroutine(Query (input, receiver, method, string.Empty, true, this._url4BossRaid));
 	}
 	
+	public void Query4BossRaid(string input, GameObject receiver, string method, string errorMethod)
+	{
+		this.Query4BossRaid (input, receiver, method, errorMethod, true);
+	}
+
 	public void Query4BossRaid(string input, GameObject receiver, string method, string errorMethod, bool autoError) 
 	{
 		StartCoroutine(Query (input, receiver, method, errorMethod, autoError, this._url4BossRaid));
