@@ -11,6 +11,12 @@ public class DataAchieve
 {
     public Dictionary<int, DataFormAchieve> list = new Dictionary<int, DataFormAchieve>();
 
+    // The achievement types the village buttons check entry by entry, under the names
+    // VilliageQuestBtn and VilliageAchieveBtn use: the codes 22, 4, 6 and 8 that
+    // VilliageQuestBtn_ZQ, VilliageAnQtBtn and BattleCore compare in the same place.
+    public enum TYPE { HERO_HAVE_COUNT = 22, ITEM_PIECE_COUNT = 4, ITEM_VIP_COUNT = 6, VIP_MONEY_USE_BUY_ITEM = 8 }
+    public enum Type { TUTORIAL_MODE_END = 22, BOSSMODE_TIMETAKEN = 4, BOSSMODE_COUNTMISS = 6, TUTORIAL_BOSSMODE_END = 8 }
+
     /// <summary>
     /// Returns false and keeps the first entry when infoNo is already present.
     /// </summary>

@@ -84,7 +84,7 @@ public class VilliageBossRaidBtn : MonoBehaviour
         {
             goPlaying.SetActive(true);
             imgBg.color = Color.white;
-            ESoundManager.Instance.Play("event_18", false);
+            ESoundManager.Instance.Play("event_18");
         }
         else if (BossRaid.raidInfo.status == -99)
         {
