@@ -52,6 +52,26 @@ public class NetShopManager : MonoBehaviour
 		Connector.Instance.Query(jw.ToString(), gameObject, "ResultShopList", "ShowMessageRetry", true);
 	}
 
+	/// <summary>The product with that code, or the shop's first product when code is null or not found.</summary>
+	private static JsonData FindProduct(JsonData products, string code)
+	{
+		if (products.Count == 0)
+		{
+			return null;
+		}
+		if (code != null)
+		{
+			for (int i = 0; i < products.Count; i++)
+			{
+				if ((string)products[i]["product_code"] == code)
+				{
+					return products[i];
+				}
+			}
+		}
+		return products[0];
+	}
+
 	private void ResultShopList(Result res)
 	{
 		int status = (int)res.output["status"];
@@ -64,21 +84,25 @@ public class NetShopManager : MonoBehaviour
 		}
 
 		JsonData products = res.output["data"]["products"];
-		if (products.Count > 0)
+		switch (_loadingShop)
 		{
-			int sale = (int)products[0]["sale_cost"];
-			int prime = (int)products[0]["prime_cost"];
-			switch (_loadingShop)
+		case 107:
+			// The AP and CP charges are both bought as product "ap.0001" (GlobalInfoWindow).
+			JsonData ap = FindProduct(products, "ap.0001");
+			if (ap != null)
 			{
-			case 107:
-				MetaData.apChargeSale = sale;
-				MetaData.apChargePrime = prime;
-				break;
-			case 111:
-				MetaData.limitBreakResetSale = sale;
-				MetaData.limitBreakResetPrime = prime;
-				break;
+				MetaData.apChargeSale = (int)ap["sale_cost"];
+				MetaData.apChargePrime = (int)ap["prime_cost"];
 			}
+			break;
+		case 111:
+			JsonData reset = FindProduct(products, null);
+			if (reset != null)
+			{
+				MetaData.limitBreakResetSale = (int)reset["sale_cost"];
+				MetaData.limitBreakResetPrime = (int)reset["prime_cost"];
+			}
+			break;
 		}
 
 		Load();

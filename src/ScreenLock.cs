@@ -7,7 +7,7 @@ using UnityEngine;
 /// Lock/UnLock count nested locks shown with the lock image; LockWithoutImg/UnLockWithoutImg count
 /// locks that show nothing (scene changes).
 /// The stack holds the scene and the popups in the order they first pushed themselves (they push
-/// every frame); the last one is the top and owns the back key.
+/// every frame), the scene at the bottom; the last one is the top and owns the back key.
 /// </summary>
 public class ScreenLock : MonoBehaviour
 {
@@ -115,11 +115,22 @@ public class ScreenLock : MonoBehaviour
 		}
 	}
 
-	/// <summary>Adds the object on top unless it is already in the stack.</summary>
+	/// <summary>
+	/// Adds the object on top unless it is already in the stack; a scene goes to the bottom, under
+	/// the popups opened over it.
+	/// </summary>
 	public static void PushPopupStack(object popup)
 	{
 		RemoveDestroyed();
-		if (!_popupStack.Contains(popup))
+		if (_popupStack.Contains(popup))
+		{
+			return;
+		}
+		if (popup is SceneManager)
+		{
+			_popupStack.Insert(0, popup);
+		}
+		else
 		{
 			_popupStack.Add(popup);
 		}
