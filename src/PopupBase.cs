@@ -10,12 +10,6 @@ public class PopupBase : MonoBehaviour
 {
 	public delegate void ResultHandler();
 
-	public enum ResultCode
-	{
-		OK,
-		CANCEL
-	}
-
 	/// <summary>The popups open now; each one stands one step in front of the one before.</summary>
 	private static int _depthCount;
 

@@ -294,7 +294,7 @@ namespace SYVEVIO
 
 				if(main.multiFire.gameObject.activeSelf ) {					
 					hasPopup = true;
-					PopupMerInfo.Show(mer).PopupClosed = delegate(PopupBase.ResultCode result) {
+					PopupMerInfo.Show(mer).PopupClosed = delegate() {
 					
 						hasPopup = false;
 					};
@@ -315,7 +315,7 @@ namespace SYVEVIO
 				} else {
 					if( main.sceneSkillUp.gameObject.activeSelf || main.sceneEvo.gameObject.activeSelf ) {
 						hasPopup = true;
-						PopupMerInfo.Show(mer).PopupClosed = delegate(PopupBase.ResultCode result) {
+						PopupMerInfo.Show(mer).PopupClosed = delegate() {
 						
 							hasPopup = false;
 						};

@@ -73,7 +73,7 @@ namespace SYVEVIO
 			if(_mer == null) return;
 			
 			
-			PopupMerInfo.Show(_mer).PopupClosed = delegate(PopupBase.ResultCode result) 
+			PopupMerInfo.Show(_mer).PopupClosed = delegate() 
 			{ 
 				hasPopup = false;
 			};

@@ -89,7 +89,7 @@ namespace SYVEVIO
 		void LongTouch ()
 		{
 			if(_mer == null) return;
-			PopupMerInfo.Show(_mer).PopupClosed = delegate(PopupBase.ResultCode result) 
+			PopupMerInfo.Show(_mer).PopupClosed = delegate() 
 			{ 
 				hasPopup = false;
 			};
