@@ -1076,7 +1076,7 @@ namespace SELSALIX
 				// the player accepts.
 				_userInfo.lvEvent = 0;
 				
-				Popup p = PopupLvEvent.Show(DataString.Get( "Lv_Contents_" + curEvent ), eventWorldType );
+				PopupBase p = PopupLvEvent.Show(DataString.Get( "Lv_Contents_" + curEvent ), eventWorldType );
 				p.clickOk = GoLv_Content;
 			}
 			
