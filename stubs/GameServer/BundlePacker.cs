@@ -44,6 +44,7 @@ namespace GameServer
                 foreach (var e in entries)
                 {
                     var entry = zip.CreateEntry(e.Key, CompressionLevel.Fastest);
+                    entry.LastWriteTime = new DateTimeOffset(1980, 1, 1, 0, 0, 0, TimeSpan.Zero);   // same bytes every run, so the patch list's crc holds
                     using var s = entry.Open();
                     s.Write(e.Value, 0, e.Value.Length);
                 }
