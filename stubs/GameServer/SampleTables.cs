@@ -1,7 +1,7 @@
 // Stands in for the game's data build: the sample tables kept as text under stubs/GameServer/cdn/.
-// Each folder under cdn/ (by its path relative to cdn/, e.g. "data" or "Map/source") is one asset
-// bundle of that name; each file in it is one entry named after the file without its extension:
-// a .tsv table is packed as GameData.LoadBytes reads it, any other file is kept as it is.
+// Each folder under cdn/ (by its path relative to cdn/, e.g. "data") is one asset bundle of that
+// name, packed by BundlePacker.PackDataBundle: one entry per file, named after the file without its
+// extension (tables as GameData.LoadBytes reads them, string tables, other files as they are).
 // The game API reads the same tables (e.g. hero_info) to check the numbers a request names.
 using System;
 using System.Collections.Generic;
@@ -34,24 +34,14 @@ namespace GameServer
             {
                 var files = Directory.GetFiles(dir);
                 if (files.Length == 0) continue;
-                Array.Sort(files, StringComparer.Ordinal);
                 string name = Path.GetRelativePath(cdnFolder, dir).Replace('\\', '/');
-                var entries = new List<KeyValuePair<string, byte[]>>();
                 foreach (var f in files)
                 {
-                    string entry = Path.GetFileNameWithoutExtension(f);
-                    if (f.EndsWith(".tsv", StringComparison.OrdinalIgnoreCase))
-                    {
-                        string text = File.ReadAllText(f, Encoding.UTF8);
-                        entries.Add(new KeyValuePair<string, byte[]>(entry, BundlePacker.PackTable(text)));
-                        _tables[entry] = ParseTsv(text);
-                    }
-                    else
-                    {
-                        entries.Add(new KeyValuePair<string, byte[]>(entry, File.ReadAllBytes(f)));
-                    }
+                    string file = Path.GetFileName(f);
+                    if (file.EndsWith(".tsv", StringComparison.Ordinal) && !file.StartsWith(BundlePacker.LanguagePrefix, StringComparison.Ordinal))
+                        _tables[Path.GetFileNameWithoutExtension(f)] = ParseTsv(File.ReadAllText(f, Encoding.UTF8));
                 }
-                var bytes = BundlePacker.PackBundle(entries);
+                var bytes = BundlePacker.PackDataBundle(dir);
                 _bundles[name] = new Bundle { Name = name, Bytes = bytes, Crc = Crc32(bytes) };
             }
         }

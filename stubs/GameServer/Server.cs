@@ -44,7 +44,9 @@ namespace GameServer
         {
             _dataFolder = dataFolder ?? throw new ArgumentNullException(nameof(dataFolder));
             _cdnFolder = cdnFolder ?? Path.Combine(RepoRoot(), "stubs", "GameServer", "cdn");
-            _aes = new AesText(AesText.ReadKey(keyJson ?? ReadKeyResource()));
+            keyJson ??= ReadKeyResource();
+            if (keyJson != null) _aes = new AesText(AesText.ReadKey(keyJson));
+            else Console.Error.WriteLine("[GameServer] no key resource (src/Resources/key): the APIs answer 500");
         }
 
         public int Port { get; private set; }
@@ -143,6 +145,7 @@ namespace GameServer
         /// <summary>The body is the AES text the connectors send; the answer is AES text too.</summary>
         HttpResponse Api(HttpRequest req, Func<string, string> handler)
         {
+            if (_aes == null) return HttpResponse.Text(500, "no key");
             string input;
             try { input = _aes.Decrypt(Encoding.UTF8.GetString(req.Body)); }
             catch (Exception)
@@ -179,7 +182,7 @@ namespace GameServer
                         return File.ReadAllText(f);
                 }
             }
-            throw new FileNotFoundException("key resource not found in " + dir);
+            return null;
         }
     }
 }
