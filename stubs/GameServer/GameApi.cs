@@ -17,6 +17,8 @@ namespace GameServer
 
         /// <summary>Status of a command the stand-in does not serve.</summary>
         public const int UnknownCommand = 501;
+        /// <summary>A purchase the store has not paid: every purchase check answers this.</summary>
+        public const int NotPaid = 402;
         /// <summary>Closed session (NetErrorCode.STATUS_CODE_700 in the client).</summary>
         public const int ClosedSession = 700;
 
@@ -118,6 +120,14 @@ namespace GameServer
                     case 5015: return Ok(new JsonObject { ["count"] = 0, ["list"] = new JsonArray() });
                     case 9050: return Stone(rec);
                     case 10000: return Ok(new JsonObject { ["list"] = new JsonArray() });     // no banners
+
+                    // Billing: no store pays here, so nothing is bought (PopupCashShop.ResultCheckPackage
+                    // reads isBuy; the purchase checks 3540, 100030, 100035, 100040 answer unpaid).
+                    case 100020: return Ok(new JsonObject { ["isBuy"] = 0 });
+                    case 3540:
+                    case 100030:
+                    case 100035:
+                    case 100040: return Answer(NotPaid);
                 }
             }
             Console.Error.WriteLine("[GameServer] unknown command " + cmd);
