@@ -36,6 +36,8 @@ namespace GameServer
         GameApi _api;
         ChatRoom _chat;
         AesText _aes;
+        readonly System.Collections.Concurrent.ConcurrentDictionary<TcpClient, bool> _open =
+            new System.Collections.Concurrent.ConcurrentDictionary<TcpClient, bool>();
 
         /// <param name="dataFolder">Folder of the user records (one JSON file per player id).</param>
         /// <param name="cdnFolder">Folder of the sample tables; default stubs/GameServer/cdn of the repository.</param>
@@ -84,6 +86,8 @@ namespace GameServer
             _stop.Cancel();
             _listener.Stop();
             _listener = null;
+            foreach (var c in _open.Keys) c.Dispose();   // kept-alive connections end with the server
+            _open.Clear();
         }
 
         public void Dispose() => Stop();
@@ -101,6 +105,7 @@ namespace GameServer
 
         async Task Serve(TcpClient client, CancellationToken token)
         {
+            _open[client] = true;
             using (client)
             {
                 try
@@ -123,6 +128,8 @@ namespace GameServer
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
+                finally { _open.TryRemove(client, out _); }
             }
         }
 
