@@ -40,7 +40,43 @@ namespace GameServer
             var root = (JsonObject)JsonNode.Parse(r.ReadToEnd());
             _newRecord = (JsonObject)root["record"];
             _newHero = (JsonObject)root["new_hero"];
+
+            _playerCommands = new System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>>
+            {
+                [400] = (rec, req) => UserInfo(rec),
+                [500] = (rec, req) => HeroList(rec),
+                [540] = (rec, req) => HeroSkill(rec, Int(req, "hero_no")),
+                [600] = (rec, req) => Ok(new JsonObject { ["list"] = Copy(Arr(rec, "mercenaries")) }),
+                [800] = (rec, req) => Ok(new JsonObject { ["list"] = Copy(Arr(rec, "items")) }),
+                [5010] = (rec, req) => Ok(new JsonObject { ["friends"] = Copy(Arr(rec, "friends")) }),
+                [8000] = (rec, req) => Ok((JsonObject)Copy(rec["achieve"])),
+                [8010] = (rec, req) => Ok(new JsonObject { ["list"] = AchieveComplete(rec) }),
+                [100010] = (rec, req) => Ok(new JsonObject { ["list"] = new JsonArray() }),    // no package offers
+                [700] = (rec, req) => MonBook(rec),
+                [3005] = (rec, req) => Ok(new JsonObject { ["stages"] = Copy(Arr(rec, "clear_stages")) }),
+                [100045] = (rec, req) => Ok(new JsonObject { ["products"] = new JsonArray() }), // no daily-star products on sale
+                [9000] = (rec, req) => DailyQuest(rec),
+                [3500] = (rec, req) => Ok(new JsonObject { ["products"] = new JsonArray() }),   // no shop products on sale
+                [360] = (rec, req) => Answer(402),   // no daily event: the client's own "nothing to show" answer
+                [100050] = (rec, req) => DailyStarCheck(),
+                [7005] = (rec, req) => Ok(new JsonObject { ["is_new"] = 0 }),                   // no mail
+                [7050] = (rec, req) => Ok(new JsonObject { ["list"] = new JsonArray(), ["items"] = new JsonArray() }),
+                [5015] = (rec, req) => Ok(new JsonObject { ["count"] = 0, ["list"] = new JsonArray() }), // no invitations
+                [9050] = (rec, req) => Stone(rec),
+                [10000] = (rec, req) => Ok(new JsonObject { ["list"] = new JsonArray() }),      // no banners
+
+                // Billing: no store pays here, so nothing is bought (PopupCashShop.ResultCheckPackage
+                // reads isBuy; the purchase checks 3540, 100030, 100035, 100040 answer unpaid).
+                [100020] = (rec, req) => Ok(new JsonObject { ["isBuy"] = 0 }),
+                [3540] = (rec, req) => Answer(NotPaid),
+                [100030] = (rec, req) => Answer(NotPaid),
+                [100035] = (rec, req) => Answer(NotPaid),
+                [100040] = (rec, req) => Answer(NotPaid),
+            };
         }
+
+        /// <summary>The commands of a logged-in player, by number.</summary>
+        readonly System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>> _playerCommands;
 
         static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
@@ -92,42 +128,13 @@ namespace GameServer
 
                 // Every other command belongs to a logged-in player: kakao_id names the record,
                 // session must be the one the last login gave.
-                var rec = _users.Get(Str(req, "kakao_id"));
-                if (rec == null) return Answer(404);
-                string session = Str(req, "session");
-                if (session != null && session != (string)rec["session"]) return Answer(ClosedSession);
-
-                switch (cmd)
+                if (_playerCommands.TryGetValue(cmd, out var handler))
                 {
-                    case 400: return UserInfo(rec);
-                    case 500: return HeroList(rec);
-                    case 540: return HeroSkill(rec, Int(req, "hero_no"));
-                    case 600: return Ok(new JsonObject { ["list"] = Copy(Arr(rec, "mercenaries")) });
-                    case 800: return Ok(new JsonObject { ["list"] = Copy(Arr(rec, "items")) });
-                    case 5010: return Ok(new JsonObject { ["friends"] = Copy(Arr(rec, "friends")) });
-                    case 8000: return Ok((JsonObject)Copy(rec["achieve"]));
-                    case 8010: return Ok(new JsonObject { ["list"] = AchieveComplete(rec) });
-                    case 100010: return Ok(new JsonObject { ["list"] = new JsonArray() });   // no package offers
-                    case 700: return MonBook(rec);
-                    case 3005: return Ok(new JsonObject { ["stages"] = Copy(Arr(rec, "clear_stages")) });
-                    case 100045: return Ok(new JsonObject { ["products"] = new JsonArray() }); // no daily-star products on sale
-                    case 9000: return DailyQuest(rec);
-                    case 3500: return Ok(new JsonObject { ["products"] = new JsonArray() });   // no shop products on sale
-                    case 360: return Answer(402);   // no daily event: the client's own "nothing to show" answer
-                    case 100050: return DailyStarCheck();
-                    case 7005: return Ok(new JsonObject { ["is_new"] = 0 });
-                    case 7050: return Ok(new JsonObject { ["list"] = new JsonArray(), ["items"] = new JsonArray() });
-                    case 5015: return Ok(new JsonObject { ["count"] = 0, ["list"] = new JsonArray() });
-                    case 9050: return Stone(rec);
-                    case 10000: return Ok(new JsonObject { ["list"] = new JsonArray() });     // no banners
-
-                    // Billing: no store pays here, so nothing is bought (PopupCashShop.ResultCheckPackage
-                    // reads isBuy; the purchase checks 3540, 100030, 100035, 100040 answer unpaid).
-                    case 100020: return Ok(new JsonObject { ["isBuy"] = 0 });
-                    case 3540:
-                    case 100030:
-                    case 100035:
-                    case 100040: return Answer(NotPaid);
+                    var rec = _users.Get(Str(req, "kakao_id"));
+                    if (rec == null) return Answer(404);
+                    string session = Str(req, "session");
+                    if (session != null && session != (string)rec["session"]) return Answer(ClosedSession);
+                    return handler(rec, req);
                 }
             }
             Console.Error.WriteLine("[GameServer] unknown command " + cmd);
