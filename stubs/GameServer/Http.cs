@@ -1,5 +1,5 @@
 // Stands in for the web servers' HTTP layer: reads one HTTP/1.1 request (request line, headers,
-// Content-Length body) and writes one response, for the game server stand-in.
+// Content-Length or chunked body) and writes one response, for the game server stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
