@@ -1,79 +1,121 @@
-// Stand-in for Unity's Instantiate field copy and for the placeholders that missing scenes and prefabs leave:
-// serialized fields of GameObject/Component types get blank objects named after the field, one level deep.
+// Stand-in for Unity's serialization as Instantiate uses it (serialized fields copied, references inside the copy
+// remapped) and for the placeholders that missing scenes and prefabs leave: serialized fields of GameObject/Component
+// types get blank objects named after the field, one level deep. Also the serialization attributes.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
+    /// <summary>Unity's serialization rules, as Instantiate and the placeholders use them.</summary>
     internal static class Cloning
     {
-        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        static readonly Assembly engine = typeof(Object).Assembly;
+
+        /// <summary>The fields Unity would serialize: public or [SerializeField], not static, readonly or [NonSerialized],
+        /// of a type it can serialize. (The stand-in kits don't mark what the real kits serialized, so their private
+        /// fields count too.)</summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type) { return SerializedFields(type, true); }
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type, bool kitPrivate)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                bool kit = kitPrivate && (t.Assembly == engine || IsKit(t.Assembly));
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<NonSerializedAttribute>() == null)
+                    if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || kit || f.GetCustomAttribute<SerializeField>() != null)
+                        && f.GetCustomAttribute<NonSerializedAttribute>() == null && Serializable(f.FieldType))
                         yield return f;
+            }
         }
 
-        internal static IEnumerable<FieldInfo> AllFields(Type type)
+        internal static bool IsKit(Assembly a) { string n = a.GetName().Name; return n == "NGUI" || n == "Sdk"; }
+
+        /// <summary>True for the types Unity serializes: primitives, enums, strings, structs, engine objects,
+        /// [Serializable] classes, and arrays or Lists of them.</summary>
+        internal static bool Serializable(Type t)
         {
-            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) || f.Name == "_enabled")
-                        yield return f;
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType) return false;
+            return t.IsSerializable && t.Namespace != null && !t.Namespace.StartsWith("System") || t.IsSerializable && t.Namespace == null;
         }
 
-        /// <summary>Copies a component's fields to its clone, pointing references inside the copied hierarchy at the copies.</summary>
+        /// <summary>Copies a component's serialized fields to its clone, pointing references inside the copied
+        /// hierarchy at the copies; arrays, Lists and [Serializable] objects are copied, not shared.</summary>
         internal static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
-            foreach (FieldInfo f in AllFields(src.GetType()))
+            foreach (FieldInfo f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+            if (src is Behaviour sb && dst is Behaviour db) db._enabled = sb._enabled;
+        }
+
+        static object CopyValue(object v, Dictionary<object, object> map, int depth)
+        {
+            if (v == null || v is string || v.GetType().IsValueType) return v;
+            if (v is Object o) { object mapped; return map.TryGetValue(o, out mapped) ? mapped : o; }
+            if (depth > 7) return null;
+            if (v is Array arr)
             {
-                object v = f.GetValue(src);
-                if (v is Object o && map.TryGetValue(o, out object mapped)) v = mapped;
-                else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
-                {
-                    Array copy = (Array)arr.Clone();
-                    for (int i = 0; i < copy.Length; i++)
-                        if (copy.GetValue(i) is Object e && map.TryGetValue(e, out object m)) copy.SetValue(m, i);
-                    v = copy;
-                }
-                f.SetValue(dst, v);
+                Array copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
+                for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), map, depth + 1), i);
+                return copy;
             }
+            if (v is IList list && v.GetType().IsGenericType)
+            {
+                IList copy = (IList)Activator.CreateInstance(v.GetType());
+                foreach (object e in list) copy.Add(CopyValue(e, map, depth + 1));
+                return copy;
+            }
+            object clone;
+            try { clone = Activator.CreateInstance(v.GetType(), true); }
+            catch (MissingMethodException) { return v; }
+            for (Type t = v.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetCustomAttribute<NonSerializedAttribute>() == null && Serializable(f.FieldType))
+                        f.SetValue(clone, CopyValue(f.GetValue(v), map, depth + 1));
+            return clone;
         }
     }
 
+    /// <summary>What a missing scene or prefab would have given a script: blank objects for its references.</summary>
     public static class Placeholders
     {
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-        /// <summary>Fills a component's null serialized GameObject/Component fields (and arrays of them) with blank objects named after the field.</summary>
+        /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
+        /// gets a blank object named after the field (a child of the component's object; a prefab, one whose name says
+        /// so, stays outside the scene), an array or List an empty one, a string "". Not further down. In the NGUI and
+        /// Sdk stand-ins only component references are filled.</summary>
         public static void Fill(Component c)
         {
-            foreach (FieldInfo f in Cloning.SerializedFields(c.GetType()))
+            foreach (FieldInfo f in Cloning.SerializedFields(c.GetType(), false))
             {
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
                 Type t = f.FieldType;
-                if (IsObjectType(t) && f.GetValue(c) == null)
-                    f.SetValue(c, Make(t, f.Name, c.transform));
-                else if (t.IsArray && IsObjectType(t.GetElementType()) && f.GetValue(c) == null)
-                    f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                if (f.GetValue(c) != null) continue;
+                // in the kits a null GameObject often means "this object" (a message target): only their component references are filled
+                if (Cloning.IsKit(f.DeclaringType.Assembly) && !typeof(Component).IsAssignableFrom(t)) continue;
+                if (IsObjectType(t)) f.SetValue(c, Make(t, f.Name, c.transform));
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t == typeof(string)) f.SetValue(c, "");
             }
         }
 
-        /// <summary>A blank object (not itself filled further) standing in for a missing scene object or prefab.</summary>
+        /// <summary>A blank object (not itself filled) standing in for a missing scene object or prefab.</summary>
         public static object Make(Type t, string name, Transform parent)
         {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParentRaw(parent);
+            if (t.IsAbstract || t.IsInterface) return null;
+            bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || (parent != null && parent.gameObject.isAsset);
+            GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
+            if (parent != null && !prefab) go.transform.SetParentRaw(parent);
+            if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t);
             go.isPlaceholder = true;
             if (t == typeof(GameObject)) return go;
-            if (t == typeof(Transform)) return go.transform;
-            if (t.IsAbstract || t.IsInterface) return null;
-            go.isPlaceholder = false;
-            Component comp = go.AddComponent(t);
-            go.isPlaceholder = true;
-            return comp;
+            return go.GetComponent(t);
         }
 
         /// <summary>Creates a scene's root object with its script, its missing references filled by placeholders.</summary>
@@ -87,7 +129,11 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    // the code also puts it on properties
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }

@@ -99,6 +99,17 @@ namespace UnityEngine
         public int layer;
         /// <summary>True for the blank objects the engine makes where a missing scene or prefab would have given one.</summary>
         public bool isPlaceholder;
+        /// <summary>True for a prefab asset (loaded from Resources or referenced as a prefab): not in the scene, never awake.</summary>
+        public bool isAsset { get; private set; }
+
+        /// <summary>Makes an object outside the scene: a prefab asset, as Resources.Load gives.</summary>
+        public static GameObject CreateAsset(string name)
+        {
+            GameObject go = new GameObject(name);
+            all.Remove(go);
+            go.isAsset = true;
+            return go;
+        }
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -111,6 +122,11 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
+        public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
+        public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
+        public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
+        public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
+        public ParticleSystem particleSystem { get { return (ParticleSystem)GetComponent(typeof(ParticleSystem)); } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _activeSelf; } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
@@ -119,7 +135,7 @@ namespace UnityEngine
             get
             {
                 if (destroyed) return false;
-                for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject._activeSelf) return false;
+                for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject._activeSelf || t.gameObject.isAsset) return false;
                 return true;
             }
         }
@@ -138,12 +154,20 @@ namespace UnityEngine
             if (was != now) PropagateActive(now);
         }
 
+        /// <summary>Sends OnEnable/OnDisable through the part of the hierarchy whose activity changed (children inactive themselves are skipped).</summary>
         internal void PropagateActive(bool now)
         {
-            List<GameObject> order = transform.Descendants().Select(t => t.gameObject).Where(g => g._activeSelf).ToList();
+            List<GameObject> order = new List<GameObject>();
+            CollectActiveSelf(order);
             foreach (GameObject g in order)
                 foreach (Component c in g.components.ToArray())
-                    if (c is MonoBehaviour mb) { if (now) mb.HandleEnable(); else mb.HandleDisable(); }
+                    if (c is MonoBehaviour mb && mb._enabled && !mb.destroyed) { if (now) mb.HandleEnable(); else mb.HandleDisable(); }
+        }
+        void CollectActiveSelf(List<GameObject> list)
+        {
+            if (!_activeSelf) return;
+            list.Add(this);
+            foreach (Transform c in transform.children.ToArray()) c.gameObject.CollectActiveSelf(list);
         }
 
         public Component AddComponent(Type type) { return AddComponentInternal(type, true); }
@@ -182,8 +206,10 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type)
         {
             foreach (Transform t in transform.Descendants())
-                if (t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy || t.gameObject.isAsset)
                     foreach (Component c in t.gameObject.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            // a placeholder stands for a missing prefab that had the component somewhere in it
+            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
@@ -221,6 +247,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy) return; // messages are not sent to inactive objects
             bool received = Messages.Send(this, methodName, value, value != null);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 UnityEngine.Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -235,7 +262,8 @@ namespace UnityEngine
         }
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            for (Transform t = transform; t != null; t = t.parent) Messages.Send(t.gameObject, methodName, value, value != null);
+            for (Transform t = transform; t != null; t = t.parent)
+                if (t.gameObject.activeInHierarchy) Messages.Send(t.gameObject, methodName, value, value != null);
         }
 
         internal override void DestroyNow()
@@ -245,7 +273,7 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             foreach (Component c in components.ToArray())
             {
-                if (c is MonoBehaviour mb) { if (wasActive) mb.HandleDisable(); mb.HandleDestroy(); }
+                if (c is MonoBehaviour mb) { if (wasActive && mb._enabled) mb.HandleDisable(); mb.HandleDestroy(); }
                 c.destroyed = true;
             }
             transform.SetParentRaw(null);
@@ -260,15 +288,15 @@ namespace UnityEngine
             // copy component fields, remapping references inside the hierarchy
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component src && !(src is Transform)) Cloning.CopyFields(src, (Component)pair.Value, map);
+            // Awake and OnEnable of each copied script (HandleAwake sends OnEnable too), as Instantiate does
             foreach (var pair in map.ToArray())
                 if (pair.Value is MonoBehaviour mb) mb.HandleAwake();
-            if (copy.activeInHierarchy) copy.PropagateActive(true);
             return copy;
         }
 
         GameObject CloneHierarchy(Transform parent, Dictionary<object, object> map)
         {
-            GameObject copy = new GameObject(parent == null && map.Count == 0 ? name + "(Clone)" : name);
+            GameObject copy = new GameObject(map.Count == 0 ? name + "(Clone)" : name);
             copy._activeSelf = _activeSelf;
             copy.tag = tag; copy.layer = layer; copy.isPlaceholder = isPlaceholder;
             map[this] = copy;
@@ -295,6 +323,12 @@ namespace UnityEngine
         public Transform transform { get { return go?.transform; } }
         public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
+        // the engine's shortcuts to a sibling component
+        public Collider collider { get { return go.collider; } }
+        public Camera camera { get { return go.camera; } }
+        public Renderer renderer { get { return go.renderer; } }
+        public AudioSource audio { get { return go.audio; } }
+        public ParticleSystem particleSystem { get { return go.particleSystem; } }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(string type) { return go.GetComponent(type); }

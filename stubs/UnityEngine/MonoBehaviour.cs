@@ -14,6 +14,8 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal string methodName;
         internal object waitingFor;
+        internal int stepFrame;
+        internal List<Coroutine> waiters;
         internal bool done;
     }
     public sealed class WaitForSeconds : YieldInstruction
@@ -48,7 +50,8 @@ namespace UnityEngine
         internal void HandleDisable()
         {
             if (!awoken) return;
-            coroutines.Clear();
+            // deactivating the object ends its coroutines; disabling the script alone does not
+            if (go == null || !go.activeInHierarchy) coroutines.Clear();
             Messages.Call(this, "OnDisable");
         }
         internal void HandleDestroy()
@@ -65,7 +68,7 @@ namespace UnityEngine
             if (routine == null) return null;
             Coroutine c = new Coroutine { owner = this };
             c.stack.Push(routine);
-            if (!isActiveAndEnabled)
+            if (go == null || !go.activeInHierarchy)
             {
                 UnityEngine.Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 c.done = true;
