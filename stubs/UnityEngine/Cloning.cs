@@ -12,19 +12,14 @@ namespace UnityEngine
     /// <summary>Unity's serialization rules, as Instantiate and the placeholders use them.</summary>
     internal static class Cloning
     {
-        static readonly Assembly engine = typeof(Object).Assembly;
-
         /// <summary>The fields Unity would serialize: public or [SerializeField], not static, readonly or [NonSerialized],
-        /// of a type it can serialize. (The stand-in kits don't mark what the real kits serialized, so their private
-        /// fields count too.)</summary>
-        internal static IEnumerable<FieldInfo> SerializedFields(Type type) { return SerializedFields(type, true); }
-        internal static IEnumerable<FieldInfo> SerializedFields(Type type, bool kitPrivate)
+        /// of a type it can serialize.</summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                bool kit = kitPrivate && (t.Assembly == engine || IsKit(t.Assembly));
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || kit || f.GetCustomAttribute<SerializeField>() != null)
+                    if (!f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
                         && f.GetCustomAttribute<NonSerializedAttribute>() == null && Serializable(f.FieldType))
                         yield return f;
             }
@@ -91,7 +86,7 @@ namespace UnityEngine
         /// Sdk stand-ins only component references are filled.</summary>
         public static void Fill(Component c)
         {
-            foreach (FieldInfo f in Cloning.SerializedFields(c.GetType(), false))
+            foreach (FieldInfo f in Cloning.SerializedFields(c.GetType()))
             {
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
                 Type t = f.FieldType;
