@@ -36,7 +36,8 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericType) return false;
-            return t.IsSerializable && t.Namespace != null && !t.Namespace.StartsWith("System") || t.IsSerializable && t.Namespace == null;
+            bool marked = t.GetCustomAttributes(typeof(SerializableAttribute), false).Length > 0;
+            return marked && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         /// <summary>Copies a component's serialized fields to its clone, pointing references inside the copied
