@@ -46,15 +46,18 @@ public class UIButtonMessage : MonoBehaviour
 /// <summary>Enabled state of a clickable control, kept on its collider (clicks only reach enabled colliders).</summary>
 internal static class ControlState
 {
-    internal static bool Get(GameObject go, ref bool fallback)
+    internal static bool Get(GameObject go, bool fallback)
     {
         Collider c = NGUITools.Find<Collider>(go);
         return c != null ? c.enabled : fallback;
     }
+    /// <summary>Turns the control's collider on or off; a control the prefab would have given a collider (a
+    /// clickable one always has it in NGUI) gets one covering its widgets first.</summary>
     internal static void Set(GameObject go, ref bool fallback, bool value)
     {
         fallback = value;
         Collider c = NGUITools.Find<Collider>(go);
+        if (c == null) c = NGUITools.AddWidgetCollider(go);
         if (c != null) c.enabled = value;
     }
 }
@@ -91,7 +94,7 @@ public class UIButton : MonoBehaviour
 
     public bool isEnabled
     {
-        get { return enabled && ControlState.Get(gameObject, ref mEnabled); }
+        get { return enabled && ControlState.Get(gameObject, mEnabled); }
         set
         {
             if (isEnabled == value && mEnabled == value) return;
@@ -141,7 +144,7 @@ public class UIImageButton : MonoBehaviour
 
     public bool isEnabled
     {
-        get { return enabled && ControlState.Get(gameObject, ref mEnabled); }
+        get { return enabled && ControlState.Get(gameObject, mEnabled); }
         set
         {
             ControlState.Set(gameObject, ref mEnabled, value);
