@@ -62,13 +62,11 @@ internal static class ControlState
     }
 }
 
-/// <summary>A button that tints its target widget: default colour, or disabledColor while disabled.</summary>
+/// <summary>A button that tints its target widget: its default colour, or disabledColor while disabled.</summary>
 public class UIButton : MonoBehaviour
 {
     GameObject mTweenTarget;
     public GameObject tweenTarget { get { return mTweenTarget != null ? mTweenTarget : gameObject; } set { mTweenTarget = value; } }
-    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
-    public Color pressed = Color.grey;
     public Color disabledColor = Color.grey;
     public float duration = 0.2f;
 
@@ -113,9 +111,6 @@ public class UIButton : MonoBehaviour
     }
 
     void Tint(Color c) { TweenColor.Begin(tweenTarget, duration, c); }
-
-    void OnPress(bool isPressed) { if (isEnabled) Tint(isPressed ? pressed : defaultColor); }
-    void OnHover(bool isOver) { if (isEnabled) Tint(isOver ? hover : defaultColor); }
 }
 
 /// <summary>A button drawn by a sprite whose name changes with its state.</summary>
