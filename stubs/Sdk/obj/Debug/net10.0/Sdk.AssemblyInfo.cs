@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+a4dd0221a1b37fbcc291a38d105f5fa704bdeef2")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+ee463330557a844018192cbeaa07a131237fb972")]
 [assembly: System.Reflection.AssemblyProductAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Sdk")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
