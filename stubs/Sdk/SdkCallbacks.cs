@@ -16,13 +16,15 @@ namespace Sdk
         internal static void Later(Action action)
         {
             if (action == null) return;
-            queue.Enqueue(action);
             if (!runner)
             {
+                // The runner is gone only when a player reset destroyed every object; what it held is dropped with it.
+                queue.Clear();
                 GameObject go = new GameObject("SdkCallbacks");
                 DontDestroyOnLoad(go);
                 runner = go.AddComponent<SdkCallbacks>();
             }
+            queue.Enqueue(action);
         }
 
         void Update()
