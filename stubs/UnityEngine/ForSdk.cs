@@ -30,8 +30,6 @@ namespace UnityEngine.SocialPlatforms
         void LoadAchievements(Action<IAchievement[]> callback);
         void ReportScore(long score, string board, Action<bool> callback);
         void ShowAchievementsUI();
-        void ShowLeaderboardUI();
-        void Authenticate(ILocalUser user, Action<bool> callback);
     }
 
     internal class NoSocialPlatform : ISocialPlatform, ILocalUser
@@ -41,12 +39,10 @@ namespace UnityEngine.SocialPlatforms
         public string id { get { return string.Empty; } }
         public bool authenticated { get { return false; } }
         public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-        public void Authenticate(ILocalUser user, Action<bool> callback) { Authenticate(callback); }
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
         public void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }
         public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
         public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
     }
 }
 
@@ -67,6 +63,5 @@ namespace UnityEngine
         public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
         public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
         public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
-        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
     }
 }

@@ -31,8 +31,6 @@ public sealed class FB
 {
     const string NotLoggedIn = "Not logged in";
 
-    public static bool IsInitialized { get; private set; }
-
     /// <summary>No Facebook account is signed in on this device.</summary>
     public static bool IsLoggedIn { get { return false; } }
 
@@ -42,11 +40,7 @@ public sealed class FB
     public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null, string authResponse = null)
     {
         Debug.Log("FB.Init");
-        SdkCallbacks.Later(() =>
-        {
-            IsInitialized = true;
-            if (onInitComplete != null) onInitComplete();
-        });
+        if (onInitComplete != null) SdkCallbacks.Later(() => onInitComplete());
     }
 
     /// <summary>The login ends without a logged-in user, as when the player does not sign in.</summary>

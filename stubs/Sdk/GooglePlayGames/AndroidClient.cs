@@ -63,6 +63,5 @@ namespace GooglePlayGames.Android
         }
 
         public void ShowAchievementsUI() { PlayGamesPlatform.Log("ShowAchievementsUI: no games service"); }
-        public void ShowLeaderboardUI(string leaderboardId) { PlayGamesPlatform.Log("ShowLeaderboardUI " + leaderboardId + ": no games service"); }
     }
 }

@@ -36,6 +36,5 @@ namespace GooglePlayGames.BasicApi
             if (callback != null) SdkCallbacks.Later(() => callback(false));
         }
         public void ShowAchievementsUI() { Unsupported("ShowAchievementsUI"); }
-        public void ShowLeaderboardUI(string leaderboardId) { Unsupported("ShowLeaderboardUI"); }
     }
 }

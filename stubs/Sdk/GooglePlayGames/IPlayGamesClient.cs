@@ -16,6 +16,5 @@ namespace GooglePlayGames.BasicApi
         void LoadAchievements(Action<IAchievement[]> callback);
         void SubmitScore(string leaderboardId, long score, Action<bool> callback);
         void ShowAchievementsUI();
-        void ShowLeaderboardUI(string leaderboardId);
     }
 }

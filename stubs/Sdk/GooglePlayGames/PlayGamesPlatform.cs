@@ -15,7 +15,6 @@ namespace GooglePlayGames
 
         readonly IPlayGamesClient mClient;
         readonly PlayGamesLocalUser mLocalUser;
-        string mDefaultLbUi;
 
         PlayGamesPlatform(IPlayGamesClient client)
         {
@@ -25,7 +24,7 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled { get; set; }
 
-        public static PlayGamesPlatform Instance
+        static PlayGamesPlatform Instance
         {
             get
             {
@@ -63,12 +62,11 @@ namespace GooglePlayGames
 
         public ILocalUser localUser { get { return mLocalUser; } }
 
-        public void Authenticate(Action<bool> callback) { mClient.Authenticate(callback); }
-        public void Authenticate(ILocalUser user, Action<bool> callback) { Authenticate(callback); }
-        public bool IsAuthenticated() { return mClient.IsAuthenticated(); }
+        internal void Authenticate(Action<bool> callback) { mClient.Authenticate(callback); }
+        internal bool IsAuthenticated() { return mClient.IsAuthenticated(); }
+        internal string GetUserId() { return mClient.GetUserId(); }
+        internal string GetUserDisplayName() { return mClient.GetUserDisplayName(); }
         public void SignOut() { mClient.SignOut(); }
-        public string GetUserId() { return mClient.GetUserId(); }
-        public string GetUserDisplayName() { return mClient.GetUserDisplayName(); }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
@@ -109,14 +107,11 @@ namespace GooglePlayGames
             mClient.ShowAchievementsUI();
         }
 
-        public void ShowLeaderboardUI()
+        /// <summary>Names the leaderboard the leaderboard UI opens on; that UI is not here.</summary>
+        public void SetDefaultLeaderboardForUI(string lbid)
         {
-            if (!IsAuthenticated()) { Log("ShowLeaderboardUI: not signed in"); return; }
-            mClient.ShowLeaderboardUI(mDefaultLbUi);
+            Log("default leaderboard for UI: " + lbid);
         }
-
-        /// <summary>The leaderboard ShowLeaderboardUI() opens.</summary>
-        public void SetDefaultLeaderboardForUI(string lbid) { mDefaultLbUi = lbid; }
     }
 
     /// <summary>The local player as UnityEngine.Social sees it, answered by PlayGamesPlatform.</summary>
