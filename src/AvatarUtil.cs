@@ -7,7 +7,7 @@ public class AvatarUtil {
 	public static IAvatar MakeAvatar(string avaid, Transform parent, bool isBack) {
 		// Setting parent keeps the world transform, so scale and position are reset afterwards to
 		// sit at the parent's origin at unit size.
-		GameObject obj = GameObject.Instantiate(ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBone")) as GameObject;
+		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBone")) as GameObject;
 		IAvatar avatar = obj.GetComponent(typeof(IAvatar)) as IAvatar;
 		avatar.Transform().parent = parent;
 		avatar.Transform().localScale = Vector3.one;
@@ -18,7 +18,7 @@ public class AvatarUtil {
 	}
 
 	public static IAvatar MakeSoulAvatar(string avaid, Transform parent, bool isBack) {
-		GameObject obj = GameObject.Instantiate(ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBone")) as GameObject;
+		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBone")) as GameObject;
 		IAvatar avatar = obj.GetComponent(typeof(IAvatar)) as IAvatar;
 		avatar.Transform().parent = parent;
 		avatar.Transform().localScale = Vector3.one;
@@ -38,7 +38,7 @@ public class AvatarUtil {
 	}
 
 	public static AvatarBone MakeAvatarWithUI(string avaid, Transform parent, bool isBack, MercenaryInfo mer) {
-		GameObject obj = GameObject.Instantiate(ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
+		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
 		AvatarBone ab = obj.GetComponent<AvatarBone>();
 		ab.transform.parent = parent;
 		ab.transform.localScale = Vector3.one;
@@ -63,7 +63,7 @@ public class AvatarUtil {
 	}
 
 	public static AvatarBone MakeAvatarSoul(string avaid, Transform parent, bool isBack) {
-		GameObject obj = GameObject.Instantiate(ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
+		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
 		AvatarBone ab = obj.GetComponent<AvatarBone>();
 		ab.transform.parent = parent;
 		ab.transform.localScale = Vector3.one;

@@ -778,7 +778,7 @@ public class BattleMain : SceneManager , IBattleMain {
 		CheckBgm(isNormalBattle);
 
         Debug.Log("map load start");
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
         yield return StartCoroutine(loader.LoadAsset("Map/source/mimg_" + _core.GetMapName(), ".png"));
 

@@ -152,7 +152,7 @@ public class BossRaid : SceneManager {
 	}
 	
 	IEnumerator MakeBossIllust() {
-		ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+		ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 		yield return StartCoroutine(loader.LoadAsset("illust_boss"));
 		while(!loader.isDone) {
 			yield return new WaitForSeconds(0.0f);

@@ -142,7 +142,7 @@ public class FaceLoader : MonoBehaviour
         string resName = "extern_face_0";
         int index = 0;
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");
@@ -176,7 +176,7 @@ public class FaceLoader : MonoBehaviour
         string resName = "extern_face_1";
         int index = 1;
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");
@@ -204,7 +204,7 @@ public class FaceLoader : MonoBehaviour
         string resName = "extern_achieve";
 
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");
@@ -232,7 +232,7 @@ public class FaceLoader : MonoBehaviour
         string resName = "extern_icon";
 
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");
@@ -260,7 +260,7 @@ public class FaceLoader : MonoBehaviour
         string resName = "extern_icon2";
 
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");

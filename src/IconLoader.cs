@@ -76,7 +76,7 @@ public class IconLoader : MonoBehaviour
         string resName = "extern_icon";
         int index = 0;
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");
@@ -103,7 +103,7 @@ public class IconLoader : MonoBehaviour
         string resName = "extern_achieve";
         int index = 1;
 
-        ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+        ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 
         string prefab = string.Format("Atlas");

@@ -982,7 +982,7 @@ public class IntroManager : SceneManager
         DataHero hero = GameData.Instance.mHeros;
         foreach (var he in hero.array) list.Add(he.avaid);
 
-        var loader = ABManager.Instans.GetLoader();
+        var loader = ABManager.ABManager.Instans.GetLoader();
         yield return StartCoroutine(loader.LoadAsset("illust"));
         while (!loader.isDone) yield return new WaitForSeconds(0);
 

@@ -236,7 +236,7 @@ public class LoadingManager : SceneManager {
 	/// </summary>
 	private IEnumerator IEInitEvent(Result res)
 	{
-		ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+		ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 
 		yield return StartCoroutine( loader.LoadAsset("Event/source/event_weekly_0" , ".png"));
 

@@ -749,7 +749,7 @@ public class LoadingManager_StartOnly_ZQ : SceneManager
         for(int i = 0; i < jsonMonCount; ++i)
         {
             int id = (int)jsonMons[i]["mercenary_info_no"];
-            MercenaryData mercenaryData = dataMer.GetMercenary(id);
+            DataFormMercenary mercenaryData = dataMer.GetMercenary(id);
             mercenaryData.isHave4MonBook = true;
         }
 

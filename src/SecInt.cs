@@ -37,7 +37,7 @@ public class SecInt {
 		return new SecInt(i);
 	}
 	
-	public static explicit operator int(SecInt si) {
+	public static implicit operator int(SecInt si) {
 		return si.mValue ^ mKey;
 	}
 	

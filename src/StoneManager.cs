@@ -106,7 +106,7 @@ public class StoneManager : SceneManager
 	
 	IEnumerator SetBG()
 	{
-		ABManager.AssetLoader loader = ABManager.Instans.GetLoader(); 
+		ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader(); 
 		yield return StartCoroutine(loader.LoadAsset("Map/source/stone_map", ".png")); 
 		while (!loader.isDone)
 		{

@@ -17,7 +17,7 @@ public class VillageAvatar : MonoBehaviour {
 	AvatarBone MakeVillageAvatar( string avaid , Transform parent , bool isBack , GameObject _sha)
 	{
 		// Loads the prefab from the asset bundle manager and clones it.
-		GameObject src = Instantiate (ABManager.Instans.Get<GameObject> (   "UI_LV1", "AvatarBoneWidthUI") )as GameObject;
+		GameObject src = Instantiate (ABManager.ABManager.Instans.Get<GameObject> (   "UI_LV1", "AvatarBoneWidthUI") )as GameObject;
 		AvatarBone ava = src.GetComponent<AvatarBone> ()as AvatarBone;
 		// Reset scale and position so the avatar sits at the parent's origin.
 		ava.transform.parent = parent;

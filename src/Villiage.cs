@@ -659,7 +659,7 @@ public class Villiage : SceneManager {
 		if (GameInfo.Instance._lastMapName == string.Empty || GameInfo.Instance._lastMapName == null) {
 			yield return null;
 		} else {
-			ABManager.AssetLoader loader = ABManager.Instans.GetLoader();
+			ABManager.AssetLoader loader = ABManager.ABManager.Instans.GetLoader();
 			yield return StartCoroutine(loader.LoadAsset("Map/source/mimg_" + GameInfo.Instance._lastMapName, ".png"));
 			// Waits one frame per check until the loader reports done, even after the load
 			// coroutine returns.

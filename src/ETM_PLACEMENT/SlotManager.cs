@@ -67,7 +67,7 @@ namespace ETM_PLACEMENT
                 {
                     continue;
                 }
-                GameObject child = _main.AddChild(ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotMer"));
+                GameObject child = _main.AddChild(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotMer"));
                 child.transform.parent = _main.slotGrid.transform;
                 child.transform.localScale = Vector3.one;
                 child.name = "AT_mer_slot" + i;
@@ -117,7 +117,7 @@ namespace ETM_PLACEMENT
                 // Tower slots wrap a MercenaryInfo built from the tower's form with number -1, so
                 // they never match a saved mercenary number.
                 MercenaryInfo m = new MercenaryInfo((SecInt)(-1), GameData.Instance.mMercenaries.GetMercenary(tower.tower_info));
-                GameObject child = _main.AddChild(ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotTower"));
+                GameObject child = _main.AddChild(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotTower"));
                 child.transform.parent = _main.slotGrid.transform;
                 child.transform.localScale = Vector3.one;
                 child.transform.localPosition = Vector3.zero;
@@ -141,7 +141,7 @@ namespace ETM_PLACEMENT
 
         private void AddFriendSlot(HeroInfo friend)
         {
-            GameObject child = _main.AddChild(ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotFriend"));
+            GameObject child = _main.AddChild(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "PlacementSlotFriend"));
             child.transform.parent = _main.slotGrid.transform;
             child.transform.localScale = Vector3.one;
             PlacementSlot slot = child.GetComponent<PlacementSlot>();

@@ -273,7 +273,7 @@ namespace SELSALIX
 		// 월드 데이터를 리스트에 넣고, 화면에 표시(우선순위)에 정렬한다.
 		private void InsertWorld( FieldWorldData w, int idx )
 		{
-			GameObject prefab_field_world = (GameObject)ABManager.Instans.Get<GameObject>("UI_LV1", "field_world" );
+			GameObject prefab_field_world = (GameObject)ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "field_world" );
 			GameObject objWorld = Instantiate( prefab_field_world ) as GameObject;
 			objWorld.transform.parent = grid.transform;
 			objWorld.transform.localScale = Vector3.one;

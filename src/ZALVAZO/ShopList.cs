@@ -107,7 +107,7 @@ namespace ZALVAZO {
 			foreach( ShopItemData item in items )
 			{
 				// 20131002 ECO_135 리소스 번들에 다시 넣고 로드하는 방식으로 변경
-				GameObject prefab = ABManager.Instans.Get<GameObject>("UI_LV1", "ItemSlot");
+				GameObject prefab = ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "ItemSlot");
 				GameObject go = MonoBehaviour.Instantiate( prefab ) as GameObject;
 				go.transform.parent = grid.transform;
 				go.transform.localScale = Vector3.one;

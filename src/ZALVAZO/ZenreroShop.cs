@@ -225,7 +225,7 @@ namespace ZALVAZO
             ItemSlot4Shop firstItem = null;
             foreach (ShopItemData item in items)
             {
-                GameObject slotObj = ABManager.Instans.Get<GameObject>("UI_LV1", "ItemSlot4Shop");
+                GameObject slotObj = ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "ItemSlot4Shop");
                 GameObject go = Instantiate(slotObj) as GameObject;
                 go.transform.parent = shopGrid.transform;
                 go.transform.localScale = Vector3.one;
