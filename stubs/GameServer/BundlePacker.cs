@@ -61,8 +61,9 @@ namespace GameServer
             return ms.ToArray();
         }
 
-        /// <summary>A bundle: a zip with one entry per asset, named by the asset's name.</summary>
-        public static byte[] PackBundle(IDictionary<string, byte[]> entries)
+        /// <summary>A bundle: a zip with one entry per asset, named by the asset's name. The entries carry a fixed time,
+        /// so the same entries give the same bytes (and the patch list's crc holds from run to run).</summary>
+        public static byte[] PackBundle(IEnumerable<KeyValuePair<string, byte[]>> entries)
         {
             using MemoryStream ms = new MemoryStream();
             using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
@@ -70,6 +71,7 @@ namespace GameServer
                 foreach (KeyValuePair<string, byte[]> e in entries)
                 {
                     ZipArchiveEntry entry = zip.CreateEntry(e.Key, CompressionLevel.Optimal);
+                    entry.LastWriteTime = new DateTimeOffset(1980, 1, 1, 0, 0, 0, TimeSpan.Zero);
                     using Stream s = entry.Open();
                     s.Write(e.Value, 0, e.Value.Length);
                 }
@@ -78,10 +80,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The data bundle from a folder of sample files, each an entry named by its file name without extension:
-        /// "language-*.tsv" string tables, other "*.tsv" tables, and any other file (the word lists) as it is.
+        /// A bundle from a folder of sample files, each an entry named by its file name without extension:
+        /// "language-*.tsv" string tables, other "*.tsv" tables, and any other file as it is (the word lists; an
+        /// empty file stands for an asset the stand-in has no content for, which the bundle gives as a placeholder).
         /// </summary>
-        public static byte[] PackDataBundle(string folder)
+        public static byte[] PackFolder(string folder)
         {
             SortedDictionary<string, byte[]> entries = new SortedDictionary<string, byte[]>(StringComparer.Ordinal);
             foreach (string path in Directory.GetFiles(folder))
