@@ -1,6 +1,6 @@
 // Stands in for the game's data build: the sample tables kept as text under stubs/GameServer/cdn/.
 // Each folder under cdn/ (by its path relative to cdn/, e.g. "data") is one asset bundle of that
-// name, packed by BundlePacker.PackDataBundle: one entry per file, named after the file without its
+// name, packed by BundlePacker.PackFolder: one entry per file, named after the file without its
 // extension (tables as GameData.LoadBytes reads them, string tables, other files as they are).
 // The game API reads the same tables (e.g. hero_info) to check the numbers a request names.
 using System;
@@ -41,7 +41,7 @@ namespace GameServer
                     if (file.EndsWith(".tsv", StringComparison.Ordinal) && !file.StartsWith(BundlePacker.LanguagePrefix, StringComparison.Ordinal))
                         _tables[Path.GetFileNameWithoutExtension(f)] = ParseTsv(File.ReadAllText(f, Encoding.UTF8));
                 }
-                var bytes = BundlePacker.PackDataBundle(dir);
+                var bytes = BundlePacker.PackFolder(dir);
                 _bundles[name] = new Bundle { Name = name, Bytes = bytes, Crc = Crc32(bytes) };
             }
         }
