@@ -1,0 +1,149 @@
+// Stands in for the Unity player (host): the scenes of the build. The scene files are not in the project,
+// so each scene is rebuilt from what its code expects: the scene's root script(s) and the objects the code
+// finds by name. Missing serialized references of a root script become blank placeholders (the engine's rule).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>One scene: its name, its root scripts (type name, and the tag the code looks the object up by),
+    /// and the children the code finds by name under a root script's serialized field.</summary>
+    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null);
+    sealed record RootSpec(string Type, string Tag = null);
+    sealed record FieldChild(string Type, string Field, string Child);
+
+    static class Scenes
+    {
+        /// <summary>The objects every scene has, found by name: the NGUI root (CutSceneManager.GetUIRoot finds
+        /// "UI Root (2D)", or any UIRoot), its "Camera" (popups, the fader and the chat are added under it) and
+        /// the "Panel" SceneManager.Init finds. Each with the components its role gives it, where the stand-ins
+        /// have them.</summary>
+        static readonly (string path, string[] components)[] Common =
+        {
+            ("UI Root (2D)", new[] { "UIRoot" }),
+            ("UI Root (2D)/Camera", new[] { "UnityEngine.Camera", "UICamera" }),
+            ("UI Root (2D)/Camera/Panel", new[] { "UIPanel" }),
+        };
+
+        /// <summary>Every scene the code loads (Application.LoadLevel, SceneChanger.LoadLevel*, the loader scenes'
+        /// targets, ATManager steps, banner links and back-scene names).</summary>
+        public static readonly SceneSpec[] Table =
+        {
+            new("logo", new[] { new RootSpec("LogoManager") }),
+            new("intro", new[] { new RootSpec("IntroManager") }),
+            new("introStory", new[] { new RootSpec("IntroStory") }),
+            new("register", new[] { new RootSpec("RegisterManager") }),
+            new("loading", new[] { new RootSpec("LoadingManager") }),
+            // SceneChanger's loader scenes: each loads the target its static field holds.
+            new("sceneLoader", new[] { new RootSpec("SceneLoader") }),
+            new("sceneLoaderTip", new[] { new RootSpec("SceneLoaderTip") }),
+            new("sceneLoaderPPL", new[] { new RootSpec("SceneLoaderPPL") }),
+            // Villiage.ResultDailyStarCheck and PopupCashShop find the village script by this tag.
+            new("village", new[] { new RootSpec("Villiage", "VilliageScene") }),
+            new("Field", new[] { new RootSpec("SELSALIX.Field") }),
+            new("battlePlacement", new[] { new RootSpec("ETM_PLACEMENT.BattlePlacement") }),
+            new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") }),
+            new("battleMain", new[] { new RootSpec("BattleMain") }),
+            // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
+            // CutSceneManager sets in its Awake.
+            new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager") }),
+            new("stone", new[] { new RootSpec("StoneManager") }),
+            new("heroSelect", new[] { new RootSpec("ELROVIO.HeroSelect") }),
+            new("inn", new[] { new RootSpec("SYVEVIO.Inn") }),
+            new("MerShop", new[] { new RootSpec("CYTENEX.MerShop") }),
+            new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }),
+            new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop") }),
+            new("message", new[] { new RootSpec("Message") }),
+            // Achieve.Start takes the sprite of the Google button's child "Background".
+            new("achieve", new[] { new RootSpec("ETM_ACHIEVE.Achieve") },
+                new[] { new FieldChild("ETM_ACHIEVE.Achieve", "_btnGoogleAchieve", "Background") }),
+            // PopupCashShop.RefreshQuestSlot finds the quest script by this tag.
+            new("quest", new[] { new RootSpec("VELTATO.Quest", "QuestScene") }),
+            new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend") }),
+            new("guild", new[] { new RootSpec("GuildManager") }),
+            new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),
+            new("bossRaid", new[] { new RootSpec("BossRaid") }),
+            new("bossRaidResult", new[] { new RootSpec("QUANEREL.BossRaidResult") }),
+            new("colosseum", new[] { new RootSpec("Colosseum") }),
+            new("colosseumResult", new[] { new RootSpec("ZALLEREX.BattleClsResult") }),
+            // Villiage.GoDragonLair loads it; no script of it is in the project.
+            new("DragonLair", new RootSpec[0]),
+        };
+
+        static Assembly game;
+        static Assembly Game
+        {
+            get
+            {
+                if (game == null) game = Assembly.Load("Game");
+                return game;
+            }
+        }
+
+        /// <summary>Resolves a script type by name: from the game's assembly first, then from the stand-ins.</summary>
+        internal static Type FindType(string name)
+        {
+            Type t = Game.GetType(name);
+            if (t != null) return t;
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                t = a.GetType(name);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        /// <summary>Builds the named scene (the engine has already unloaded the previous one).</summary>
+        public static void Build(string name)
+        {
+            Console.WriteLine("scene: " + name);
+            SceneSpec spec = Table.FirstOrDefault(s => s.Name == name);
+            if (spec == null)
+            {
+                Console.WriteLine("player: scene '" + name + "' is not in the build");
+                return;
+            }
+
+            // The scene's own objects first, so GameObject.Find finds them before any placeholder of the same name.
+            foreach (var (path, components) in Common)
+            {
+                string[] parts = path.Split('/');
+                GameObject go = new GameObject(parts[parts.Length - 1]) { isPlaceholder = true };
+                if (parts.Length > 1)
+                    go.transform.parent = GameObject.Find(string.Join("/", parts.Take(parts.Length - 1))).transform;
+                foreach (string c in components)
+                {
+                    Type t = FindType(c);
+                    if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) go.AddComponent(t);
+                }
+            }
+
+            foreach (RootSpec root in spec.Roots)
+            {
+                Type t = FindType(root.Type);
+                if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t))
+                {
+                    Console.WriteLine("player: scene '" + name + "': script " + root.Type + " is missing from the build");
+                    continue;
+                }
+                Component c = Placeholders.CreateRoot(t, t.Name);
+                if (root.Tag != null) c.gameObject.tag = root.Tag;
+                foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
+                    if (fc.Type == root.Type) AddFieldChild(c, fc);
+            }
+        }
+
+        static void AddFieldChild(Component script, FieldChild fc)
+        {
+            FieldInfo f = script.GetType().GetField(fc.Field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            object v = f?.GetValue(script);
+            Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
+            if (parent == null || parent.Find(fc.Child) != null) return;
+            GameObject child = new GameObject(fc.Child) { isPlaceholder = true };
+            child.transform.parent = parent;
+        }
+    }
+}
