@@ -36,9 +36,10 @@ namespace Player
             Environment.SetEnvironmentVariable("PLAYER_ID", player);
 
 #if GAMESERVER
-            GameServer.Server server = new GameServer.Server(data);
+            // The server keeps its user records in a folder of its own beside the game's files.
+            GameServer.Server server = new GameServer.Server(Path.Combine(data, "server"));
             server.Start();
-            Environment.SetEnvironmentVariable("UNITY_HOSTS", server.Hosts);
+            Environment.SetEnvironmentVariable("UNITY_HOSTS", server.HostMapping);
             Console.WriteLine("player: game server on 127.0.0.1:" + server.Port + ", data in " + data + ", player " + player);
 #else
             Console.WriteLine("player: no game server stand-in in this build; data in " + data + ", player " + player);
