@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("NGUI")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+4bb41b327f89de6f5441e4891f0b494be2bf12d3")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+189128f731d6811ff35720113ca1df9ce07b1f96")]
 [assembly: System.Reflection.AssemblyProductAttribute("NGUI")]
 [assembly: System.Reflection.AssemblyTitleAttribute("NGUI")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
