@@ -151,7 +151,7 @@ public class StartPack : MonoBehaviour
 
 	}
 	
-	void IAPResultBuy (string productID, string transactionID)
+	public void IAPResultBuy (string productID, string transactionID)
 	{
 		ScreenLock.Instance.UnLock();
 
