@@ -1,7 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (FB, FBResult, Facebook.HttpMethod and the callback delegates).
 // No Facebook service is here: Init completes, but no user is ever logged in. Login finishes with the
 // player not logged in; API and AppRequest answer with an error. Callbacks come on a following frame.
-using System.Collections.Generic;
 using Sdk;
 using UnityEngine;
 
@@ -37,7 +36,7 @@ public sealed class FB
     /// <summary>Empty while no user is logged in.</summary>
     public static string UserId { get { return string.Empty; } }
 
-    public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null, string authResponse = null)
+    public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null)
     {
         Debug.Log("FB.Init");
         if (onInitComplete != null) SdkCallbacks.Later(() => onInitComplete());
@@ -55,7 +54,7 @@ public sealed class FB
         Debug.Log("FB.Logout");
     }
 
-    public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null, Dictionary<string, string> formData = null)
+    public static void API(string query, Facebook.HttpMethod method, Facebook.FacebookDelegate callback = null)
     {
         Debug.Log("FB.API " + method + " " + query + ": " + NotLoggedIn);
         if (callback != null) SdkCallbacks.Later(() => callback(new FBResult(null, NotLoggedIn)));
