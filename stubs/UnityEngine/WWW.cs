@@ -44,7 +44,7 @@ namespace UnityEngine
         public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
 
         public WWW(string url) { Start(url, null, null); }
-        public WWW(string url, byte[] postData) { Start(url, postData ?? new byte[0], null); }
+        public WWW(string url, byte[] postData) { Start(url, postData, null); }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Start(url, postData, headers); }
         public WWW(string url, byte[] postData, Hashtable headers)
         {
