@@ -104,8 +104,8 @@ namespace UnityEngine
         {
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject go = (GameObject)Placeholders.Make(typeof(GameObject), name, null);
-                GameObject.all.Remove(go);
+                GameObject go = GameObject.CreateAsset(name);
+                go.isPlaceholder = true;
                 if (type == typeof(Object) || type == typeof(GameObject)) return go;
                 return go.GetComponent(type);
             }
