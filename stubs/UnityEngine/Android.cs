@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJNI helpers): there is no Java
+// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass): there is no Java
 // side, so every call is logged and answers the default value of the type asked for (no purchase completes).
 using System;
 
@@ -23,19 +23,11 @@ namespace UnityEngine
         public void Set<T>(string fieldName, T val) { Log("set", fieldName, new object[] { val }); }
         public T GetStatic<T>(string fieldName) { Log("static get", fieldName, null); return default(T); }
         public void SetStatic<T>(string fieldName, T val) { Log("static set", fieldName, new object[] { val }); }
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
-        public IntPtr GetRawClass() { return IntPtr.Zero; }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
     }
 }

@@ -6,8 +6,6 @@ using System.IO;
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
     public static class Application
     {
@@ -15,13 +13,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static bool isLoadingLevel { get { return PlayerLoop.pendingLevel != null; } }
         public static string loadedLevelName { get; internal set; } = "";
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
-        public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>The player's data folder: the PLAYER_DATA setting, else a folder in the temp directory for this process.</summary>
         public static string persistentDataPath
@@ -35,9 +27,7 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string temporaryCachePath { get { string p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
         /// <summary>Loads the named level at the end of this frame: the scene is unloaded and the player's scene table builds it.</summary>
         public static void LoadLevel(string name)
@@ -45,7 +35,6 @@ namespace UnityEngine
             Debug.Log("Loading level " + name);
             PlayerLoop.pendingLevel = name;
         }
-        public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         /// <summary>Saves the preferences and asks the player to stop.</summary>
         public static void Quit()
@@ -55,8 +44,6 @@ namespace UnityEngine
             PlayerLoop.quitRequested = true;
             if (PlayerLoop.quitHandler != null) PlayerLoop.quitHandler();
         }
-        public static void CaptureScreenshot(string filename) { }
-        public static void ExternalCall(string functionName, params object[] args) { Debug.Log("ExternalCall: " + functionName); }
     }
 
     public static class SleepTimeout
@@ -65,21 +52,13 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-
     /// <summary>The display: its settings are kept in fields (the player may set the size).</summary>
     public static class Screen
     {
         public static int width = 1280;
         public static int height = 720;
-        public static float dpi = 320f;
         public static bool fullScreen = true;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-        public static bool showCursor = true, lockCursor;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
@@ -89,23 +68,18 @@ namespace UnityEngine
     public static class Handheld
     {
         public static int vibrations;
-        public static bool use32BitDisplayBuffer = true;
         public static void Vibrate() { vibrations++; Debug.Log("Handheld.Vibrate"); }
-        public static bool PlayFullScreenMovie(string path) { Debug.Log("Handheld.PlayFullScreenMovie: " + path); return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path); }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path); }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return PlayFullScreenMovie(path); }
-        public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+            return true;
+        }
     }
 
     /// <summary>The device: its identifier is made once and kept in the player's data folder, as a device keeps its own.</summary>
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Headless player"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return "Android OS (headless)"; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
         public static string deviceUniqueIdentifier
         {
             get

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input: key presses come from a queue the player fills (one press is down for a frame,
-// then up the next frame); there is no touch screen, mouse or accelerometer, so touches are empty.
+// then up the next frame); there is no touch screen, so touches are empty.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,10 +8,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public float deltaTime;
-        public int tapCount;
+        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -46,24 +43,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { lock (gate) return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { lock (gate) return up.Contains(key); }
         public static bool GetKey(KeyCode key) { lock (gate) return held.Contains(key); }
-        public static bool anyKey { get { lock (gate) return held.Count > 0; } }
-        public static bool anyKeyDown { get { lock (gate) return down.Count > 0; } }
 
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
-        public static bool multiTouchEnabled = true;
-        public static bool touchSupported { get { return true; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static string inputString { get { return ""; } }
     }
 
     public enum KeyCode

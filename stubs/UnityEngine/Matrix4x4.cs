@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
@@ -49,11 +48,6 @@ namespace UnityEngine
                 }
             return r;
         }
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-        {
-            return new Vector4(m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w, m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-                m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w, m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-        }
 
         public Vector3 MultiplyPoint(Vector3 v)
         {
@@ -64,10 +58,6 @@ namespace UnityEngine
         public Vector3 MultiplyPoint3x4(Vector3 v)
         {
             return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
-        }
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
         }
 
         /// <summary>Translation, rotation and scale in one matrix.</summary>
@@ -82,13 +72,6 @@ namespace UnityEngine
                 m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1
             };
         }
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-        public static Matrix4x4 Scale(Vector3 s) { return new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1 }; }
-
-        public Matrix4x4 transpose
-        {
-            get { Matrix4x4 r = new Matrix4x4(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i]; return r; }
-        }
 
         /// <summary>The inverse (Gauss-Jordan); zero when the matrix has none.</summary>
         public Matrix4x4 inverse
@@ -101,7 +84,7 @@ namespace UnityEngine
                 {
                     int p = c;
                     for (int r = c + 1; r < 4; r++) if (Mathf.Abs(a[r, c]) > Mathf.Abs(a[p, c])) p = r;
-                    if (Mathf.Abs(a[p, c]) < 1e-12f) return zero;
+                    if (Mathf.Abs(a[p, c]) < 1e-12f) return new Matrix4x4();
                     for (int j = 0; j < 8; j++) { float t = a[c, j]; a[c, j] = a[p, j]; a[p, j] = t; }
                     float d = a[c, c];
                     for (int j = 0; j < 8; j++) a[c, j] /= d;
@@ -117,10 +100,5 @@ namespace UnityEngine
                 return m;
             }
         }
-        public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-        public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-        public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-        public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-        public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
     }
 }

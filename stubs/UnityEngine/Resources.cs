@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Resources: Load(path) reads the game's src/Resources/<path>.* file (the GAME_RESOURCES
 // setting, else the src/Resources folder found above the program) as a TextAsset. With no file, a prefab (a
 // GameObject, or no type given) is a blank placeholder asset (the missing art), a TextAsset is null, and a
-// texture, sound or material is a blank one.
+// texture or sound is a blank one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,16 +75,8 @@ namespace UnityEngine
             }
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(0, 0) { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
-            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             return null;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type type) { return new Object[0]; }
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type); }
 
         internal static void Reset() { loaded.Clear(); }
     }
