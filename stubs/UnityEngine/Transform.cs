@@ -18,9 +18,17 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             bool was = go.activeInHierarchy;
-            Vector3 wp = position;
+            Vector3 wp = position, ws = lossyScale;
+            Quaternion wr = rotation;
             SetParentRaw(p);
-            if (worldPositionStays) position = wp;
+            if (worldPositionStays)
+            {
+                // the world position, rotation and scale stay as they were
+                rotation = wr;
+                position = wp;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(ps.x == 0 ? 0 : ws.x / ps.x, ps.y == 0 ? 0 : ws.y / ps.y, ps.z == 0 ? 0 : ws.z / ps.z);
+            }
             bool now = go.activeInHierarchy;
             if (was != now) go.PropagateActive(now);
         }
