@@ -1,13 +1,12 @@
 // Stand-in for Unity's AssetBundle. The stand-in format is a zip whose entries are the bundle's assets by name:
-// an entry with content is data, given as a TextAsset (text and bytes); an empty entry stands for an asset the
-// stand-in has no content for (a prefab, a texture, a sound) and is given as a blank placeholder of the type asked.
+// an entry with content is data, given as a TextAsset (text and bytes), or as an image when a texture is asked; an
+// empty entry stands for an asset the stand-in has no content for (a prefab, a texture, a sound) and is given as a
+// blank placeholder of the type asked.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -69,7 +68,13 @@ namespace UnityEngine
             byte[] data = entries[key];
             Object asset;
             if (type == typeof(TextAsset) || (type == typeof(Object) && data.Length > 0))
-                asset = new TextAsset { name = name, bytes = data, text = Encoding.UTF8.GetString(data) };
+                asset = new TextAsset(name, data);
+            else if (data.Length > 0 && (type == typeof(Texture2D) || type == typeof(Texture)))
+            {
+                Texture2D t = new Texture2D(0, 0) { name = name };
+                t.LoadImage(data);
+                asset = t;
+            }
             else
                 asset = MakeBlank(type, name);
             if (asset != null) loaded[cacheKey] = asset;
@@ -98,25 +103,22 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A blank asset of the type asked: a placeholder prefab (outside the scene) for a GameObject, an Object
-        /// or a component type, otherwise an empty instance of the asset type.</summary>
+        /// <summary>A blank asset of the type asked, as Resources gives one for missing art: a placeholder prefab (an
+        /// asset, outside the scene) for a GameObject, an Object or a component type, a blank texture, sound or
+        /// material; null for any other type.</summary>
         static Object MakeBlank(Type type, string name)
         {
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                GameObject go = (GameObject)Placeholders.Make(typeof(GameObject), name, null);
-                GameObject.all.Remove(go);
-                if (type == typeof(Object) || type == typeof(GameObject)) return go;
-                return go.GetComponent(type);
+                GameObject prefab = GameObject.CreateAsset(name);
+                prefab.isPlaceholder = true;
+                if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
+                return prefab.GetComponent(type);
             }
-            if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract) return null;
-            ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .OrderBy(c => c.GetParameters().Length).FirstOrDefault();
-            if (ctor == null) return null;
-            object[] args = ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
-            Object blank = (Object)ctor.Invoke(args);
-            blank.name = name;
-            return blank;
+            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(0, 0) { name = name };
+            if (type == typeof(AudioClip)) return new AudioClip { name = name };
+            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+            return null;
         }
     }
 }
