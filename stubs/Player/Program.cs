@@ -35,15 +35,11 @@ namespace Player
             Environment.SetEnvironmentVariable("PLAYER_DATA", data);
             Environment.SetEnvironmentVariable("PLAYER_ID", player);
 
-#if GAMESERVER
             // The server keeps its user records in a folder of its own beside the game's files.
             GameServer.Server server = new GameServer.Server(Path.Combine(data, "server"));
             server.Start();
             Environment.SetEnvironmentVariable("UNITY_HOSTS", server.HostMapping);
             Console.WriteLine("player: game server on 127.0.0.1:" + server.Port + ", data in " + data + ", player " + player);
-#else
-            Console.WriteLine("player: no game server stand-in in this build; data in " + data + ", player " + player);
-#endif
             try
             {
                 PlayerLoop.sceneLoader = Scenes.Build;
@@ -52,9 +48,7 @@ namespace Player
             }
             finally
             {
-#if GAMESERVER
                 server.Stop();
-#endif
             }
             return 0;
         }
@@ -89,7 +83,6 @@ namespace Player
         {
             try
             {
-                Host.BeforeFrame();
                 PlayerLoop.Frame(Step);
             }
             catch (Exception e)
@@ -145,9 +138,8 @@ namespace Player
                 case "key":
                     if (!rest.Equals("escape", StringComparison.OrdinalIgnoreCase)) { Console.WriteLine("player: key escape"); return true; }
                     // Pressed in one frame, released in the next: the code reads both GetKeyDown and GetKeyUp.
-                    Host.PressKey("Escape");
-                    Program.Frame();
-                    Program.Frame();
+                    Host.PressKey(KeyCode.Escape);
+                    do Program.Frame(); while (Host.KeyPending && !Host.QuitRequested);
                     return true;
                 default:
                     Console.WriteLine("player: unknown command '" + verb + "' (click NAME, type NAME TEXT, key escape, wait SECONDS, show, quit)");

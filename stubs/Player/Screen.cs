@@ -26,9 +26,9 @@ namespace Player
             sb.Append(' ', depth * 2).Append(t.name);
             foreach (Component c in t.gameObject.GetComponents<Component>())
             {
-                if (IsA(c, "UILabel")) sb.Append("  \"").Append(Escape(Read(c, "text") as string)).Append('"');
-                else if (IsA(c, "UISprite") && Read(c, "spriteName") is string sprite && sprite.Length > 0)
-                    sb.Append("  <").Append(sprite).Append('>');
+                if (c is UILabel label && label.enabled) sb.Append("  \"").Append(Escape(label.text)).Append('"');
+                else if (c is UISprite sprite && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+                    sb.Append("  <").Append(sprite.spriteName).Append('>');
             }
             sb.Append('\n');
             foreach (Transform child in t)
@@ -53,11 +53,9 @@ namespace Player
         {
             GameObject go = FindActive(name);
             if (go == null) return "type: no active object '" + name + "'";
-            Component input = go.GetComponents<Component>().FirstOrDefault(c => IsA(c, "UIInput"));
+            UIInput input = go.GetComponents<UIInput>().FirstOrDefault();
             if (input == null) return "type: '" + name + "' is no input field";
-            if (!Write(input, "text", text) && !Write(input, "value", text)) return "type: the input field of '" + name + "' takes no text";
-            MethodInfo submit = input.GetType().GetMethod("Submit", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-            if (submit != null) submit.Invoke(input, null);
+            input.Type(text);
             return null;
         }
 
@@ -79,35 +77,11 @@ namespace Player
             return true;
         }
 
-        static bool IsA(Component c, string typeName)
-        {
-            for (System.Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
-            return false;
-        }
-
         static bool HasMethod(System.Type type, string name)
         {
             for (System.Type t = type; t != null; t = t.BaseType)
                 if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                      .Any(m => m.Name == name && m.GetParameters().Length <= 1)) return true;
-            return false;
-        }
-
-        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public;
-
-        static object Read(Component c, string member)
-        {
-            PropertyInfo p = c.GetType().GetProperty(member, Members);
-            if (p != null && p.CanRead) return p.GetValue(c);
-            return c.GetType().GetField(member, Members)?.GetValue(c);
-        }
-
-        static bool Write(Component c, string member, string value)
-        {
-            PropertyInfo p = c.GetType().GetProperty(member, Members);
-            if (p != null && p.CanWrite && p.PropertyType == typeof(string)) { p.SetValue(c, value); return true; }
-            FieldInfo f = c.GetType().GetField(member, Members);
-            if (f != null && f.FieldType == typeof(string)) { f.SetValue(c, value); return true; }
             return false;
         }
     }
