@@ -16,6 +16,8 @@ namespace Player
         /// <summary>The fixed frame step, in seconds.</summary>
         const float Step = 1f / 30f;
         const string FirstScene = "logo";
+        /// <summary>The longest a frame waits for the requests in flight (the game's connector gives up after 10 s).</summary>
+        static readonly TimeSpan RequestLimit = TimeSpan.FromSeconds(10);
 
         static int Main(string[] args)
         {
@@ -76,6 +78,7 @@ namespace Player
                 }
                 if (!commands.Execute(line)) break;
             }
+            if (Host.QuitRequested) Console.WriteLine("player: the game quit");
         }
 
         /// <summary>Runs one frame of the fixed step.</summary>
@@ -83,6 +86,7 @@ namespace Player
         {
             try
             {
+                Host.AwaitRequests(RequestLimit);
                 PlayerLoop.Frame(Step);
             }
             catch (Exception e)

@@ -75,7 +75,8 @@ namespace UnityEngine
                 else Finish(new byte[0], "Couldn't open file " + path);
                 return;
             }
-            Task.Run(() => Send(target, postData, headers));
+            System.Threading.Interlocked.Increment(ref inFlight);
+            Task.Run(() => Send(target, postData, headers)).ContinueWith(_ => System.Threading.Interlocked.Decrement(ref inFlight));
         }
 
         async Task Send(string target, byte[] postData, Dictionary<string, string> headers)
