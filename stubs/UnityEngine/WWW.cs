@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -17,6 +18,22 @@ namespace UnityEngine
     public partial class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true, UseCookies = false });
+        static readonly object flightGate = new object();
+        static int inFlight;
+
+        /// <summary>Waits (real time, at most the given seconds) while requests are in flight: a frame of the player
+        /// lasts as long as its step, during which a loopback answer comes in, even when frames are run back to back.</summary>
+        internal static void WaitInFlight(float seconds)
+        {
+            DateTime deadline = DateTime.UtcNow.AddSeconds(seconds);
+            lock (flightGate)
+                while (inFlight > 0)
+                {
+                    TimeSpan left = deadline - DateTime.UtcNow;
+                    if (left <= TimeSpan.Zero) break;
+                    Monitor.Wait(flightGate, left);
+                }
+        }
 
         volatile bool _isDone;
         byte[] _bytes = new byte[0];
@@ -55,6 +72,7 @@ namespace UnityEngine
                 else Finish(new byte[0], "Couldn't open file " + path);
                 return;
             }
+            lock (flightGate) inFlight++;
             Task.Run(() => Send(target, postData));
         }
 
@@ -83,6 +101,10 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Finish(new byte[0], e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message);
+            }
+            finally
+            {
+                lock (flightGate) { inFlight--; Monitor.PulseAll(flightGate); }
             }
         }
 
