@@ -65,6 +65,7 @@ namespace UnityEngine
                 return copy.components[idx];
             }
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is Material m) return new Material(m) { name = m.name + "(Clone)" };
             Object clone = (Object)original.MemberwiseClone();
             clone.destroyed = false;
             return clone;
