@@ -21,19 +21,8 @@ namespace UnityEngine
         static readonly object flightGate = new object();
         static int inFlight;
 
-        /// <summary>Waits (real time, at most the given seconds) while requests are in flight: a frame of the player
-        /// lasts as long as its step, during which a loopback answer comes in, even when frames are run back to back.</summary>
-        internal static void WaitInFlight(float seconds)
-        {
-            DateTime deadline = DateTime.UtcNow.AddSeconds(seconds);
-            lock (flightGate)
-                while (inFlight > 0)
-                {
-                    TimeSpan left = deadline - DateTime.UtcNow;
-                    if (left <= TimeSpan.Zero) break;
-                    Monitor.Wait(flightGate, left);
-                }
-        }
+        /// <summary>Requests sent and not yet answered (or failed): the player keeps its frames in step with them.</summary>
+        public static int pending { get { lock (flightGate) return inFlight; } }
 
         volatile bool _isDone;
         byte[] _bytes = new byte[0];
@@ -104,7 +93,7 @@ namespace UnityEngine
             }
             finally
             {
-                lock (flightGate) { inFlight--; Monitor.PulseAll(flightGate); }
+                lock (flightGate) inFlight--;
             }
         }
 
