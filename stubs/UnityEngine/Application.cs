@@ -7,6 +7,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
     public static class Application
     {
         static string dataFolder;
@@ -14,6 +16,10 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static string loadedLevelName { get; internal set; } = "";
+        /// <summary>The frame rate the game asks for (kept; the player runs its own fixed step).</summary>
+        public static int targetFrameRate = -1;
+        /// <summary>The device's network: the servers are reached on the local network (loopback).</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>The player's data folder: the PLAYER_DATA setting, else a folder in the temp directory for this process.</summary>
         public static string persistentDataPath
