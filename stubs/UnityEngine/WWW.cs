@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -17,6 +18,11 @@ namespace UnityEngine
     public partial class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true, UseCookies = false });
+        static readonly object flightGate = new object();
+        static int inFlight;
+
+        /// <summary>Requests sent and not yet answered (or failed): the player keeps its frames in step with them.</summary>
+        public static int pending { get { lock (flightGate) return inFlight; } }
 
         volatile bool _isDone;
         byte[] _bytes = new byte[0];
@@ -55,8 +61,8 @@ namespace UnityEngine
                 else Finish(new byte[0], "Couldn't open file " + path);
                 return;
             }
-            System.Threading.Interlocked.Increment(ref inFlight);
-            Task.Run(() => Send(target, postData)).ContinueWith(_ => System.Threading.Interlocked.Decrement(ref inFlight));
+            lock (flightGate) inFlight++;
+            Task.Run(() => Send(target, postData));
         }
 
         async Task Send(string target, byte[] postData)
@@ -84,6 +90,10 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Finish(new byte[0], e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message);
+            }
+            finally
+            {
+                lock (flightGate) inFlight--;
             }
         }
 
