@@ -328,6 +328,8 @@ public class UIInput : MonoBehaviour
     }
     public GameObject eventReceiver { get { return mEventReceiver; } set { mEventReceiver = value; } }
     public string functionName = "OnSubmit";
+    /// <summary>Characters the user may type at most (0: no limit).</summary>
+    public int maxChars = 0;
     public OnSubmit onSubmit;
 
     string mText = string.Empty;
@@ -369,6 +371,14 @@ public class UIInput : MonoBehaviour
         if (mDefaultText == null) mDefaultText = l.text;
         l.supportEncoding = false;
         l.text = string.IsNullOrEmpty(mText) && !mSelected ? mDefaultText : mText;
+    }
+
+    /// <summary>What the user typing the text and pressing Enter does: the text (cut to maxChars) is set and sent.</summary>
+    public void Type(string typed)
+    {
+        selected = true;
+        text = maxChars > 0 && typed != null && typed.Length > maxChars ? typed.Substring(0, maxChars) : typed;
+        Submit();
     }
 
     /// <summary>Sends the text to onSubmit and functionName, then leaves the field.</summary>
