@@ -30,7 +30,8 @@ namespace Game.Tests
         [Fact]
         public void QueryTextRoundTripsThroughCrypto()
         {
-            JsonData keyFile = JsonMapper.ToObject(File.ReadAllText(Path.Combine(RepoRoot(), "src", "Resources", "key")));
+            // The key as ChatManager takes it from the resource.
+            JsonData keyFile = JsonMapper.ToObject(Resources.Load<TextAsset>("key").text);
             string key = (string)keyFile["data"]["etmServerKey"];
             Assert.Equal(32, Encoding.UTF8.GetByteCount(key));
 
