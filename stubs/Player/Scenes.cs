@@ -1,6 +1,7 @@
 // Stands in for the Unity player (host): the scenes of the build. The scene files are not in the project,
-// so each scene is rebuilt from what its code expects: the scene's root script(s) and the objects the code
-// finds by name. Missing serialized references of a root script become blank placeholders (the engine's rule).
+// so each scene is rebuilt from what its code expects: the scene's root script(s), the objects the code finds
+// by name, and the references between its scripts. Missing serialized references of a root script become
+// blank placeholders (the engine's rule).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +10,14 @@ using UnityEngine;
 
 namespace Player
 {
-    /// <summary>One scene: its name, its root scripts (type name, and the tag the code looks the object up by),
-    /// and the children the code finds by name under a root script's serialized field.</summary>
+    /// <summary>One scene: its name, its root scripts, and the children the code finds by name under a root
+    /// script's serialized field.</summary>
     sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null);
-    sealed record RootSpec(string Type, string Tag = null);
+
+    /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
+    /// name), the tag the code looks it up by, and the Inspector strings the scene gives it ("field" on the
+    /// script, or "field.member" on the object one of its fields holds).</summary>
+    sealed record RootSpec(string Type, string Tag = null, string Name = null, params (string path, string value)[] Values);
     sealed record FieldChild(string Type, string Field, string Child);
 
     static class Scenes
@@ -41,10 +46,32 @@ namespace Player
             new("sceneLoader", new[] { new RootSpec("SceneLoader") }),
             new("sceneLoaderTip", new[] { new RootSpec("SceneLoaderTip") }),
             new("sceneLoaderPPL", new[] { new RootSpec("SceneLoaderPPL") }),
-            // Villiage.ResultDailyStarCheck and PopupCashShop find the village script by this tag.
-            new("village", new[] { new RootSpec("Villiage", "VilliageScene") }),
+            // The village script (Villiage.ResultDailyStarCheck and PopupCashShop find it by its tag) and the
+            // village's buttons, each sending its methodName to the village script on a click, and the banners.
+            // Which button calls which method is set in the scene, which is not here: the pairs follow the
+            // buttons' names (a guess); the plain VilliageButtons are named after the method they call.
+            new("village", new[]
+            {
+                new RootSpec("Villiage", "VilliageScene", null, ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild")),
+                new RootSpec("VilliageMerBtn", null, null, ("methodName", "GoMerShop")),
+                new RootSpec("VilliageInnBtn", null, null, ("methodName", "GoInn")),
+                new RootSpec("VilliageFriendBtn", null, null, ("methodName", "GoFriend")),
+                new RootSpec("VilliageAchieveBtn", null, null, ("methodName", "GoAchieve")),
+                new RootSpec("VilliageQuestBtn", null, null, ("methodName", "GoQuest")),
+                new RootSpec("VillageClsBtn", null, null, ("methodName", "GoColosseum")),
+                new RootSpec("VilliageBossRaidBtn", null, null, ("methodName", "GoBossRaid")),
+                new RootSpec("VillageStoneBtn"),
+                new RootSpec("BannerManager"),
+                new RootSpec("VilliageButton", null, "GoField", ("methodName", "GoField")),
+                new RootSpec("VilliageButton", null, "GoHeroSelect", ("methodName", "GoHeroSelect")),
+                new RootSpec("VilliageButton", null, "GoZenreroShop", ("methodName", "GoZenreroShop")),
+                new RootSpec("VilliageButton", null, "OpenMonBook", ("methodName", "OpenMonBook")),
+                new RootSpec("VilliageButton", null, "showOption", ("methodName", "showOption")),
+                new RootSpec("VilliageButton", null, "showStartPack", ("methodName", "showStartPack")),
+            }),
             new("Field", new[] { new RootSpec("SELSALIX.Field") }),
-            new("battlePlacement", new[] { new RootSpec("ETM_PLACEMENT.BattlePlacement") }),
+            // ButtonDone (its main the placement script) saves the grid and goes on.
+            new("battlePlacement", new[] { new RootSpec("ETM_PLACEMENT.BattlePlacement"), new RootSpec("ETM_PLACEMENT.ButtonDone") }),
             new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") }),
             new("battleMain", new[] { new RootSpec("BattleMain") }),
             // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
@@ -121,6 +148,10 @@ namespace Player
                 }
             }
 
+            // The root scripts are made on inactive objects, so that, as when Unity loads a scene, every reference
+            // is in place before any Awake: first the references between the scene's scripts, then blank
+            // placeholders for the rest, then the Inspector strings; then the objects wake.
+            List<(RootSpec spec, Component script)> roots = new List<(RootSpec, Component)>();
             foreach (RootSpec root in spec.Roots)
             {
                 Type t = FindType(root.Type);
@@ -129,16 +160,58 @@ namespace Player
                     Console.WriteLine("player: scene '" + name + "': script " + root.Type + " is missing from the build");
                     continue;
                 }
-                Component c = Placeholders.CreateRoot(t, t.Name);
-                if (root.Tag != null) c.gameObject.tag = root.Tag;
-                foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
-                    if (fc.Type == root.Type) AddFieldChild(c, fc);
+                GameObject go = new GameObject(root.Name ?? t.Name);
+                go.SetActive(false);
+                if (root.Tag != null) go.tag = root.Tag;
+                roots.Add((root, go.AddComponent(t)));
             }
+            Component[] scripts = roots.Select(r => r.script).ToArray();
+            foreach (var (root, script) in roots)
+            {
+                LinkSceneScripts(script, scripts);
+                Placeholders.Fill(script);
+                foreach (var (path, value) in root.Values) SetValue(script, path, value);
+                foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
+                    if (fc.Type == root.Type) AddFieldChild(script, fc);
+                foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
+                    if (mb != script) LinkSceneScripts(mb, scripts);
+                script.gameObject.isPlaceholder = true;
+            }
+            foreach (var (_, script) in roots) script.gameObject.SetActive(true);
+        }
+
+        const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>Points a script's empty serialized fields of a game type that one of the scene's scripts is, at
+        /// that script (the one reference the scene can have given them), instead of a blank copy.</summary>
+        static void LinkSceneScripts(Component c, Component[] scripts)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(InstanceFields | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                    if (f.FieldType.Assembly != Game || !typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null) continue;
+                    Component[] matches = scripts.Where(s => s != c && f.FieldType.IsInstanceOfType(s)).ToArray();
+                    if (matches.Length == 1) f.SetValue(c, matches[0]);
+                }
+        }
+
+        /// <summary>Sets an Inspector string: "field" on the script, or "field.member" on the component or object its
+        /// field holds.</summary>
+        static void SetValue(Component script, string path, string value)
+        {
+            string[] parts = path.Split('.');
+            object target = script;
+            for (int i = 0; i < parts.Length - 1 && target != null; i++)
+                target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
+            FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
+            if (f != null && f.FieldType == typeof(string)) f.SetValue(target, value);
+            else Console.WriteLine("player: " + script.GetType().Name + " has no text field " + path);
         }
 
         static void AddFieldChild(Component script, FieldChild fc)
         {
-            FieldInfo f = script.GetType().GetField(fc.Field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            FieldInfo f = script.GetType().GetField(fc.Field, InstanceFields);
             object v = f?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
             if (parent == null || parent.Find(fc.Child) != null) return;
