@@ -12,10 +12,11 @@ namespace Player
 {
     static class ScreenText
     {
-        /// <summary>The active objects, each root followed by its active children, indented.</summary>
+        /// <summary>The scene's name, then the active objects, each root followed by its active children, indented.</summary>
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
+            sb.Append("[").Append(Application.loadedLevelName).Append("]\n");
             foreach (GameObject root in ActiveObjects().Where(g => g.transform.parent == null))
                 Append(sb, root.transform, 0);
             return sb.ToString();
