@@ -44,6 +44,9 @@ namespace Player
         {
             GameObject go = FindActive(name);
             if (go == null) return "click: no active object '" + name + "'";
+            // NGUI's camera reaches only objects whose collider is on (a disabled button turns its collider off).
+            Collider collider = go.GetComponents<Collider>().FirstOrDefault();
+            if (collider != null && !collider.enabled) return "click: '" + name + "' takes no clicks now (its collider is off)";
             bool handled = go.GetComponents<MonoBehaviour>().Any(mb => HasMethod(mb.GetType(), "OnClick"));
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return handled ? null : "click: nothing on '" + name + "' handles OnClick";
