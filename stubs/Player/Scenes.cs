@@ -18,7 +18,9 @@ namespace Player
     /// name), the tag the code looks it up by, and the Inspector strings the scene gives it ("field" on the
     /// script, or "field.member" on the object one of its fields holds).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, params (string path, string value)[] Values);
-    sealed record FieldChild(string Type, string Field, string Child);
+    /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
+    /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
+    sealed record FieldChild(string Type, string Field, string Child, string Function = null);
 
     static class Scenes
     {
@@ -38,7 +40,10 @@ namespace Player
         public static readonly SceneSpec[] Table =
         {
             new("logo", new[] { new RootSpec("LogoManager") }),
-            new("intro", new[] { new RootSpec("IntroManager") }),
+            // IntroManager.SetLoginButton keeps only the login panel's child "btn_Google" on Android; the button
+            // calls OnClickGoogle, as its name says (the scene, which wired it, is not here).
+            new("intro", new[] { new RootSpec("IntroManager") },
+                new[] { new FieldChild("IntroManager", "btnLogin", "btn_Google", "OnClickGoogle") }),
             new("introStory", new[] { new RootSpec("IntroStory") }),
             new("register", new[] { new RootSpec("RegisterManager") }),
             new("loading", new[] { new RootSpec("LoadingManager") }),
@@ -215,8 +220,15 @@ namespace Player
             object v = f?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
             if (parent == null || parent.Find(fc.Child) != null) return;
-            GameObject child = new GameObject(fc.Child) { isPlaceholder = true };
+            GameObject child = new GameObject(fc.Child);
             child.transform.parent = parent;
+            if (fc.Function != null)
+            {
+                UIButtonMessage button = child.AddComponent<UIButtonMessage>();
+                button.target = script.gameObject;
+                button.functionName = fc.Function;
+            }
+            child.isPlaceholder = true;
         }
     }
 }
