@@ -12,7 +12,7 @@ namespace Player
 {
     /// <summary>One scene: its name, its root scripts, and the children the code finds by name under a root
     /// script's serialized field.</summary>
-    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null);
+    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
     /// name), the tag the code looks it up by, and the Inspector strings the scene gives it ("field" on the
@@ -21,6 +21,11 @@ namespace Player
     /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
     /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
     sealed record FieldChild(string Type, string Field, string Child, string Function = null);
+
+    /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
+    /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
+    /// scene's panel, named after the function.</summary>
+    sealed record SceneButton(string Function, string Field = null);
 
     static class Scenes
     {
@@ -44,8 +49,17 @@ namespace Player
             // calls OnClickGoogle, as its name says (the scene, which wired it, is not here).
             new("intro", new[] { new RootSpec("IntroManager") },
                 new[] { new FieldChild("IntroManager", "btnLogin", "btn_Google", "OnClickGoogle") }),
-            new("introStory", new[] { new RootSpec("IntroStory") }),
-            new("register", new[] { new RootSpec("RegisterManager") }),
+            // The story ends by a tween's callback (CompleteAni), which the scene set up; Exit skips it.
+            new("introStory", new[] { new RootSpec("IntroStory") }, null, new[] { new SceneButton("Exit") }),
+            // RegisterManager's buttons, each sending the handler its name says.
+            new("register", new[] { new RootSpec("RegisterManager") }, null, new[]
+            {
+                new SceneButton("onRegister", "mButtonRegister"),
+                new SceneButton("onCreateHero", "mButtonCreateHero"),
+                new SceneButton("onPrevHero", "mLeftArrow"),
+                new SceneButton("onNextHero", "mRightArrow"),
+                new SceneButton("PlayCountinu", "btnContinue"),
+            }),
             new("loading", new[] { new RootSpec("LoadingManager") }),
             // SceneChanger's loader scenes: each loads the target its static field holds.
             new("sceneLoader", new[] { new RootSpec("SceneLoader") }),
@@ -171,13 +185,16 @@ namespace Player
                 roots.Add((root, go.AddComponent(t)));
             }
             Component[] scripts = roots.Select(r => r.script).ToArray();
-            foreach (var (root, script) in roots)
+            for (int i = 0; i < roots.Count; i++)
             {
+                var (root, script) = roots[i];
                 LinkSceneScripts(script, scripts);
                 Placeholders.Fill(script);
                 foreach (var (path, value) in root.Values) SetValue(script, path, value);
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
+                if (i == 0)
+                    foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(script, b);
                 foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
                     if (mb != script) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
@@ -212,6 +229,26 @@ namespace Player
             FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
             if (f != null && f.FieldType == typeof(string)) f.SetValue(target, value);
             else Console.WriteLine("player: " + script.GetType().Name + " has no text field " + path);
+        }
+
+        static void AddButton(Component script, SceneButton b)
+        {
+            GameObject go;
+            if (b.Field != null)
+            {
+                object v = script.GetType().GetField(b.Field, InstanceFields)?.GetValue(script);
+                go = (v as GameObject) ?? (v as Component)?.gameObject;
+                if (go == null) { Console.WriteLine("player: " + script.GetType().Name + " has no object in " + b.Field); return; }
+            }
+            else
+            {
+                go = new GameObject(b.Function);
+                go.transform.parent = GameObject.Find("UI Root (2D)/Camera/Panel").transform;
+            }
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = script.gameObject;
+            button.functionName = b.Function;
+            go.isPlaceholder = true;
         }
 
         static void AddFieldChild(Component script, FieldChild fc)
