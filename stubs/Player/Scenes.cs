@@ -10,14 +10,15 @@ using UnityEngine;
 
 namespace Player
 {
-    /// <summary>One scene: its name, its root scripts, and the children the code finds by name under a root
-    /// script's serialized field.</summary>
+    /// <summary>One scene: its name, its root scripts, the children the code finds by name under a root script's
+    /// serialized field, and the buttons that call the scene script's handlers.</summary>
     sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
-    /// name), the tag the code looks it up by, and the Inspector strings the scene gives it ("field" on the
-    /// script, or "field.member" on the object one of its fields holds).</summary>
-    sealed record RootSpec(string Type, string Tag = null, string Name = null, params (string path, string value)[] Values);
+    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector strings the
+    /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
+    /// one of its fields holds).</summary>
+    sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
     /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
     /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
     sealed record FieldChild(string Type, string Field, string Child, string Function = null);
@@ -65,28 +66,29 @@ namespace Player
             new("sceneLoader", new[] { new RootSpec("SceneLoader") }),
             new("sceneLoaderTip", new[] { new RootSpec("SceneLoaderTip") }),
             new("sceneLoaderPPL", new[] { new RootSpec("SceneLoaderPPL") }),
-            // The village script (Villiage.ResultDailyStarCheck and PopupCashShop find it by its tag) and the
-            // village's buttons, each sending its methodName to the village script on a click, and the banners.
-            // Which button calls which method is set in the scene, which is not here: the pairs follow the
+            // The village script and the village's buttons, each sending its methodName to the village script on a
+            // click, and the banners. Villiage.ResultDailyStarCheck and PopupCashShop.RefreshQuestSlot find the
+            // object tagged VilliageScene and take both the village script and the quest button from it, so the two
+            // share it. Which button calls which method is set in the scene, which is not here: the pairs follow the
             // buttons' names (a guess); the plain VilliageButtons are named after the method they call.
             new("village", new[]
             {
-                new RootSpec("Villiage", "VilliageScene", null, ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild")),
-                new RootSpec("VilliageMerBtn", null, null, ("methodName", "GoMerShop")),
-                new RootSpec("VilliageInnBtn", null, null, ("methodName", "GoInn")),
-                new RootSpec("VilliageFriendBtn", null, null, ("methodName", "GoFriend")),
-                new RootSpec("VilliageAchieveBtn", null, null, ("methodName", "GoAchieve")),
-                new RootSpec("VilliageQuestBtn", null, null, ("methodName", "GoQuest")),
-                new RootSpec("VillageClsBtn", null, null, ("methodName", "GoColosseum")),
-                new RootSpec("VilliageBossRaidBtn", null, null, ("methodName", "GoBossRaid")),
+                new RootSpec("Villiage", "VilliageScene", null, new[] { "VilliageQuestBtn" },
+                    ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild"), ("methodName", "GoQuest")),
+                new RootSpec("VilliageMerBtn", null, null, null, ("methodName", "GoMerShop")),
+                new RootSpec("VilliageInnBtn", null, null, null, ("methodName", "GoInn")),
+                new RootSpec("VilliageFriendBtn", null, null, null, ("methodName", "GoFriend")),
+                new RootSpec("VilliageAchieveBtn", null, null, null, ("methodName", "GoAchieve")),
+                new RootSpec("VillageClsBtn", null, null, null, ("methodName", "GoColosseum")),
+                new RootSpec("VilliageBossRaidBtn", null, null, null, ("methodName", "GoBossRaid")),
                 new RootSpec("VillageStoneBtn"),
                 new RootSpec("BannerManager"),
-                new RootSpec("VilliageButton", null, "GoField", ("methodName", "GoField")),
-                new RootSpec("VilliageButton", null, "GoHeroSelect", ("methodName", "GoHeroSelect")),
-                new RootSpec("VilliageButton", null, "GoZenreroShop", ("methodName", "GoZenreroShop")),
-                new RootSpec("VilliageButton", null, "OpenMonBook", ("methodName", "OpenMonBook")),
-                new RootSpec("VilliageButton", null, "showOption", ("methodName", "showOption")),
-                new RootSpec("VilliageButton", null, "showStartPack", ("methodName", "showStartPack")),
+                new RootSpec("VilliageButton", null, "GoField", null, ("methodName", "GoField")),
+                new RootSpec("VilliageButton", null, "GoHeroSelect", null, ("methodName", "GoHeroSelect")),
+                new RootSpec("VilliageButton", null, "GoZenreroShop", null, ("methodName", "GoZenreroShop")),
+                new RootSpec("VilliageButton", null, "OpenMonBook", null, ("methodName", "OpenMonBook")),
+                new RootSpec("VilliageButton", null, "showOption", null, ("methodName", "showOption")),
+                new RootSpec("VilliageButton", null, "showStartPack", null, ("methodName", "showStartPack")),
             }),
             new("Field", new[] { new RootSpec("SELSALIX.Field") }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
@@ -171,42 +173,54 @@ namespace Player
             // is in place before any Awake: first the references between the scene's scripts, then blank
             // placeholders for the rest, then the Inspector strings; then the objects wake.
             List<(RootSpec spec, Component script)> roots = new List<(RootSpec, Component)>();
+            List<Component> scripts = new List<Component>();
             foreach (RootSpec root in spec.Roots)
             {
-                Type t = FindType(root.Type);
-                if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t))
-                {
-                    Console.WriteLine("player: scene '" + name + "': script " + root.Type + " is missing from the build");
-                    continue;
-                }
+                Type t = ScriptType(name, root.Type);
+                if (t == null) continue;
                 GameObject go = new GameObject(root.Name ?? t.Name);
                 go.SetActive(false);
                 if (root.Tag != null) go.tag = root.Tag;
                 roots.Add((root, go.AddComponent(t)));
+                scripts.Add(roots[roots.Count - 1].script);
+                foreach (string other in root.With ?? new string[0])
+                {
+                    Type ot = ScriptType(name, other);
+                    if (ot != null) scripts.Add(go.AddComponent(ot));
+                }
             }
-            Component[] scripts = roots.Select(r => r.script).ToArray();
             for (int i = 0; i < roots.Count; i++)
             {
                 var (root, script) = roots[i];
-                LinkSceneScripts(script, scripts);
-                Placeholders.Fill(script);
-                foreach (var (path, value) in root.Values) SetValue(script, path, value);
+                Component[] own = scripts.Where(c => c.gameObject == script.gameObject).ToArray();
+                foreach (Component c in own) LinkSceneScripts(c, scripts);
+                foreach (Component c in own) Placeholders.Fill(c);
+                foreach (var (path, value) in root.Values) SetValue(own, path, value);
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
                 if (i == 0)
                     foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(script, b);
                 foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
-                    if (mb != script) LinkSceneScripts(mb, scripts);
+                    if (!own.Contains(mb)) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
             }
             foreach (var (_, script) in roots) script.gameObject.SetActive(true);
+        }
+
+        /// <summary>A root script's type, or null (said) when the script is not in the build.</summary>
+        static Type ScriptType(string scene, string typeName)
+        {
+            Type t = FindType(typeName);
+            if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) return t;
+            Console.WriteLine("player: scene '" + scene + "': script " + typeName + " is missing from the build");
+            return null;
         }
 
         const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>Points a script's empty serialized fields of a game type that one of the scene's scripts is, at
         /// that script (the one reference the scene can have given them), instead of a blank copy.</summary>
-        static void LinkSceneScripts(Component c, Component[] scripts)
+        static void LinkSceneScripts(Component c, List<Component> scripts)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(InstanceFields | BindingFlags.DeclaredOnly))
@@ -218,17 +232,22 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string: "field" on the script, or "field.member" on the component or object its
-        /// field holds.</summary>
-        static void SetValue(Component script, string path, string value)
+        /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
+        /// "field.member" on the component or object that field holds.</summary>
+        static void SetValue(Component[] scripts, string path, string value)
         {
             string[] parts = path.Split('.');
-            object target = script;
-            for (int i = 0; i < parts.Length - 1 && target != null; i++)
-                target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
-            FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
-            if (f != null && f.FieldType == typeof(string)) f.SetValue(target, value);
-            else Console.WriteLine("player: " + script.GetType().Name + " has no text field " + path);
+            foreach (Component script in scripts)
+            {
+                object target = script;
+                for (int i = 0; i < parts.Length - 1 && target != null; i++)
+                    target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
+                FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
+                if (f == null || f.FieldType != typeof(string)) continue;
+                f.SetValue(target, value);
+                return;
+            }
+            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no text field " + path);
         }
 
         static void AddButton(Component script, SceneButton b)
