@@ -1,0 +1,8 @@
+/// <summary>
+/// What an actor needs of the battle scene it fights in (IActor.main); BattleMain implements it.
+/// </summary>
+public interface IBattleMain
+{
+	/// <summary>Reports the death of the player's mercenary of that number.</summary>
+	void SendMerDead(int merNo);
+}
