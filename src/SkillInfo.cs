@@ -13,6 +13,20 @@ public class SkillInfo
 	private DataFormSkillUp _mSkillUp;
 		
 	public bool isAiEnabled = true;
+
+	/// <summary>
+	/// Bounds of the hero skill slots (mSlot, the place in the hero's skill list): actives 0 to 4,
+	/// passives 5 to 9 (the ten the info boxes list), then the three special skills.
+	/// </summary>
+	public enum Slot
+	{
+		ACTIVE_0 = 0,
+		ACTIVE_4 = 4,
+		PASSIVE_1 = 5,
+		PASSIVE_5 = 9,
+		SPECIAL_1 = 10,
+		SPECIAL_3 = 12,
+	}
 	
 	public SkillInfo(int seq, int slot, int skillInfoNo, int heroInfoNo, int heroNo)
 	{
