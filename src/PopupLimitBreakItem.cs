@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using LitJson;
 
 /// <summary>
 /// Pop-up listing limit-break items for either a mercenary or a hero; when both are given, the

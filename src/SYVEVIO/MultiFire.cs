@@ -520,7 +520,7 @@ public class MultiFire : MonoBehaviour {
 			//해고 수당
 			ItemInfo item;
 			// The second reward is optional and only read when the server sends item_no_2.
-			if(res.output["data"].Contains("item_no_2")){
+			if(res.output["data"].ContainsKey("item_no_2")){
 				item = NetUtil.ReadItemByJson(res.output["data"], "item_no_2", "item_info_no_2", "add_cnt_2", "item_cnt_2");
 				if(item != null)	GameInfo.Instance.mUserInfo.AddItem(item);
 			}
