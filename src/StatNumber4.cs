@@ -52,7 +52,7 @@ public class StatNumber4 : MonoBehaviour
 				txtAdd.gameObject.SetActive(true);
 				// A negative part carries its own sign, e.g. (-3); a positive one gets a plus, e.g. (+3).
 				txtAdd.text = add < 0 ? "(" + add + ")" : "(+" + add + ")";
-				txtAdd.transform.localPosition = RightOfNumber(10);
+				txtAdd.transform.localPosition = RightOf(NumberWidget(), 10);
 			}
 		}
 
@@ -71,43 +71,43 @@ public class StatNumber4 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The point space units right of the shown number, in the coordinates of this object's parent
-	/// (where a sibling such as HeroPlusStat sits).
+	/// The point space units right of what is shown (the number, and its added part when shown), in
+	/// the coordinates of this object's parent, where a sibling such as HeroPlusStat sits.
 	/// </summary>
 	public Vector3 GetRightLoc(int space)
 	{
-		Vector3 local = RightOfNumber(space);
+		UIWidget last = NumberWidget();
+		if (txtAdd != null && txtAdd.gameObject.activeSelf)
+			last = txtAdd;
+
+		Vector3 local = RightOf(last, space);
 		Vector3 scale = transform.localScale;
 		return transform.localPosition + new Vector3(local.x * scale.x, local.y * scale.y, local.z * scale.z);
 	}
 
-	/// <summary>The point space units right of the number's right edge, in this object's own coordinates.</summary>
-	private Vector3 RightOfNumber(int space)
+	/// <summary>The rightmost shown digit sprite, or the value label.</summary>
+	private UIWidget NumberWidget()
 	{
-		UIWidget last = null;
 		if (nos != null)
 		{
 			for (int i = nos.Length - 1; i >= 0; i--)
 			{
 				if (nos[i] != null && nos[i].gameObject.activeSelf)
-				{
-					last = nos[i];
-					break;
-				}
+					return nos[i];
 			}
 		}
-		if (last == null && txtValue != null)
-		{
-			last = txtValue;
-		}
-		if (last == null)
-		{
-			return new Vector3(space, 0f, 0f);
-		}
+		return txtValue;
+	}
 
-		Transform t = last.transform;
-		float width = last.relativeSize.x * t.localScale.x;
-		float right = t.localPosition.x + (1f - last.pivotOffset.x) * width;
+	/// <summary>The point space units right of the widget's right edge, in this object's own coordinates.</summary>
+	private static Vector3 RightOf(UIWidget widget, int space)
+	{
+		if (widget == null)
+			return new Vector3(space, 0f, 0f);
+
+		Transform t = widget.transform;
+		float width = widget.relativeSize.x * t.localScale.x;
+		float right = t.localPosition.x + (1f - widget.pivotOffset.x) * width;
 		return new Vector3(right + space, t.localPosition.y, t.localPosition.z);
 	}
 }
