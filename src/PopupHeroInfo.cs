@@ -92,7 +92,7 @@ public class PopupHeroInfo : PopupBase
             Destroy(_avatar.gameObject);
         }
 
-		_avatar = AvatarUtil.MakeAvatarWithUI(_hero.mForm.avaid, avatarHolder.transform, false, null);
+		_avatar = AvatarUtil.MakeAvatarWithUI(_hero.mForm.avaid, avatarHolder.transform, false);
 
 		// The level is drawn into the three sprites of nosLv, with maxLv passed along.
 		UIUtil.SetNumber(nosLv, _hero.mLevel, _hero.mForm.maxLv, "ui_base_status_lv_");
