@@ -12,10 +12,11 @@ namespace Player
 {
     static class ScreenText
     {
-        /// <summary>The active objects, each root followed by its active children, indented.</summary>
+        /// <summary>The scene's name, then the active objects, each root followed by its active children, indented.</summary>
         public static string Show()
         {
             StringBuilder sb = new StringBuilder();
+            sb.Append("[").Append(Application.loadedLevelName).Append("]\n");
             foreach (GameObject root in ActiveObjects().Where(g => g.transform.parent == null))
                 Append(sb, root.transform, 0);
             return sb.ToString();
@@ -43,6 +44,9 @@ namespace Player
         {
             GameObject go = FindActive(name);
             if (go == null) return "click: no active object '" + name + "'";
+            // NGUI's camera reaches only objects whose collider is on (a disabled button turns its collider off).
+            Collider collider = go.GetComponents<Collider>().FirstOrDefault();
+            if (collider != null && !collider.enabled) return "click: '" + name + "' takes no clicks now (its collider is off)";
             bool handled = go.GetComponents<MonoBehaviour>().Any(mb => HasMethod(mb.GetType(), "OnClick"));
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             return handled ? null : "click: nothing on '" + name + "' handles OnClick";
