@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // 게임 전체 데이터를 컨트롤하는 클래스
-public class GameData : MonoBehaviour
+public partial class GameData : MonoBehaviour
 {
 	/// <summary>
 	/// Key under which the default picture is cached in profileTextures; it only needs to differ
