@@ -12,6 +12,7 @@ public class ChapterManager : MonoBehaviour
     public enum STATE
     {
         STAY = 0,
+        NONE = STAY,
         START,
         CLEAR,
         GAME_OVER,
