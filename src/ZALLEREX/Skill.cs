@@ -396,27 +396,27 @@ namespace ZALLEREX {
             // every later step, including the type-matchup halving.
             switch (_skill.mForm.add1) {
                 case FormAdditive.DAMAGE_UP://ダメージ補正
-                    if (Additive57.GetSkillDamage (_currentActor, target, _skill.add1_rate, _skill.add1_value, out power)) {
+                    if (Additive57.GetSkillDamage (_currentActor, target, _skill.add1_rate, _skill.add1_value, ref power)) {
                         return (SecInt)power;
                     }
                     break;
 				case FormAdditive.FORM_ADDITIVE66://スキルTargetダメージ上昇
-					if(Additive66.GetSkillDamage(_currentActor,target,_skill,_skill.add1_rate,out power))
+					if(Additive66.GetSkillDamage(_currentActor,target,_skill,_skill.add1_rate,ref power))
 						return (SecInt)power;					
 					break;
             }
             switch (_skill.mForm.add2) {
                 case FormAdditive.DAMAGE_UP://ダメージ補正
-                    if (Additive57.GetSkillDamage (_currentActor, target, _skill.add2_rate, _skill.add2_value,out power)) {
+                    if (Additive57.GetSkillDamage (_currentActor, target, _skill.add2_rate, _skill.add2_value,ref power)) {
                         return (SecInt)power;
                     }
                     break;
 				case FormAdditive.FORM_ADDITIVE66://スキルTargetダメージ上昇
-					if(Additive66.GetSkillDamage(_currentActor,target,_skill,_skill.add2_rate,out power))
+					if(Additive66.GetSkillDamage(_currentActor,target,_skill,_skill.add2_rate,ref power))
 						return (SecInt)power;					
 					break;
             }
-            if (!_currentActor.additive.GetSkillDamage (target, _skill, out power)) {
+            if (!_currentActor.additive.GetSkillDamage (target, _skill, ref power)) {
                 power = GetSkillDamage(target);
             }           
 
