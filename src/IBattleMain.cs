@@ -3,6 +3,9 @@
 /// </summary>
 public interface IBattleMain
 {
+	/// <summary>The fighters of both sides and the turn order.</summary>
+	ActorListManager actorListManager { get; }
+
 	/// <summary>Reports the death of the player's mercenary of that number.</summary>
 	void SendMerDead(int merNo);
 }

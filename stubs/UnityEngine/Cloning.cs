@@ -101,6 +101,33 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<Type, Type> componentFor = new Dictionary<Type, Type>();
+
+        /// <summary>The component a placeholder gets when asked for a type it lacks: the type itself when it is a
+        /// concrete component; for an interface or an abstract class (asked as GetComponent(typeof(IAvatar))), the
+        /// one concrete component class of the loaded code that is of that type and does not derive from another
+        /// such class; null when there is none or more than one.</summary>
+        public static Type ComponentFor(Type type)
+        {
+            if (!type.IsAbstract && !type.IsInterface) return typeof(Component).IsAssignableFrom(type) ? type : null;
+            lock (componentFor)
+            {
+                if (componentFor.TryGetValue(type, out Type found)) return found;
+                List<Type> all = new List<Type>();
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    all.AddRange(types.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
+                        && typeof(Component).IsAssignableFrom(t) && type.IsAssignableFrom(t)));
+                }
+                List<Type> roots = all.Where(t => !all.Any(o => o != t && o.IsAssignableFrom(t))).ToList();
+                found = roots.Count == 1 ? roots[0] : null;
+                componentFor[type] = found;
+                return found;
+            }
+        }
+
         /// <summary>A blank object (not itself filled) standing in for a missing scene object or prefab.</summary>
         public static object Make(Type t, string name, Transform parent)
         {

@@ -193,7 +193,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null) return AddComponent(made); }
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -210,7 +210,7 @@ namespace UnityEngine
                 if (t.gameObject.activeInHierarchy || t.gameObject.isAsset)
                     foreach (Component c in t.gameObject.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             // a placeholder stands for a missing prefab that had the component somewhere in it
-            if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface) return AddComponent(type);
+            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null) return AddComponent(made); }
             return null;
         }
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
