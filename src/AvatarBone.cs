@@ -20,6 +20,18 @@ public class AvatarBone : MonoBehaviour
 	private MercenaryInfo _mer;
 	private int _revivalTime = -1;
 
+	/// <summary>
+	/// The marks show only when they are set.
+	/// </summary>
+	void Awake()
+	{
+		markLeader.SetActive(false);
+		markFriend.SetActive(false);
+		markStatUp.SetActive(false);
+		markStatDown.SetActive(false);
+		txtRevivalTime.gameObject.SetActive(false);
+	}
+
 	/// <summary>The attack range (1 short, any other long) shown on the position badge.</summary>
 	public void SetAttakType(int attackType)
 	{

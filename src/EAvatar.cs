@@ -134,6 +134,7 @@ public class EAvatar : MonoBehaviour, IAvatar
 
 	void Awake()
 	{
+		mSpr = sprite;
 		_baseAct = ACT_STAY;
 		_currentAct = _baseAct;
 	}
