@@ -58,7 +58,7 @@ public class MercCheatElement : MonoBehaviour {
 		}
 		
 		if ( _avt == null ){
-			_avt = AvatarUtil.MakeAvatar(_item.avaid, gameObject.transform);
+			_avt = AvatarUtil.MakeAvatar(_item.avaid, gameObject.transform, false);
 		}
 		
 			LitJson.JsonWriter jw = NetUtil.GetDefaultJsonWriter(666666);
