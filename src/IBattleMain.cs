@@ -3,9 +3,9 @@
 /// </summary>
 public interface IBattleMain
 {
-	/// <summary>The fighters of both sides and the turn order.</summary>
-	ActorListManager actorListManager { get; }
-
 	/// <summary>Reports the death of the player's mercenary of that number.</summary>
 	void SendMerDead(int merNo);
+
+	/// <summary>The battle's actor lists (the effects look up the holder's side through it).</summary>
+	ActorListManager actorListManager { get; }
 }
