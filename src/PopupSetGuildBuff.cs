@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using LitJson;
 
 /// <summary>
 /// Guild buff caps: raising one cap costs buff points; resetting all costs stars. Both need the
