@@ -156,12 +156,15 @@ namespace Player
             }
 
             // The scene's own objects first, so GameObject.Find finds them before any placeholder of the same name.
+            // (Objects kept from the last scene may bear the same names, so the parents are the ones made here.)
+            Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
             foreach (var (path, components) in Common)
             {
                 string[] parts = path.Split('/');
                 GameObject go = new GameObject(parts[parts.Length - 1]) { isPlaceholder = true };
+                made[path] = go;
                 if (parts.Length > 1)
-                    go.transform.parent = GameObject.Find(string.Join("/", parts.Take(parts.Length - 1))).transform;
+                    go.transform.parent = made[string.Join("/", parts.Take(parts.Length - 1))].transform;
                 foreach (string c in components)
                 {
                     Type t = FindType(c);
@@ -199,7 +202,7 @@ namespace Player
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
                 if (i == 0)
-                    foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(script, b);
+                    foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(script, b, made[Common[Common.Length - 1].path].transform);
                 foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
                     if (!own.Contains(mb)) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
@@ -250,7 +253,7 @@ namespace Player
             Console.WriteLine("player: " + scripts[0].GetType().Name + " has no text field " + path);
         }
 
-        static void AddButton(Component script, SceneButton b)
+        static void AddButton(Component script, SceneButton b, Transform panel)
         {
             GameObject go;
             if (b.Field != null)
@@ -262,7 +265,7 @@ namespace Player
             else
             {
                 go = new GameObject(b.Function);
-                go.transform.parent = GameObject.Find("UI Root (2D)/Camera/Panel").transform;
+                go.transform.parent = panel;
             }
             UIButtonMessage button = go.AddComponent<UIButtonMessage>();
             button.target = script.gameObject;
