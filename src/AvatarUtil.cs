@@ -37,7 +37,7 @@ public class AvatarUtil {
 		return avatar;
 	}
 
-	public static AvatarBone MakeAvatarWithUI(string avaid, Transform parent, bool isBack, MercenaryInfo mer) {
+	public static AvatarBone MakeAvatarWithUI(string avaid, Transform parent, bool isBack, MercenaryInfo mer = null) {
 		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
 		AvatarBone ab = obj.GetComponent<AvatarBone>();
 		ab.transform.parent = parent;

@@ -218,6 +218,11 @@ public class PlayerPrefsString
         return "etm_DevicePw";
     }
 
+    public static string GetMarketType()
+    {
+        return "etm_marketType";
+    }
+
     public static string GetGerrillaDate()
     {
         return "etm_gerrillaDate";
