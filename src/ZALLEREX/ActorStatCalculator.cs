@@ -42,11 +42,11 @@ namespace ZALLEREX {
                 MakeBaseStat(hero, actor, buff);
                 if (hero.mSkills != null) {
                     foreach (SkillInfo skill in hero.mSkills) {
-                        // Only learned skills; hero slots 0 to 4 are actives and 5 to 9 passives
-                        // (the special skills are run by Presetter.RunSpecialSKill).
+                        // Only learned skills, actives and passives by their slot (the special
+                        // skills are run by Presetter.RunSpecialSKill).
                         if (skill.mForm == null || !HeroUtil.IsSkillUseable(skill)) continue;
-                        if (skill.mSlot >= 0 && skill.mSlot <= 4) skills.Add(skill);
-                        else if (skill.mSlot >= 5 && skill.mSlot <= 9) passives.Add(skill);
+                        if (skill.mSlot >= (int)SkillInfo.Slot.ACTIVE_0 && skill.mSlot <= (int)SkillInfo.Slot.ACTIVE_4) skills.Add(skill);
+                        else if (skill.mSlot >= (int)SkillInfo.Slot.PASSIVE_1 && skill.mSlot <= (int)SkillInfo.Slot.PASSIVE_5) passives.Add(skill);
                     }
                 }
             } else {

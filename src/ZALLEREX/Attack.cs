@@ -73,6 +73,8 @@ namespace ZALLEREX {
                 _targetList = GetTarget(actor);
             }
             if (_targetList.Count == 0) {
+                // Nothing to run: Update ends at once.
+                setState((int)ActionState.END);
                 return false;
             }
 
