@@ -10,7 +10,7 @@ public class BattleLocationInfo
 	public HeroInfo dataHero = null;
 	public HeroInfo dataFriend = null;
 	
-	public BattleLocationInfo (int i_, int j_, MercenaryInfo mer, HeroInfo hero, HeroInfo friend)
+	public BattleLocationInfo (int i_, int j_, MercenaryInfo mer, HeroInfo hero, HeroInfo friend = null)
 	{
 		i = i_;
 		j = j_;
