@@ -2,8 +2,8 @@
 // TweenOrthoSize): a replacement of the kit with the members the project calls only. A tween runs while it is
 // enabled: each Update moves its factor by the frame's time (unscaled when ignoreTimeScale, else scaled) over its
 // duration, after its delay, eases it by its method (and animationCurve when one is set) and sets its property
-// between from and to. When a one-shot tween ends it disables itself, then calls onFinished and sends
-// callWhenFinished to eventReceiver.
+// between from and to. When a one-shot tween ends it calls onFinished and sends callWhenFinished to
+// eventReceiver, then disables itself unless one of them started it again.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -86,10 +86,12 @@ public abstract class UITweener : MonoBehaviour
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
-            enabled = false;
             if (onFinished != null) onFinished(this);
             if (mEventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
                 mEventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+            // disabled unless a listener started it again (a callback that only toggles enabled, as
+            // ActorMotionManager.OnEndMotion does, leaves it finished)
+            if (mFactor == 1f && mAmountPerDelta > 0f || mFactor == 0f && mAmountPerDelta < 0f) enabled = false;
         }
         else Sample(mFactor, false);
     }
