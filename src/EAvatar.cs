@@ -39,7 +39,7 @@ public class EAvatar : MonoBehaviour, IAvatar
 	// avatar id -> UIAtlas, and avatar id -> ArrayList of actions, shared by every avatar.
 	protected static Hashtable atlases = new Hashtable();
 	protected static Hashtable actions = new Hashtable();
-	// avatar ids whose art is being loaded now.
+	// avatar id -> the MonoBehaviour whose coroutine loads its art now.
 	private static Hashtable loading = new Hashtable();
 
 	private string _avaid;
@@ -329,11 +329,11 @@ public class EAvatar : MonoBehaviour, IAvatar
 	{
 		foreach (string avaid in avaids)
 		{
-			if (string.IsNullOrEmpty(avaid) || atlases.ContainsKey(avaid) || loading.ContainsKey(avaid))
+			if (string.IsNullOrEmpty(avaid) || atlases.ContainsKey(avaid) || isLoading(avaid))
 			{
 				continue;
 			}
-			loading[avaid] = true;
+			loading[avaid] = owner;
 			owner.StartCoroutine(makeAtlas(owner, avaid));
 		}
 		yield return null;
@@ -379,7 +379,7 @@ public class EAvatar : MonoBehaviour, IAvatar
 	/// </summary>
 	private static IEnumerator makeAtlas(MonoBehaviour owner, string avaid)
 	{
-		loading[avaid] = true;
+		loading[avaid] = owner;
 
 		GameObject go = new GameObject("atlas_" + avaid);
 		DontDestroyOnLoad(go);
@@ -414,7 +414,7 @@ public class EAvatar : MonoBehaviour, IAvatar
 	/// </summary>
 	private IEnumerator loadAvatar(string avaid)
 	{
-		while (loading.ContainsKey(avaid))
+		while (isLoading(avaid))
 		{
 			yield return null;
 		}
@@ -426,6 +426,16 @@ public class EAvatar : MonoBehaviour, IAvatar
 		{
 			applyAvatar(avaid);
 		}
+	}
+
+	/// <summary>
+	/// Whether a load of that art is running: one whose owner was destroyed (with its scene) has
+	/// stopped.
+	/// </summary>
+	private static bool isLoading(string avaid)
+	{
+		MonoBehaviour owner = loading[avaid] as MonoBehaviour;
+		return owner != null;
 	}
 
 	private void applyAvatar(string avaid)
