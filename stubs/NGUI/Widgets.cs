@@ -36,6 +36,10 @@ public abstract class UIWidget : MonoBehaviour
         }
     }
 
+    Material mMaterial;
+    /// <summary>The material the widget is drawn with.</summary>
+    public virtual Material material { get { return mMaterial; } set { mMaterial = value; } }
+
     /// <summary>Size in the widget's own units before its transform's scale (1 x 1 for sprites and textures).</summary>
     public virtual Vector2 relativeSize { get { return Vector2.one; } }
 
@@ -73,6 +77,13 @@ public class UISprite : UIWidget
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
     public virtual Type type { get { return mType; } set { mType = value; } }
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+
+    /// <summary>A sprite is drawn with its atlas's material (shared by every sprite of the atlas).</summary>
+    public override Material material
+    {
+        get { return mAtlas != null ? mAtlas.spriteMaterial : base.material; }
+        set { if (mAtlas != null) mAtlas.spriteMaterial = value; else base.material = value; }
+    }
 
     /// <summary>The atlas entry of the current sprite name (null without an atlas or a name).</summary>
     public UIAtlas.Sprite sprite { get { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; } }
@@ -165,7 +176,7 @@ public class UITexture : UIWidget
         set { mTexture = value; if (mMat != null) mMat.mainTexture = value; }
     }
 
-    public Material material
+    public override Material material
     {
         get
         {
