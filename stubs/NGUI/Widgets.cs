@@ -77,8 +77,6 @@ public class UISprite : UIWidget
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
     public virtual Type type { get { return mType; } set { mType = value; } }
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-    /// <summary>The material the sprite is drawn with: its atlas's (null without an atlas).</summary>
-    public Material material { get { return mAtlas != null ? mAtlas.spriteMaterial : null; } }
 
     /// <summary>A sprite is drawn with its atlas's material (shared by every sprite of the atlas).</summary>
     public override Material material
