@@ -83,6 +83,8 @@ namespace Player
                 new RootSpec("VilliageBossRaidBtn", null, null, null, ("methodName", "GoBossRaid")),
                 new RootSpec("VillageStoneBtn"),
                 new RootSpec("BannerManager"),
+                // The top bar: AP, gold, stars and honour of the user, redrawn each frame.
+                new RootSpec("GlobalInfoWindow"),
                 new RootSpec("VilliageButton", null, "GoField", null, ("methodName", "GoField")),
                 new RootSpec("VilliageButton", null, "GoHeroSelect", null, ("methodName", "GoHeroSelect")),
                 new RootSpec("VilliageButton", null, "GoZenreroShop", null, ("methodName", "GoZenreroShop")),

@@ -39,17 +39,32 @@ namespace Player
         static string Escape(string s) { return (s ?? "").Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", ""); }
 
         /// <summary>Sends OnClick to the active object of that name (or path), as NGUI's camera does on a tap.
-        /// Where several share the name, the newest (the one on top) gets it.</summary>
+        /// Where several share the name, the newest (the one on top) gets it.
+        /// Where no such object handles OnClick, NAME is taken as the handler a button of a missing prefab or scene
+        /// would call (UIButtonMessage's functionName): the newest active script that has it gets it, with the button
+        /// (or its own object) as the argument where the handler takes one.</summary>
         public static string Click(string name)
         {
             GameObject go = FindActive(name);
-            if (go == null) return "click: no active object '" + name + "'";
-            // NGUI's camera reaches only objects whose collider is on (a disabled button turns its collider off).
-            Collider collider = go.GetComponents<Collider>().FirstOrDefault();
-            if (collider != null && !collider.enabled) return "click: '" + name + "' takes no clicks now (its collider is off)";
-            bool handled = go.GetComponents<MonoBehaviour>().Any(mb => HasMethod(mb.GetType(), "OnClick"));
-            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-            return handled ? null : "click: nothing on '" + name + "' handles OnClick";
+            if (go != null)
+            {
+                // NGUI's camera reaches only objects whose collider is on (a disabled button turns its collider off).
+                Collider collider = go.GetComponents<Collider>().FirstOrDefault();
+                if (collider != null && !collider.enabled) return "click: '" + name + "' takes no clicks now (its collider is off)";
+                if (go.GetComponents<MonoBehaviour>().Any(mb => HasMethod(mb.GetType(), "OnClick")))
+                {
+                    go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                    return null;
+                }
+            }
+            MonoBehaviour handler = ActiveObjects().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>())
+                .FirstOrDefault(mb => mb.enabled && HasMethod(mb.GetType(), name));
+            if (handler != null)
+            {
+                handler.gameObject.SendMessage(name, go ?? handler.gameObject, SendMessageOptions.DontRequireReceiver);
+                return null;
+            }
+            return go == null ? "click: no active object or handler '" + name + "'" : "click: nothing on '" + name + "' handles OnClick";
         }
 
         /// <summary>Puts the text into the UIInput of the active object of that name and submits it.</summary>

@@ -91,10 +91,18 @@ namespace UnityEngine
             {
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
                 Type t = f.FieldType;
-                if (f.GetValue(c) != null) continue;
+                object value = f.GetValue(c);
+                // an array the script sized itself (new UISprite[3]) gets its empty slots filled, as the scene filled them
+                if (value is Array slots && IsObjectType(t.GetElementType()))
+                {
+                    for (int i = 0; i < slots.Length; i++)
+                        if (slots.GetValue(i) == null) slots.SetValue(Make(t.GetElementType(), f.Name + i, c.transform), i);
+                    continue;
+                }
+                if (value != null) continue;
                 // in the kits a null GameObject often means "this object" (a message target): only their component references are filled
                 if (Cloning.IsKit(f.DeclaringType.Assembly) && !typeof(Component).IsAssignableFrom(t)) continue;
-                if (IsObjectType(t)) f.SetValue(c, Make(t, f.Name, c.transform));
+                if (IsObjectType(t)) f.SetValue(c, SceneScript(t) ?? Make(t, f.Name, c.transform));
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (t == typeof(string)) f.SetValue(c, "");
@@ -128,14 +136,41 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A blank object (not itself filled) standing in for a missing scene object or prefab.</summary>
+        /// <summary>The one script of the game's own type that stands at the root of the scene (the scene script a
+        /// loaded scene's references point at), or null when there is none or more than one.</summary>
+        static Component SceneScript(Type t)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(t) || Cloning.IsKit(t.Assembly)) return null;
+            Component found = null;
+            foreach (GameObject go in GameObject.all)
+            {
+                if (go.destroyed || go.transform.parent != null) continue;
+                foreach (Component comp in go.components)
+                {
+                    if (comp.destroyed || !t.IsInstanceOfType(comp)) continue;
+                    if (found != null) return null;
+                    found = comp;
+                }
+            }
+            return found;
+        }
+
+        [ThreadStatic] static int depth;
+
+        /// <summary>A blank object standing in for a missing scene object or prefab.</summary>
         public static object Make(Type t, string name, Transform parent)
         {
             if (t.IsAbstract || t.IsInterface) return null;
             bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || (parent != null && parent.gameObject.isAsset);
             GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
             if (parent != null && !prefab) go.transform.SetParentRaw(parent);
-            if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t);
+            // the component added to the blank object gets its own references filled too (a component added to a
+            // placeholder), but the objects made for those are the last level
+            bool fill = depth < 1;
+            go.isPlaceholder = fill;
+            depth++;
+            try { if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t); }
+            finally { depth--; }
             go.isPlaceholder = true;
             if (t == typeof(GameObject)) return go;
             return go.GetComponent(t);

@@ -42,7 +42,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            if (go != null) go.keepOnLoad = true;
             else if (!ReferenceEquals(target, null)) target.keepOnLoad = true;
         }
 
