@@ -4,7 +4,7 @@ public class AvatarUtil {
 
 	/** 对应的角色头像 */
 
-	public static IAvatar MakeAvatar(string avaid, Transform parent, bool isBack) {
+	public static IAvatar MakeAvatar(string avaid, Transform parent, bool isBack = false) {
 		// Setting parent keeps the world transform, so scale and position are reset afterwards to
 		// sit at the parent's origin at unit size.
 		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBone")) as GameObject;
@@ -37,7 +37,7 @@ public class AvatarUtil {
 		return avatar;
 	}
 
-	public static AvatarBone MakeAvatarWithUI(string avaid, Transform parent, bool isBack, MercenaryInfo mer) {
+	public static AvatarBone MakeAvatarWithUI(string avaid, Transform parent, bool isBack, MercenaryInfo mer = null) {
 		GameObject obj = GameObject.Instantiate(ABManager.ABManager.Instans.Get<GameObject>("UI_LV1", "AvatarBoneWidthUI")) as GameObject;
 		AvatarBone ab = obj.GetComponent<AvatarBone>();
 		ab.transform.parent = parent;

@@ -58,7 +58,7 @@ public class MercCheatElement : MonoBehaviour {
 		}
 		
 		if ( _avt == null ){
-			_avt = AvatarUtil.MakeAvatar(_item.avaid, gameObject.transform, false);
+			_avt = AvatarUtil.MakeAvatar(_item.avaid, gameObject.transform);
 		}
 		
 			LitJson.JsonWriter jw = NetUtil.GetDefaultJsonWriter(666666);
