@@ -10,15 +10,23 @@ using UnityEngine;
 
 namespace Player
 {
-    /// <summary>One scene: its name, its root scripts, and the children the code finds by name under a root
-    /// script's serialized field.</summary>
-    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null);
+    /// <summary>One scene: its name, its root scripts, the children the code finds by name under a root script's
+    /// serialized field, and the buttons that call the scene script's handlers.</summary>
+    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
-    /// name), the tag the code looks it up by, and the Inspector strings the scene gives it ("field" on the
-    /// script, or "field.member" on the object one of its fields holds).</summary>
-    sealed record RootSpec(string Type, string Tag = null, string Name = null, params (string path, string value)[] Values);
-    sealed record FieldChild(string Type, string Field, string Child);
+    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector strings the
+    /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
+    /// one of its fields holds).</summary>
+    sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
+    /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
+    /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
+    sealed record FieldChild(string Type, string Field, string Child, string Function = null);
+
+    /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
+    /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
+    /// scene's panel, named after the function.</summary>
+    sealed record SceneButton(string Function, string Field = null);
 
     static class Scenes
     {
@@ -38,36 +46,49 @@ namespace Player
         public static readonly SceneSpec[] Table =
         {
             new("logo", new[] { new RootSpec("LogoManager") }),
-            new("intro", new[] { new RootSpec("IntroManager") }),
-            new("introStory", new[] { new RootSpec("IntroStory") }),
-            new("register", new[] { new RootSpec("RegisterManager") }),
+            // IntroManager.SetLoginButton keeps only the login panel's child "btn_Google" on Android; the button
+            // calls OnClickGoogle, as its name says (the scene, which wired it, is not here).
+            new("intro", new[] { new RootSpec("IntroManager") },
+                new[] { new FieldChild("IntroManager", "btnLogin", "btn_Google", "OnClickGoogle") }),
+            // The story ends by a tween's callback (CompleteAni), which the scene set up; Exit skips it.
+            new("introStory", new[] { new RootSpec("IntroStory") }, null, new[] { new SceneButton("Exit") }),
+            // RegisterManager's buttons, each sending the handler its name says.
+            new("register", new[] { new RootSpec("RegisterManager") }, null, new[]
+            {
+                new SceneButton("onRegister", "mButtonRegister"),
+                new SceneButton("onCreateHero", "mButtonCreateHero"),
+                new SceneButton("onPrevHero", "mLeftArrow"),
+                new SceneButton("onNextHero", "mRightArrow"),
+                new SceneButton("PlayCountinu", "btnContinue"),
+            }),
             new("loading", new[] { new RootSpec("LoadingManager") }),
             // SceneChanger's loader scenes: each loads the target its static field holds.
             new("sceneLoader", new[] { new RootSpec("SceneLoader") }),
             new("sceneLoaderTip", new[] { new RootSpec("SceneLoaderTip") }),
             new("sceneLoaderPPL", new[] { new RootSpec("SceneLoaderPPL") }),
-            // The village script (Villiage.ResultDailyStarCheck and PopupCashShop find it by its tag) and the
-            // village's buttons, each sending its methodName to the village script on a click, and the banners.
-            // Which button calls which method is set in the scene, which is not here: the pairs follow the
+            // The village script and the village's buttons, each sending its methodName to the village script on a
+            // click, and the banners. Villiage.ResultDailyStarCheck and PopupCashShop.RefreshQuestSlot find the
+            // object tagged VilliageScene and take both the village script and the quest button from it, so the two
+            // share it. Which button calls which method is set in the scene, which is not here: the pairs follow the
             // buttons' names (a guess); the plain VilliageButtons are named after the method they call.
             new("village", new[]
             {
-                new RootSpec("Villiage", "VilliageScene", null, ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild")),
-                new RootSpec("VilliageMerBtn", null, null, ("methodName", "GoMerShop")),
-                new RootSpec("VilliageInnBtn", null, null, ("methodName", "GoInn")),
-                new RootSpec("VilliageFriendBtn", null, null, ("methodName", "GoFriend")),
-                new RootSpec("VilliageAchieveBtn", null, null, ("methodName", "GoAchieve")),
-                new RootSpec("VilliageQuestBtn", null, null, ("methodName", "GoQuest")),
-                new RootSpec("VillageClsBtn", null, null, ("methodName", "GoColosseum")),
-                new RootSpec("VilliageBossRaidBtn", null, null, ("methodName", "GoBossRaid")),
+                new RootSpec("Villiage", "VilliageScene", null, new[] { "VilliageQuestBtn" },
+                    ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild"), ("methodName", "GoQuest")),
+                new RootSpec("VilliageMerBtn", null, null, null, ("methodName", "GoMerShop")),
+                new RootSpec("VilliageInnBtn", null, null, null, ("methodName", "GoInn")),
+                new RootSpec("VilliageFriendBtn", null, null, null, ("methodName", "GoFriend")),
+                new RootSpec("VilliageAchieveBtn", null, null, null, ("methodName", "GoAchieve")),
+                new RootSpec("VillageClsBtn", null, null, null, ("methodName", "GoColosseum")),
+                new RootSpec("VilliageBossRaidBtn", null, null, null, ("methodName", "GoBossRaid")),
                 new RootSpec("VillageStoneBtn"),
                 new RootSpec("BannerManager"),
-                new RootSpec("VilliageButton", null, "GoField", ("methodName", "GoField")),
-                new RootSpec("VilliageButton", null, "GoHeroSelect", ("methodName", "GoHeroSelect")),
-                new RootSpec("VilliageButton", null, "GoZenreroShop", ("methodName", "GoZenreroShop")),
-                new RootSpec("VilliageButton", null, "OpenMonBook", ("methodName", "OpenMonBook")),
-                new RootSpec("VilliageButton", null, "showOption", ("methodName", "showOption")),
-                new RootSpec("VilliageButton", null, "showStartPack", ("methodName", "showStartPack")),
+                new RootSpec("VilliageButton", null, "GoField", null, ("methodName", "GoField")),
+                new RootSpec("VilliageButton", null, "GoHeroSelect", null, ("methodName", "GoHeroSelect")),
+                new RootSpec("VilliageButton", null, "GoZenreroShop", null, ("methodName", "GoZenreroShop")),
+                new RootSpec("VilliageButton", null, "OpenMonBook", null, ("methodName", "OpenMonBook")),
+                new RootSpec("VilliageButton", null, "showOption", null, ("methodName", "showOption")),
+                new RootSpec("VilliageButton", null, "showStartPack", null, ("methodName", "showStartPack")),
             }),
             new("Field", new[] { new RootSpec("SELSALIX.Field") }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
@@ -135,12 +156,15 @@ namespace Player
             }
 
             // The scene's own objects first, so GameObject.Find finds them before any placeholder of the same name.
+            // (Objects kept from the last scene may bear the same names, so the parents are the ones made here.)
+            Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
             foreach (var (path, components) in Common)
             {
                 string[] parts = path.Split('/');
                 GameObject go = new GameObject(parts[parts.Length - 1]) { isPlaceholder = true };
+                made[path] = go;
                 if (parts.Length > 1)
-                    go.transform.parent = GameObject.Find(string.Join("/", parts.Take(parts.Length - 1))).transform;
+                    go.transform.parent = made[string.Join("/", parts.Take(parts.Length - 1))].transform;
                 foreach (string c in components)
                 {
                     Type t = FindType(c);
@@ -152,39 +176,54 @@ namespace Player
             // is in place before any Awake: first the references between the scene's scripts, then blank
             // placeholders for the rest, then the Inspector strings; then the objects wake.
             List<(RootSpec spec, Component script)> roots = new List<(RootSpec, Component)>();
+            List<Component> scripts = new List<Component>();
             foreach (RootSpec root in spec.Roots)
             {
-                Type t = FindType(root.Type);
-                if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t))
-                {
-                    Console.WriteLine("player: scene '" + name + "': script " + root.Type + " is missing from the build");
-                    continue;
-                }
+                Type t = ScriptType(name, root.Type);
+                if (t == null) continue;
                 GameObject go = new GameObject(root.Name ?? t.Name);
                 go.SetActive(false);
                 if (root.Tag != null) go.tag = root.Tag;
                 roots.Add((root, go.AddComponent(t)));
+                scripts.Add(roots[roots.Count - 1].script);
+                foreach (string other in root.With ?? new string[0])
+                {
+                    Type ot = ScriptType(name, other);
+                    if (ot != null) scripts.Add(go.AddComponent(ot));
+                }
             }
-            Component[] scripts = roots.Select(r => r.script).ToArray();
-            foreach (var (root, script) in roots)
+            for (int i = 0; i < roots.Count; i++)
             {
-                LinkSceneScripts(script, scripts);
-                Placeholders.Fill(script);
-                foreach (var (path, value) in root.Values) SetValue(script, path, value);
+                var (root, script) = roots[i];
+                Component[] own = scripts.Where(c => c.gameObject == script.gameObject).ToArray();
+                foreach (Component c in own) LinkSceneScripts(c, scripts);
+                foreach (Component c in own) Placeholders.Fill(c);
+                foreach (var (path, value) in root.Values) SetValue(own, path, value);
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
+                if (i == 0)
+                    foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(script, b, made[Common[Common.Length - 1].path].transform);
                 foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
-                    if (mb != script) LinkSceneScripts(mb, scripts);
+                    if (!own.Contains(mb)) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
             }
             foreach (var (_, script) in roots) script.gameObject.SetActive(true);
+        }
+
+        /// <summary>A root script's type, or null (said) when the script is not in the build.</summary>
+        static Type ScriptType(string scene, string typeName)
+        {
+            Type t = FindType(typeName);
+            if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) return t;
+            Console.WriteLine("player: scene '" + scene + "': script " + typeName + " is missing from the build");
+            return null;
         }
 
         const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>Points a script's empty serialized fields of a game type that one of the scene's scripts is, at
         /// that script (the one reference the scene can have given them), instead of a blank copy.</summary>
-        static void LinkSceneScripts(Component c, Component[] scripts)
+        static void LinkSceneScripts(Component c, List<Component> scripts)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(InstanceFields | BindingFlags.DeclaredOnly))
@@ -196,17 +235,42 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string: "field" on the script, or "field.member" on the component or object its
-        /// field holds.</summary>
-        static void SetValue(Component script, string path, string value)
+        /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
+        /// "field.member" on the component or object that field holds.</summary>
+        static void SetValue(Component[] scripts, string path, string value)
         {
             string[] parts = path.Split('.');
-            object target = script;
-            for (int i = 0; i < parts.Length - 1 && target != null; i++)
-                target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
-            FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
-            if (f != null && f.FieldType == typeof(string)) f.SetValue(target, value);
-            else Console.WriteLine("player: " + script.GetType().Name + " has no text field " + path);
+            foreach (Component script in scripts)
+            {
+                object target = script;
+                for (int i = 0; i < parts.Length - 1 && target != null; i++)
+                    target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
+                FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
+                if (f == null || f.FieldType != typeof(string)) continue;
+                f.SetValue(target, value);
+                return;
+            }
+            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no text field " + path);
+        }
+
+        static void AddButton(Component script, SceneButton b, Transform panel)
+        {
+            GameObject go;
+            if (b.Field != null)
+            {
+                object v = script.GetType().GetField(b.Field, InstanceFields)?.GetValue(script);
+                go = (v as GameObject) ?? (v as Component)?.gameObject;
+                if (go == null) { Console.WriteLine("player: " + script.GetType().Name + " has no object in " + b.Field); return; }
+            }
+            else
+            {
+                go = new GameObject(b.Function);
+                go.transform.parent = panel;
+            }
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = script.gameObject;
+            button.functionName = b.Function;
+            go.isPlaceholder = true;
         }
 
         static void AddFieldChild(Component script, FieldChild fc)
@@ -215,8 +279,15 @@ namespace Player
             object v = f?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
             if (parent == null || parent.Find(fc.Child) != null) return;
-            GameObject child = new GameObject(fc.Child) { isPlaceholder = true };
+            GameObject child = new GameObject(fc.Child);
             child.transform.parent = parent;
+            if (fc.Function != null)
+            {
+                UIButtonMessage button = child.AddComponent<UIButtonMessage>();
+                button.target = script.gameObject;
+                button.functionName = fc.Function;
+            }
+            child.isPlaceholder = true;
         }
     }
 }
