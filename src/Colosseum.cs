@@ -1,22 +1,15 @@
 using BELLETO;
-using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// The colosseum scene ("colosseum"): finds an opponent (the match popup shows their deck, and
-/// may search again or cancel for BP), or takes one from the ranking or the battle history
-/// (challenge, revenge), then goes to the battle placement as a colosseum battle, which CoreCls
+/// The colosseum scene ("colosseum"): takes an opponent from the ranking or the battle history
+/// (challenge, revenge) and goes to the battle placement as a colosseum battle, which CoreCls
 /// starts against GlobalPlacement.lastClsUserNo (6010) and which comes back here from the result
-/// screen.
+/// screen. The match popup (ClsMatchPopup) shows a found opponent's deck, may search again or
+/// cancel for BP.
 /// </summary>
 public class Colosseum : SceneManager
 {
-	/// <summary>
-	/// The command number is a GUESS: the code holds no match request; 6005 is the unused number
-	/// before the match cancel (6007, ClsMatchPopup) and the battle start (6010).
-	/// </summary>
-	private const int CMD_MATCH_USER = 6005;
-
 	/// <summary>The ranking row the boards instantiate (ClsLastRankBoard).</summary>
 	public GameObject prefabRankSlot;
 
@@ -32,67 +25,15 @@ public class Colosseum : SceneManager
 		FadeIn();
 	}
 
-	/// <summary>Opens the match popup and searches for an opponent.</summary>
-	private void OnMatch()
-	{
-		matchPopup.gameObject.SetActive(true);
-		StartCoroutine(matchPopup.RunWaitPopup(true));
-		Request_MatchUser(0);
-	}
-
 	/// <summary>
-	/// Asks the server for an opponent; type is 0 for a first search and 1 for a search again from
-	/// the match popup (ClsMatchPopup.RunReSeachDeckPopup), sent as the request's "type".
+	/// Asks for an opponent (type 1 from the match popup's search again,
+	/// ClsMatchPopup.RunReSeachDeckPopup). The code holds no command for the match itself, so no
+	/// opponent comes: the match popup is closed again.
 	/// </summary>
 	public void Request_MatchUser(int type)
 	{
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_MATCH_USER);
-		writer.WritePropertyName("type"); writer.Write(type);
-		writer.WriteObjectEnd();
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "ResultMatchUser", "ShowMessageRetry", true);
-	}
-
-	/// <summary>
-	/// The opponent's record (user_no, nick, bp, group, rank, mercenaries, tower) goes to the match
-	/// popup, which shows the deck and keeps the opponent as the next battle's target. 409 is the
-	/// colosseum-closed answer of the battle start (CoreCls).
-	/// </summary>
-	private void ResultMatchUser(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status != 200)
-		{
-			matchPopup.RunMatchPopupEnd(true);
-			if (status == 409)
-			{
-				Popup.Show(DataString.Get("CLS_NOT_OPENED"));
-				return;
-			}
-			if (status == 403)
-			{
-				Popup.Show(DataString.Get("CLS_MATCH_FAIL"));
-				return;
-			}
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " ResultMatchUser  " + status);
-			return;
-		}
-		if (((System.Collections.IDictionary)res.output["data"]).Contains("bp"))
-		{
-			GameInfo.Instance.mUserInfo.mBp = (int)res.output["data"]["bp"];
-		}
-		matchPopup.SetMatchDeckData(res.output["data"]["target"]);
-	}
-
-	/// <summary>Fights the opponent the match popup found.</summary>
-	private void OnMatchBattle()
-	{
-		GoBattle(GlobalPlacement.Instance().lastClsUserNo);
+		Debug.LogWarning("Colosseum: no match command is known (type " + type + ")");
+		matchPopup.RunMatchPopupEnd(true);
 	}
 
 	/// <summary>A ranking row's challenge button.</summary>

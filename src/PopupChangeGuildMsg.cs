@@ -1,24 +1,14 @@
-using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// The master's guild message editor. OK sends the new message; once the server takes it, it is
-/// written into the same GuildInfo and the popup closes (the member page redraws the message from
-/// guild.mMessage on closed).
+/// The master's guild message editor, opened with the current message. The member page redraws
+/// the message from guild.mMessage when it closes, so a change is written into the same GuildInfo.
 /// </summary>
 public class PopupChangeGuildMsg : PopupBase
 {
-	/// <summary>
-	/// The command number is a GUESS: the code holds none for this change; 50035 is an unused
-	/// number beside the message read (ECMD.GUILD_MESSAGE, itself a guess).
-	/// </summary>
-	private const int CMD_CHANGE_MESSAGE = 50035;
-
 	public UIInput inputMsg;
 
 	private GuildInfo guild;
-
-	private string sentMessage;
 
 	public static PopupChangeGuildMsg Show(GuildInfo guild)
 	{
@@ -36,7 +26,10 @@ public class PopupChangeGuildMsg : PopupBase
 		inputMsg.text = guild.mMessage;
 	}
 
-	/// <summary>A message with a bad word is refused before anything is sent.</summary>
+	/// <summary>
+	/// A message with a bad word is refused (the rule of the guild name, MakeGuildManager). The code
+	/// holds no command for the change itself, so nothing is sent and the popup stays open.
+	/// </summary>
 	private void OkClick()
 	{
 		if (isClosed)
@@ -53,32 +46,7 @@ public class PopupChangeGuildMsg : PopupBase
 			Popup.Show(DataString.Get("BAD_WORD"), Popup.Type.OK);
 			return;
 		}
-		sentMessage = msg;
-
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_CHANGE_MESSAGE);
-		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
-		writer.WritePropertyName("message"); writer.Write(msg);
-		writer.WriteObjectEnd();
-
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "resultChangeMessage", "ShowMessageRetry", true);
-	}
-
-	private void resultChangeMessage(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status != 200)
-		{
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " resultChangeMessage  " + status);
-			return;
-		}
-		guild.mMessage = sentMessage;
-		ClosePopup();
+		Debug.LogWarning("PopupChangeGuildMsg: no guild message change command is known");
 	}
 
 	private void CancelClick()

@@ -1,18 +1,11 @@
-using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// The master's guild password change: the new password twice, sent hashed as the guild was made
-/// with it (PopupChangePw.SetSha256).
+/// The master's guild password change: the new password twice. A guild password goes to the
+/// server hashed (PopupChangePw.SetSha256, as MakeGuildManager sends it).
 /// </summary>
 public class PopupChangeGuildPw : PopupBase
 {
-	/// <summary>
-	/// The command number is a GUESS: the code holds none for this change; 50045 is an unused
-	/// number after the guild creation (50040), which first sets the password.
-	/// </summary>
-	private const int CMD_CHANGE_PWD = 50045;
-
 	public UIInput inputPw;
 
 	public UIInput inputPwConfirm;
@@ -30,8 +23,9 @@ public class PopupChangeGuildPw : PopupBase
 	}
 
 	/// <summary>
-	/// 4 characters or more and the same text in both fields (the password rule of the register
-	/// scene), or nothing is sent.
+	/// A new password needs 4 characters or more and the same text in both fields (the password
+	/// rule of the register scene). The code holds no command for the change itself, so nothing is
+	/// sent and the popup stays open.
 	/// </summary>
 	private void OkClick()
 	{
@@ -45,30 +39,7 @@ public class PopupChangeGuildPw : PopupBase
 			Popup.Show(DataString.Get("PASSWORD_INPUT3"));
 			return;
 		}
-
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_CHANGE_PWD);
-		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
-		writer.WritePropertyName("pwd"); writer.Write(PopupChangePw.SetSha256(pw));
-		writer.WriteObjectEnd();
-
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "resultChangePwd", "ShowMessageRetry", true);
-	}
-
-	private void resultChangePwd(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status != 200)
-		{
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " resultChangePwd  " + status);
-			return;
-		}
-		ClosePopup();
+		Debug.LogWarning("PopupChangeGuildPw: no guild password change command is known (guild " + guild.No + ")");
 	}
 
 	private void CancelClick()

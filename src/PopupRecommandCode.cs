@@ -8,12 +8,6 @@ using UnityEngine;
 /// </summary>
 public class PopupRecommandCode : PopupBase
 {
-	/// <summary>
-	/// The command number is a GUESS: the code sends a friend's code only with the registration
-	/// (310); 385 is an unused number beside the own-code request (380).
-	/// </summary>
-	private const int CMD_INPUT_CODE = 385;
-
 	public UILabel txtMyCode;
 
 	public UIInput inputCode;
@@ -52,7 +46,11 @@ public class PopupRecommandCode : PopupBase
 		txtMyCode.text = (string)res.output["data"]["recommand_code"];
 	}
 
-	/// <summary>An empty or untouched field sends nothing.</summary>
+	/// <summary>
+	/// An empty or untouched field is ignored. The code sends a friend's code only with the
+	/// registration (310) and holds no command for it afterwards, so nothing is sent and the popup
+	/// stays open.
+	/// </summary>
 	private void OkClick()
 	{
 		if (isClosed)
@@ -64,33 +62,7 @@ public class PopupRecommandCode : PopupBase
 		{
 			return;
 		}
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_INPUT_CODE);
-		writer.WritePropertyName("recommand_code"); writer.Write(code);
-		writer.WriteObjectEnd();
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "ResultInputCode", "ShowMessageRetryIgnore", true);
-	}
-
-	/// <summary>408 is the register scene's answer to a code that is not valid.</summary>
-	private void ResultInputCode(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status == 408)
-		{
-			Popup.Show(DataString.Get("INVILID_RCMD_CODE"), Popup.Type.OK);
-			return;
-		}
-		if (status != 200)
-		{
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " ResultInputCode  " + status);
-			return;
-		}
-		ClosePopup();
+		Debug.LogWarning("PopupRecommandCode: no recommend code command is known");
 	}
 
 	private void CancelClick()

@@ -1,19 +1,12 @@
-using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// Sets the account password of a player who has none (Option.OnChagnePw), the password the
-/// register scene's "continue" login (305) checks: sent hashed (PopupChangePw.SetSha256). Once the
-/// server takes it, the player has a password.
+/// Sets the account password of a player who has none (Option.OnChagnePw): the password the
+/// register scene's "continue" login (305) checks, which goes to the server hashed
+/// (PopupChangePw.SetSha256).
 /// </summary>
 public class PopupSetPw : PopupBase
 {
-	/// <summary>
-	/// The command number is a GUESS: the code holds none for this; 340 is an unused number among
-	/// the options' account commands (325, 327, 330, 350).
-	/// </summary>
-	private const int CMD_SET_PW = 340;
-
 	public UIInput inputPw;
 
 	public UIInput inputPwConfirm;
@@ -30,8 +23,8 @@ public class PopupSetPw : PopupBase
 	}
 
 	/// <summary>
-	/// 4 characters or more and the same text in both fields (the register scene's rule), or
-	/// nothing is sent.
+	/// A password needs 4 characters or more and the same text in both fields (the register scene's
+	/// rule). The code holds no command for setting it, so nothing is sent and the popup stays open.
 	/// </summary>
 	private void OkClick()
 	{
@@ -45,32 +38,7 @@ public class PopupSetPw : PopupBase
 			Popup.Show(DataString.Get("PASSWORD_INPUT3"));
 			return;
 		}
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_SET_PW);
-		writer.WritePropertyName("user_pw"); writer.Write(PopupChangePw.SetSha256(pw));
-		writer.WriteObjectEnd();
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "ResultSetPw", "ShowMessageRetryIgnore", true);
-	}
-
-	private void ResultSetPw(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status != 200)
-		{
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " ResultSetPw  " + status);
-			return;
-		}
-		GameInfo.Instance.mUserInfo.hasPassWord = true;
-		ClosePopup();
-		if (clickOk != null)
-		{
-			clickOk();
-		}
+		Debug.LogWarning("PopupSetPw: no password set command is known");
 	}
 
 	private void CancelClick()

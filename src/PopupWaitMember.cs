@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -8,18 +7,14 @@ using UnityEngine;
 /// </summary>
 public class PopupWaitMember : PopupBase
 {
-	/// <summary>
-	/// The command number is a GUESS: the code holds none for the request list; 50075 is the
-	/// unused number before accept (50080) and reject (50090).
-	/// </summary>
-	private const int CMD_WAIT_MEMBER_LIST = 50075;
-
 	public UIGrid memberList;
-
-	public GameObject prefMemberSlot;
 
 	public GuildInfo guild;
 
+	/// <summary>
+	/// The code holds no command for the request list, so the popup opens with no rows; the
+	/// guild's waiting count (awaitCount) comes with the guild info.
+	/// </summary>
 	public static PopupWaitMember Show(GuildInfo guild)
 	{
 		GameObject root = GameObject.Find("Camera");
@@ -27,63 +22,8 @@ public class PopupWaitMember : PopupBase
 		PopupWaitMember popup = go.GetComponent<PopupWaitMember>();
 		popup.guild = guild;
 		popup.SetBase(popup);
-		popup.getWaitMemberList();
+		Debug.LogWarning("PopupWaitMember: no join request list command is known (" + guild.awaitCount + " waiting)");
 		return popup;
-	}
-
-	private void getWaitMemberList()
-	{
-		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_WAIT_MEMBER_LIST);
-		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
-		writer.WriteObjectEnd();
-
-		ScreenLock.Instance.Lock();
-		Connector.Instance.Query(writer.ToString(), gameObject, "resultWaitMemberList", "ShowMessageRetry", true);
-	}
-
-	/// <summary>
-	/// Each request row is read as the member list reads a member (GuildMemberPage): the user's
-	/// current hero, nickname, level and limit breaks. The list's name in the reply is a guess
-	/// ("wait_member_list").
-	/// </summary>
-	private void resultWaitMemberList(Result res)
-	{
-		ScreenLock.Instance.UnLock();
-		int status = (int)res.output["status"];
-		if (status != 200)
-		{
-			if (NetErrorManager.CheckCommonError(status))
-			{
-				return;
-			}
-			Popup.Show(DataString.Get("NET_ERROR") + " resultWaitMemberList  " + status);
-			return;
-		}
-
-		foreach (Transform child in memberList.transform)
-		{
-			Destroy(child.gameObject);
-		}
-		memberList.transform.DetachChildren();
-
-		JsonData list = res.output["data"]["wait_member_list"];
-		for (int i = 0; i < list.Count; ++i)
-		{
-			DataFormHero form = GameData.Instance.mHeros.GetHero((int)list[i]["hero_info_no"]);
-			HeroInfo member = new HeroInfo((int)list[i]["hero_no"], form);
-			member.mUserNo = (int)list[i]["user_no"];
-			member.friendNick = (string)list[i]["nick_name"];
-			member.mLevel = (int)list[i]["hero_level"];
-			member.limitBreakCount = (int)list[i]["limit_break_cnt"];
-
-			GameObject obj = NGUITools.AddChild(memberList.gameObject, prefMemberSlot);
-			WaitMemberSlot slot = obj.GetComponent<WaitMemberSlot>();
-			slot.main = this;
-			slot.SetData(member);
-		}
-		// The server's count replaces the one the guild info gave.
-		guild.awaitCount = list.Count;
-		memberList.repositionNow = true;
 	}
 
 	/// <summary>Drops an answered request; detached at once so the grid lays out the rest.</summary>
