@@ -39,10 +39,12 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj, bool allowAssets) { DestroyImmediate(obj); }
         internal virtual void DestroyNow() { destroyed = true; }
 
+        /// <summary>Keeps the object (and its children) through scene loads. An object inside a hierarchy that is
+        /// unloaded leaves it for the top level and survives alone; its old parents are not kept.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            if (go != null) go.keepOnLoad = true;
             else if (!ReferenceEquals(target, null)) target.keepOnLoad = true;
         }
 

@@ -112,6 +112,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelLoadKeepsOnlyWhatDontDestroyOnLoadMarks()
+        {
+            PlayerLoop.Reset();
+            GameObject uiRoot = new GameObject("UI Root");
+            GameObject fader = new GameObject("fader");
+            fader.transform.parent = uiRoot.transform;
+            UnityEngine.Object.DontDestroyOnLoad(fader);
+            GameObject manager = new GameObject("Manager");
+            UnityEngine.Object.DontDestroyOnLoad(manager);
+            string loaded = null;
+            PlayerLoop.sceneLoader = name => loaded = name;
+
+            Application.LoadLevel("intro");
+            Assert.Null(loaded); // at the end of the frame
+            Frames(1);
+            Assert.Equal("intro", loaded);
+            Assert.Equal("intro", Application.loadedLevelName);
+            Assert.True(uiRoot == null);
+            Assert.Null(fader.transform.parent);
+            Assert.Same(fader, GameObject.Find("fader"));
+            Assert.Same(manager, GameObject.Find("Manager"));
+            PlayerLoop.sceneLoader = null;
+        }
+
+        [Fact]
         public void PlayerPrefsAreKeptInTheDataFolderFile()
         {
             string dir = Path.Combine(Path.GetTempPath(), "prefs-test-" + Guid.NewGuid().ToString("N"));
