@@ -39,6 +39,8 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj, bool allowAssets) { DestroyImmediate(obj); }
         internal virtual void DestroyNow() { destroyed = true; }
 
+        /// <summary>Keeps the object (and its children) through scene loads. An object inside a hierarchy that is
+        /// unloaded leaves it for the top level and survives alone; its old parents are not kept.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
