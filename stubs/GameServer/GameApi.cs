@@ -10,7 +10,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-    public sealed class GameApi
+    public sealed partial class GameApi
     {
         public const string ApiPath = "/api";
         public const string BossRaidPath = "/bossraid";
@@ -73,7 +73,23 @@ namespace GameServer
                 [100035] = (rec, req) => Answer(NotPaid),
                 [100040] = (rec, req) => Answer(NotPaid),
             };
+            _bossRaidCommands = new System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>>();
+            // Each screen group adds its commands in a file of its own (GameApi.<group>.cs).
+            AddHeroCommands();
+            AddShopCommands();
+            AddSocialCommands();
+            AddBattleCommands();
+            AddArenaCommands();
         }
+
+        partial void AddHeroCommands();
+        partial void AddShopCommands();
+        partial void AddSocialCommands();
+        partial void AddBattleCommands();
+        partial void AddArenaCommands();
+
+        /// <summary>The boss-raid API's commands of a logged-in player, by number.</summary>
+        readonly System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>> _bossRaidCommands;
 
         /// <summary>The commands of a logged-in player, by number.</summary>
         readonly System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>> _playerCommands;
@@ -149,6 +165,15 @@ namespace GameServer
             try { req = JsonNode.Parse(input); }
             catch (Exception) { return Answer(400); }
             int cmd = Int(req, "cmd", -1);
+            lock (_users.Lock)
+            {
+                if (_bossRaidCommands.TryGetValue(cmd, out var handler))
+                {
+                    var rec = _users.Get(Str(req, "kakao_id"));
+                    if (rec == null) return Answer(404);
+                    return handler(rec, req);
+                }
+            }
             if (cmd == 30010) return Answer(402);
             Console.Error.WriteLine("[GameServer] unknown boss-raid command " + cmd);
             return Answer(UnknownCommand);

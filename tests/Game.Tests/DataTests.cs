@@ -9,6 +9,7 @@ namespace Game.Tests
 {
     // The data layer as the game joins it: the sample tables packed as the download host packs them, read by
     // GameData through DBReaderManager; the Connector's AES text; the obfuscated numbers.
+    [Collection("Engine")]
     public partial class DataTests : IDisposable
     {
         readonly string _data = Path.Combine(Path.GetTempPath(), "datatests-" + Guid.NewGuid().ToString("N"));
