@@ -78,14 +78,18 @@ namespace GameServer
             AddHeroCommands();
             AddShopCommands();
             AddSocialCommands();
+            AddFriendGuildCommands();
             AddBattleCommands();
+            AddStoneTutorialCommands();
             AddArenaCommands();
         }
 
         partial void AddHeroCommands();
         partial void AddShopCommands();
         partial void AddSocialCommands();
+        partial void AddFriendGuildCommands();
         partial void AddBattleCommands();
+        partial void AddStoneTutorialCommands();
         partial void AddArenaCommands();
 
         /// <summary>The boss-raid API's commands of a logged-in player, by number.</summary>
