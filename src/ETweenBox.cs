@@ -70,6 +70,8 @@ public class ETweenBox : MonoBehaviour
 			tween.Reset();
 			tween.Play(true);
 		}
+		// The tweens move from the next frame on: the sequence never ends in the frame it started.
+		yield return null;
 
 		bool running = true;
 		while (running)

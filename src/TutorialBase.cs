@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The help pages of a scene (the "?" tutorial): Show(sceneKey) opens that scene's tutorial
 /// prefab, whose TutorialContent pages show one after another; a tap or the back key turns the
-/// page, and after the last one the window closes and onCompleteTutorial runs.
+/// page, and after the last one (or at once, for a window without pages) the window closes and
+/// onCompleteTutorial runs.
 /// </summary>
 public class TutorialBase : MonoBehaviour
 {
@@ -40,15 +41,6 @@ public class TutorialBase : MonoBehaviour
 			{
 				_pages[i].Off();
 			}
-		}
-	}
-
-	/// <summary>A tutorial without pages closes at once (after its caller set onCompleteTutorial).</summary>
-	private void Start()
-	{
-		if (_pages == null || _pages.Length == 0)
-		{
-			Close();
 		}
 	}
 

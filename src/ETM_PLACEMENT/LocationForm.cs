@@ -343,11 +343,11 @@ namespace ETM_PLACEMENT
 		
 		/// <summary>
 		/// Mark 1 for the stage's first battle type, -1 for its second, no change otherwise; 0 when
-		/// friend use is off.
+		/// friend use is off or no stage is chosen (the stone game).
 		/// </summary>
 		private void MakeStageAttibute(AvatarBone avatar, int battleType)
 		{
-			if(!GlobalPlacement.Instance().CheckFriendUse())
+			if(!GlobalPlacement.Instance().CheckFriendUse() || GlobalStageSetting.Instance().GetStage() == null)
 			{
 				avatar.SetStatUpMark(0);
 				return;

@@ -15,13 +15,16 @@ namespace Player
     sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
-    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector strings the
+    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector values the
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
     /// one of its fields holds).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
     /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
-    /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
-    sealed record FieldChild(string Type, string Field, string Child, string Function = null);
+    /// button (UIButtonMessage) that sends it to the root script on a click; with a script, that script on it (its
+    /// references filled as a placeholder's, its Inspector values set, and, with Replaces, put in that field of the
+    /// parent's script instead of the blank object there).</summary>
+    sealed record FieldChild(string Type, string Field, string Child, string Function = null, string Script = null,
+        string Replaces = null, params (string path, string value)[] Values);
 
     /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
     /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
@@ -75,7 +78,7 @@ namespace Player
             {
                 new RootSpec("Villiage", "VilliageScene", null, new[] { "VilliageQuestBtn" },
                     ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild"), ("methodName", "GoQuest")),
-                new RootSpec("VilliageMerBtn", null, null, null, ("methodName", "GoMerShop")),
+                new RootSpec("VilliageMerBtn", null, "vbutton Button_mershop", null, ("methodName", "GoMerShop")),
                 new RootSpec("VilliageInnBtn", null, null, null, ("methodName", "GoInn")),
                 new RootSpec("VilliageFriendBtn", null, null, null, ("methodName", "GoFriend")),
                 new RootSpec("VilliageAchieveBtn", null, null, null, ("methodName", "GoAchieve")),
@@ -85,8 +88,9 @@ namespace Player
                 new RootSpec("BannerManager"),
                 // The top bar: AP, gold, stars and honour of the user, redrawn each frame.
                 new RootSpec("GlobalInfoWindow"),
-                new RootSpec("VilliageButton", null, "GoField", null, ("methodName", "GoField")),
-                new RootSpec("VilliageButton", null, "GoHeroSelect", null, ("methodName", "GoHeroSelect")),
+                // The field, hero and recruit buttons bear the names the action tutorial raises them by (ATDataMaker_ZQ).
+                new RootSpec("VilliageButton", null, "AT_battle", null, ("methodName", "GoField")),
+                new RootSpec("VilliageButton", null, "AT_button_Hero", null, ("methodName", "GoHeroSelect")),
                 new RootSpec("VilliageButton", null, "GoZenreroShop", null, ("methodName", "GoZenreroShop")),
                 new RootSpec("VilliageButton", null, "OpenMonBook", null, ("methodName", "OpenMonBook")),
                 new RootSpec("VilliageButton", null, "showOption", null, ("methodName", "showOption")),
@@ -94,13 +98,24 @@ namespace Player
             }),
             new("Field", new[] { new RootSpec("SELSALIX.Field") }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
-            new("battlePlacement", new[] { new RootSpec("ETM_PLACEMENT.BattlePlacement"), new RootSpec("ETM_PLACEMENT.ButtonDone") }),
+            // Each of the five placement groups holds its six cells (LocationForm, column i 0-2, row j 0-1); the
+            // group's leader cell (readerLoc) is one of them (a guess: the front middle one).
+            new("battlePlacement", new[] { new RootSpec("BattlePlacement"), new RootSpec("ETM_PLACEMENT.ButtonDone") },
+                Enumerable.Range(0, 30).Select(n => new FieldChild("BattlePlacement", "locGroup" + n / 6, "loc" + n % 6 % 3 + n % 6 / 3,
+                    null, "ETM_PLACEMENT.LocationForm", n % 6 == 4 ? "readerLoc" : null, ("i", (n % 6 % 3).ToString()), ("j", (n % 6 / 3).ToString()))).ToArray()),
             new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") }),
             new("battleMain", new[] { new RootSpec("BattleMain") }),
             // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
             // CutSceneManager sets in its Awake.
             new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager") }),
-            new("stone", new[] { new RootSpec("StoneManager") }),
+            // The stone game: its pause window, hidden until the pause button shows it; its effects: the intro box
+            // (chapterStone), the particles the code plays by index, and the animations of the stone's end (shine, shine
+            // background, clear), each a tween box.
+            new("stone", new[]
+            {
+                new RootSpec("StoneManager", null, null, null, ("pausePopup", "inactive")),
+                new RootSpec("ScreenEffectManager", null, null, null, ("dusts", "3"), ("stone_piece", "2")),
+            }, new[] { "shineAni", "shineBGAni", "stoneClearAni" }.Select(f => new FieldChild("ScreenEffectManager", f, "tween", null, "TweenAlpha")).ToArray()),
             new("heroSelect", new[] { new RootSpec("ELROVIO.HeroSelect") }),
             new("inn", new[] { new RootSpec("SYVEVIO.Inn") }),
             new("MerShop", new[] { new RootSpec("CYTENEX.MerShop") }),
@@ -208,6 +223,7 @@ namespace Player
                 foreach (MonoBehaviour mb in script.GetComponentsInChildren<MonoBehaviour>(true))
                     if (!own.Contains(mb)) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
+                script.gameObject.hasAllScripts = true;
             }
             foreach (var (_, script) in roots) script.gameObject.SetActive(true);
         }
@@ -237,7 +253,7 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
+        /// <summary>Sets an Inspector string, number or array size, or hides an object ("inactive"): "field" on the first of the object's scripts that has it, or
         /// "field.member" on the component or object that field holds.</summary>
         static void SetValue(Component[] scripts, string path, string value)
         {
@@ -248,11 +264,26 @@ namespace Player
                 for (int i = 0; i < parts.Length - 1 && target != null; i++)
                     target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
                 FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
-                if (f == null || f.FieldType != typeof(string)) continue;
-                f.SetValue(target, value);
+                if (f != null && value == "inactive" && (f.GetValue(target) is GameObject || f.GetValue(target) is Component))
+                {
+                    // an object the scene holds hidden until the code shows it
+                    ((f.GetValue(target) as GameObject) ?? ((Component)f.GetValue(target)).gameObject).SetActive(false);
+                    return;
+                }
+                if (f != null && f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()))
+                {
+                    // an array's size: as many blank objects as the scene gave it
+                    Array slots = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(value));
+                    for (int i = 0; i < slots.Length; i++)
+                        slots.SetValue(Placeholders.Make(f.FieldType.GetElementType(), f.Name + i, ((Component)target).transform), i);
+                    f.SetValue(target, slots);
+                    return;
+                }
+                if (f == null || (f.FieldType != typeof(string) && f.FieldType != typeof(int))) continue;
+                f.SetValue(target, f.FieldType == typeof(int) ? int.Parse(value) : value);
                 return;
             }
-            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no text field " + path);
+            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no such field " + path);
         }
 
         static void AddButton(Component script, SceneButton b, Transform panel)
@@ -288,6 +319,20 @@ namespace Player
                 UIButtonMessage button = child.AddComponent<UIButtonMessage>();
                 button.target = script.gameObject;
                 button.functionName = fc.Function;
+            }
+            Type st = fc.Script == null ? null : FindType(fc.Script);
+            if (st != null)
+            {
+                Component c = child.AddComponent(st);
+                Placeholders.Fill(c);
+                foreach (var (path, value) in fc.Values) SetValue(new[] { c }, path, value);
+                foreach (Component owner in parent.gameObject.GetComponents<Component>())
+                {
+                    FieldInfo rf = fc.Replaces == null ? null : owner.GetType().GetField(fc.Replaces, InstanceFields);
+                    if (rf == null || !rf.FieldType.IsInstanceOfType(c)) continue;
+                    (rf.GetValue(owner) as Component)?.gameObject.SetActive(false);
+                    rf.SetValue(owner, c);
+                }
             }
             child.isPlaceholder = true;
         }

@@ -109,6 +109,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A script of the game's own (not the engine's, not a kit's).</summary>
+        public static bool IsGameScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly && !Cloning.IsKit(t.Assembly); }
+
         static readonly Dictionary<Type, Type> componentFor = new Dictionary<Type, Type>();
 
         /// <summary>The component a placeholder gets when asked for a type it lacks: the type itself when it is a

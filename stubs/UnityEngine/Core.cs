@@ -102,6 +102,9 @@ namespace UnityEngine
         public int layer;
         /// <summary>True for the blank objects the engine makes where a missing scene or prefab would have given one.</summary>
         public bool isPlaceholder;
+        /// <summary>True for a scene's root object, which the scene table made with its scripts: asked for a game
+        /// script it lacks, it has none (a widget it lacks is added, as on any placeholder).</summary>
+        public bool hasAllScripts;
         /// <summary>True for a prefab asset (loaded from Resources or referenced as a prefab): not in the scene, never awake.</summary>
         public bool isAsset { get; private set; }
 
@@ -195,7 +198,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null) return AddComponent(made); }
+            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null && !(hasAllScripts && Placeholders.IsGameScript(made))) return AddComponent(made); }
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

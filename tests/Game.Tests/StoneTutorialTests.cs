@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The stone mini-game and the tutorials as a user plays them through the player.
+    public class StoneTutorialTests : IDisposable
+    {
+        readonly List<string> _folders = new List<string>();
+
+        public void Dispose()
+        {
+            foreach (string f in _folders) PlayerRun.Delete(f);
+        }
+
+        string SignedUp()
+        {
+            string data = PlayerRun.SignedUp("player1:Alice");
+            _folders.Add(data);
+            return data;
+        }
+
+        /// <summary>A player past the action tutorial (it ends for good at hero level 5) with stone joins left.</summary>
+        string StonePlayer(int joins)
+        {
+            string data = SignedUp();
+            PlayerRun.EditRecord(data, rec =>
+            {
+                rec["stone"] = new JsonObject { ["join_count"] = joins, ["max_count"] = 3 };
+                rec["heroes"][0]["level"] = 5;
+            });
+            return data;
+        }
+
+        static int ItemCount(JsonObject rec, int itemInfoNo) =>
+            ((JsonArray)rec["items"]).Where(i => (int)i["item_info_no"] == itemInfoNo).Select(i => (int)i["item_cnt"]).Sum();
+
+        /// <summary>The action tutorial's progress the game keeps in its PlayerPrefs file: the step plus one.</summary>
+        static int TutorialStep(string data) =>
+            int.Parse((string)JsonNode.Parse(File.ReadAllText(Path.Combine(data, "playerprefs.json")))["g11_"][1]);
+
+        static void SetTutorialStep(string data, int saved)
+        {
+            string file = Path.Combine(data, "playerprefs.json");
+            JsonObject prefs = (JsonObject)JsonNode.Parse(File.ReadAllText(file));
+            prefs["g11_"] = new JsonArray("i", saved.ToString());
+            File.WriteAllText(file, prefs.ToJsonString());
+        }
+
+        [Fact]
+        public void ActionTutorialFirstStepLeadsFromTheVillageToTheFieldAndIsKept()
+        {
+            string data = SignedUp();
+            Assert.Equal(1, TutorialStep(data));
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; show; click OnTouch; wait 3; click OnTouch; wait 1; show; " +
+                "click AT_battle; wait 10");
+            string village = log.Substring(log.IndexOf("scene: village")).Split("scene: sceneLoader")[0];
+            Assert.Contains("txt  \"There you are! You were almost late\\nto your first mission!\"", village);
+            // the second text raises the field button into the tutorial's window
+            Assert.Contains("txt  \"Let’s quickly move to the battlefield!\"", village);
+            Assert.Contains("      AT_battle", village);
+            Assert.DoesNotContain("Exception: System.NullReferenceException: Object reference not set to an instance of an object.\n   at FENVALIO", log.Replace("\r", ""));
+            Assert.Contains("scene: Field", log);
+            Assert.Equal(2, TutorialStep(data));
+        }
+
+        [Fact]
+        public void ActionTutorialHeroStepSkipsTheStepsWhoseItemsAreMissingAndGoesOnToTheRecruitStep()
+        {
+            string data = SignedUp();
+            SetTutorialStep(data, 5);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; show; click OnTouch; wait 3; click OnTouch; wait 1; " +
+                "click AT_button_Hero; wait 15; show");
+            Assert.Contains("txt  \"Now let’s learn how to \\nstrengthen the hero.\"", log);
+            Assert.Contains("scene: heroSelect", log);
+            // the hero's card, the merc level-up and the evolve steps need items and mercs the player lacks: skipped
+            string back = log.Substring(log.IndexOf("scene: heroSelect"));
+            Assert.Contains("scene: village", back);
+            Assert.Contains("txt  \"Now, let's go to Merc Recruit and get\\nsomething better than a puny Slime.", back);
+            Assert.Equal(10, TutorialStep(data));
+        }
+
+        [Fact]
+        public void VillageHelpTutorialOpensFromItsButtonAndClosesOnATap()
+        {
+            string data = StonePlayer(0);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; click OnTutorialClick; wait 1; show; " +
+                "click tutorial_village(Clone); wait 1; show");
+            string[] shows = log.Split("[village]");
+            Assert.Contains("tutorial_village(Clone)", shows[shows.Length - 2]);
+            Assert.DoesNotContain("tutorial_village(Clone)", shows[shows.Length - 1]);
+        }
+
+        [Fact]
+        public void StoneGamePlaysToItsEndCollectingPouchesAndGoesBackToTheVillage()
+        {
+            string data = StonePlayer(2);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; click GoStone; wait 10; click ButtonDone; wait 9; " +
+                "click prefabStoneItem(Clone); click prefabStoneItem(Clone); wait 20; show; click CompleteInpuItem; wait 10; show");
+            Assert.Contains("scene: stone", log);
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battlePlacement")).Split("scene: village")[0]);
+            // the stone broke (its last sprite) and the reward popup shows the two pouches picked and the one given
+            Assert.Contains("stone_sprite  <stone5>", log);
+            Assert.Contains("countLabel  \"2\"\n        nameLabel  \"Stone\"", log.Replace("\r", ""));
+            Assert.Contains("countLabel  \"1\"\n        nameLabel  \"Potion\"", log.Replace("\r", ""));
+            string village = log.Substring(log.LastIndexOf("scene: village"));
+            Assert.Contains("joinLabel  \"1 / 3\"", village);
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(1, (int)rec["stone"]["join_count"]);
+            Assert.Equal(2, ItemCount(rec, 3));
+            Assert.Equal(1, ItemCount(rec, 1));
+        }
+
+        [Fact]
+        public void StoneGamePausedAndGivenUpEndsInTheVillage()
+        {
+            string data = StonePlayer(2);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; click GoStone; wait 10; click ButtonDone; wait 4; " +
+                "click ClickPauseButton; wait 1; click OnSound; show; click OnExitHanddler; wait 1; show; click OkClick; wait 5; show");
+            Assert.Contains("btnSnd  <ui_lskill_btn_setoff>", log);
+            Assert.Contains("txt  \"BATTLE_GIVEUP\"", log);
+            string village = log.Substring(log.LastIndexOf("scene: village"));
+            Assert.Contains("joinLabel  \"1 / 3\"", village);
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(1, (int)rec["stone"]["join_count"]);
+            Assert.Null(rec["stone"]["gem_mine_log_no"]);
+            Assert.Equal(0, ItemCount(rec, 3));
+        }
+
+        [Fact]
+        public void StoneButtonWithoutJoinsShowsItsPopupAndStaysInTheVillage()
+        {
+            string data = StonePlayer(0);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; click GoStone; wait 2; show");
+            Assert.Contains("\"DONT_JOIN_STONE\"", log);
+            Assert.DoesNotContain("scene: battlePlacement", log);
+            Assert.Equal(0, (int)PlayerRun.Record(data)["stone"]["join_count"]);
+        }
+    }
+}
