@@ -70,7 +70,7 @@ namespace GameServer
             var tables = new SampleTables(_cdnFolder);
             _download = new Download(tables);
             _api = new GameApi(new UserStore(_dataFolder), tables);
-            _chat = new ChatRoom();
+            _chat = new ChatRoom(_dataFolder);
 
             _listener = new TcpListener(IPAddress.Loopback, 0);
             _listener.Start();

@@ -91,6 +91,8 @@ namespace Player
                 new RootSpec("VilliageButton", null, "OpenMonBook", null, ("methodName", "OpenMonBook")),
                 new RootSpec("VilliageButton", null, "showOption", null, ("methodName", "showOption")),
                 new RootSpec("VilliageButton", null, "showStartPack", null, ("methodName", "showStartPack")),
+                // The chat's top line (Chat.FindChatOutput finds it by name): the last chat line shown in the village.
+                new RootSpec("UILabel", null, "chat_Label"),
             }),
             new("Field", new[] { new RootSpec("SELSALIX.Field") }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
@@ -106,12 +108,14 @@ namespace Player
             new("MerShop", new[] { new RootSpec("CYTENEX.MerShop") }),
             new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }),
             new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop") }),
-            new("message", new[] { new RootSpec("Message") }),
+            // The mailbox, achievement and quest scenes have the top bar (GlobalInfoWindow.Start names them): its chat
+            // button, and its back button to the village, the one scene they are entered from.
+            new("message", new[] { new RootSpec("Message"), new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) }),
             // Achieve.Start takes the sprite of the Google button's child "Background".
-            new("achieve", new[] { new RootSpec("ETM_ACHIEVE.Achieve") },
+            new("achieve", new[] { new RootSpec("ETM_ACHIEVE.Achieve"), new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) },
                 new[] { new FieldChild("ETM_ACHIEVE.Achieve", "_btnGoogleAchieve", "Background") }),
             // PopupCashShop.RefreshQuestSlot finds the quest script by this tag.
-            new("quest", new[] { new RootSpec("VELTATO.Quest", "QuestScene") }),
+            new("quest", new[] { new RootSpec("VELTATO.Quest", "QuestScene"), new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) }),
             new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend") }),
             new("guild", new[] { new RootSpec("GuildManager") }),
             new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),

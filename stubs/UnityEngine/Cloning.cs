@@ -163,6 +163,9 @@ namespace UnityEngine
             if (t.IsAbstract || t.IsInterface) return null;
             bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || (parent != null && parent.gameObject.isAsset);
             GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
+            // the children of a grid (NGUI's UIGrid, UITable) are its cells: a blank object a script on it refers to stands beside it
+            if (parent != null && parent.parent != null && parent.gameObject.components.Any(k => k.GetType().Name == "UIGrid" || k.GetType().Name == "UITable"))
+                parent = parent.parent;
             if (parent != null && !prefab) go.transform.SetParentRaw(parent);
             // the component added to the blank object gets its own references filled too (a component added to a
             // placeholder), but the objects made for those are the last level
