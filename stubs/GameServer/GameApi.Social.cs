@@ -28,8 +28,7 @@ namespace GameServer
             _playerCommands[7050] = (rec, req) => EventMail(rec);
             // achievements and quests (AchieveSlot, QuestSlot)
             _playerCommands[8020] = (rec, req) => CompleteAchieve(rec, Int(req, "achieve_info_no"));
-            // daily quests (Quest, QuestSlot, DailyQuestReward); 9000 also answers the loading chain. These (and 7005,
-            // 7050, 100050) replace the start path's answers of an empty mailbox, no daily quests and no daily star.
+            // daily quests (Quest, QuestSlot, DailyQuestReward); 9000 also answers the loading chain
             _playerCommands[9000] = (rec, req) => DailyQuestInfo(rec);
             _playerCommands[9010] = (rec, req) => DailyQuestComplete(rec, Int(req, "daily_quest_info_no"));
             _playerCommands[9020] = (rec, req) => DailyQuestReset(rec, Int(req, "daily_quest_info_no"));

@@ -55,12 +55,8 @@ namespace GameServer
                 [700] = (rec, req) => MonBook(rec),
                 [3005] = (rec, req) => Ok(new JsonObject { ["stages"] = Copy(Arr(rec, "clear_stages")) }),
                 [100045] = (rec, req) => Ok(new JsonObject { ["products"] = new JsonArray() }), // no daily-star products on sale
-                [9000] = (rec, req) => DailyQuest(rec),
                 [3500] = (rec, req) => Ok(new JsonObject { ["products"] = new JsonArray() }),   // no shop products on sale
                 [360] = (rec, req) => Answer(402),   // no daily event: the client's own "nothing to show" answer
-                [100050] = (rec, req) => DailyStarCheck(),
-                [7005] = (rec, req) => Ok(new JsonObject { ["is_new"] = 0 }),                   // no mail
-                [7050] = (rec, req) => Ok(new JsonObject { ["list"] = new JsonArray(), ["items"] = new JsonArray() }),
                 [5015] = (rec, req) => Ok(new JsonObject { ["count"] = 0, ["list"] = new JsonArray() }), // no invitations
                 [9050] = (rec, req) => Stone(rec),
                 [10000] = (rec, req) => Ok(new JsonObject { ["list"] = new JsonArray() }),      // no banners
@@ -378,37 +374,7 @@ namespace GameServer
             return Ok(new JsonObject { ["monsters"] = monsters, ["groups"] = groups });
         }
 
-        /// <summary>cmd 9000 (LoadingManager.ResultDailyQuestInfo): the record's token counts; no daily
-        /// quests are set by the stand-in.</summary>
-        static string DailyQuest(JsonObject rec)
-        {
-            var dq = (JsonObject)rec["daily_quest"];
-            return Ok(new JsonObject
-            {
-                ["daily_Token"] = (int)dq["daily_Token"],
-                ["daily_token_max"] = (int)dq["daily_token_max"],
-                ["reward_item_info_no"] = (int)dq["reward_item_info_no"],
-                ["daily_token_reward_cnt"] = (int)dq["daily_token_reward_cnt"],
-                ["dailyQuest"] = new JsonArray(),
-            });
-        }
-
         // ---- village polls ----------------------------------------------------------------
-
-        /// <summary>cmd 100050 (Villiage.ResultDailyStarCheck): no daily star bought, so nothing is paid
-        /// in instalments and nothing is to receive.</summary>
-        static string DailyStarCheck()
-        {
-            return Ok(new JsonObject
-            {
-                ["payment_in_instalment_no"] = 0,
-                ["payment_star"] = 0,
-                ["rest_star"] = 0,
-                ["day_count"] = 0,
-                ["rest_day"] = 0,
-                ["isreceive"] = 0,
-            });
-        }
 
         /// <summary>cmd 9050 (VillageStoneBtn.ResultStoneStatus).</summary>
         static string Stone(JsonObject rec)
