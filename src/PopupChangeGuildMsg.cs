@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// The master's guild message editor, opened with the current message. The member page redraws
@@ -28,7 +29,7 @@ public class PopupChangeGuildMsg : PopupBase
 
 	/// <summary>
 	/// A message with a bad word is refused (the rule of the guild name, MakeGuildManager). The code
-	/// holds no command for the change itself, so nothing is sent and the popup stays open.
+	/// holds no command for the change itself: it is sent as ECMD.GUILD_MESSAGE_CHANGE (chosen there).
 	/// </summary>
 	private void OkClick()
 	{
@@ -46,7 +47,29 @@ public class PopupChangeGuildMsg : PopupBase
 			Popup.Show(DataString.Get("BAD_WORD"), Popup.Type.OK);
 			return;
 		}
-		Debug.LogWarning("PopupChangeGuildMsg: no guild message change command is known");
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter((int)ECMD.GUILD_MESSAGE_CHANGE);
+		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
+		writer.WritePropertyName("message"); writer.Write(msg);
+		writer.WriteObjectEnd();
+		ScreenLock.Instance.Lock();
+		Connector.Instance.Query(writer.ToString(), gameObject, "resultChangeMessage", "ShowMessageRetry", true);
+	}
+
+	private void resultChangeMessage(Result res)
+	{
+		ScreenLock.Instance.UnLock();
+		int status = (int)res.output["status"];
+		if (status != 200)
+		{
+			if (NetErrorManager.CheckCommonError(status))
+			{
+				return;
+			}
+			Popup.Show(DataString.Get("NET_ERROR") + " resultChangeMessage  " + status);
+			return;
+		}
+		guild.mMessage = (string)res.output["data"]["message"];
+		ClosePopup();
 	}
 
 	private void CancelClick()

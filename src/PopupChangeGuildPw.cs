@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// The master's guild password change: the new password twice. A guild password goes to the
@@ -24,8 +25,8 @@ public class PopupChangeGuildPw : PopupBase
 
 	/// <summary>
 	/// A new password needs 4 characters or more and the same text in both fields (the password
-	/// rule of the register scene). The code holds no command for the change itself, so nothing is
-	/// sent and the popup stays open.
+	/// rule of the register scene). The code holds no command for the change itself: it is sent as
+	/// ECMD.GUILD_PWD_CHANGE (chosen there).
 	/// </summary>
 	private void OkClick()
 	{
@@ -39,7 +40,28 @@ public class PopupChangeGuildPw : PopupBase
 			Popup.Show(DataString.Get("PASSWORD_INPUT3"));
 			return;
 		}
-		Debug.LogWarning("PopupChangeGuildPw: no guild password change command is known (guild " + guild.No + ")");
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter((int)ECMD.GUILD_PWD_CHANGE);
+		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
+		writer.WritePropertyName("pwd"); writer.Write(PopupChangePw.SetSha256(pw));
+		writer.WriteObjectEnd();
+		ScreenLock.Instance.Lock();
+		Connector.Instance.Query(writer.ToString(), gameObject, "resultChangePw", "ShowMessageRetry", true);
+	}
+
+	private void resultChangePw(Result res)
+	{
+		ScreenLock.Instance.UnLock();
+		int status = (int)res.output["status"];
+		if (status != 200)
+		{
+			if (NetErrorManager.CheckCommonError(status))
+			{
+				return;
+			}
+			Popup.Show(DataString.Get("NET_ERROR") + " resultChangePw  " + status);
+			return;
+		}
+		ClosePopup();
 	}
 
 	private void CancelClick()

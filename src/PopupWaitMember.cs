@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// The guild's join requests, for the master and sub-master: one WaitMemberSlot a request, each
@@ -9,11 +10,13 @@ public class PopupWaitMember : PopupBase
 {
 	public UIGrid memberList;
 
+	public GameObject prefSlot;
+
 	public GuildInfo guild;
 
 	/// <summary>
-	/// The code holds no command for the request list, so the popup opens with no rows; the
-	/// guild's waiting count (awaitCount) comes with the guild info.
+	/// The code holds no command for the request list: it is asked with ECMD.GUILD_WAIT_LIST
+	/// (chosen there), the rows read as the friend invitations are.
 	/// </summary>
 	public static PopupWaitMember Show(GuildInfo guild)
 	{
@@ -22,8 +25,46 @@ public class PopupWaitMember : PopupBase
 		PopupWaitMember popup = go.GetComponent<PopupWaitMember>();
 		popup.guild = guild;
 		popup.SetBase(popup);
-		Debug.LogWarning("PopupWaitMember: no join request list command is known (" + guild.awaitCount + " waiting)");
+		popup.LoadList();
 		return popup;
+	}
+
+	private void LoadList()
+	{
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter((int)ECMD.GUILD_WAIT_LIST);
+		writer.WritePropertyName("guild_no"); writer.Write(guild.No);
+		writer.WriteObjectEnd();
+		ScreenLock.Instance.Lock();
+		Connector.Instance.Query(writer.ToString(), gameObject, "resultWaitMemberList", "ShowMessageRetry", true);
+	}
+
+	private void resultWaitMemberList(Result res)
+	{
+		ScreenLock.Instance.UnLock();
+		int status = (int)res.output["status"];
+		if (status != 200)
+		{
+			if (NetErrorManager.CheckCommonError(status))
+			{
+				return;
+			}
+			Popup.Show(DataString.Get("NET_ERROR") + " resultWaitMemberList  " + status);
+			return;
+		}
+		JsonData list = res.output["data"]["list"];
+		guild.awaitCount = list.Count;
+		for (int i = 0; i < list.Count; i++)
+		{
+			HeroInfo member = new HeroInfo((SecInt)(int)list[i]["hero_no"], GameData.Instance.mHeros.GetHero((int)list[i]["hero_info_no"]));
+			member.mUserNo = (int)list[i]["user_no"];
+			member.friendNick = (string)list[i]["nick_name"];
+			member.mLevel = (int)list[i]["level"];
+			member.limitBreakCount = (int)list[i]["limit_break_cnt"];
+			WaitMemberSlot slot = NGUITools.AddChild(memberList.gameObject, prefSlot).GetComponent<WaitMemberSlot>();
+			slot.main = this;
+			slot.SetData(member);
+		}
+		memberList.repositionNow = true;
 	}
 
 	/// <summary>Drops an answered request; detached at once so the grid lays out the rest.</summary>

@@ -19,8 +19,8 @@ namespace Player
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
     /// one of its fields holds).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
-    /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
-    /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
+    /// <summary>A child the code finds by name under the object a root script's field holds (made blank when the scene
+    /// has none); with a function, a button (UIButtonMessage) that sends it to the root script on a click.</summary>
     sealed record FieldChild(string Type, string Field, string Child, string Function = null);
 
     /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
@@ -112,8 +112,16 @@ namespace Player
                 new[] { new FieldChild("ETM_ACHIEVE.Achieve", "_btnGoogleAchieve", "Background") }),
             // PopupCashShop.RefreshQuestSlot finds the quest script by this tag.
             new("quest", new[] { new RootSpec("VELTATO.Quest", "QuestScene") }),
-            new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend") }),
-            new("guild", new[] { new RootSpec("GuildManager") }),
+            // The friend's info box (its hero picture and stats) is an object of the scene, and so is the chat's top line
+            // (Chat.FindChatOutput finds it by name).
+            new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend"), new RootSpec("ETM_FRIEND.FriendInfoBox"),
+                new RootSpec("UILabel", null, "chat_Label") }),
+            // The guild's own page (GuildManager.mGuild_in) with its buff buttons and buff level-up popup, and the slot of
+            // the player's guild, are objects of the scene. Each buff button sends the page OnBuffLevelUp (the handler takes
+            // the button).
+            new("guild", new[] { new RootSpec("GuildManager"), new RootSpec("GuildBuff"), new RootSpec("GuildMemberPage"),
+                new RootSpec("PopupGuildBuffLevelUp"), new RootSpec("GuildSlot", null, "mMyGuildSlot") },
+                Enumerable.Range(0, 5).Select(i => new FieldChild("GuildMemberPage", "guildBuff", "buttons" + i, "OnBuffLevelUp")).ToArray()),
             new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),
             new("bossRaid", new[] { new RootSpec("BossRaid") }),
             new("bossRaidResult", new[] { new RootSpec("QUANEREL.BossRaidResult") }),
@@ -280,9 +288,15 @@ namespace Player
             FieldInfo f = script.GetType().GetField(fc.Field, InstanceFields);
             object v = f?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
-            if (parent == null || parent.Find(fc.Child) != null) return;
-            GameObject child = new GameObject(fc.Child);
-            child.transform.parent = parent;
+            if (parent == null) return;
+            // a child the scene has already (another script's reference) gets the button; else a blank one is made
+            GameObject child = parent.Find(fc.Child)?.gameObject;
+            if (child != null && fc.Function == null) return;
+            if (child == null)
+            {
+                child = new GameObject(fc.Child);
+                child.transform.parent = parent;
+            }
             if (fc.Function != null)
             {
                 UIButtonMessage button = child.AddComponent<UIButtonMessage>();

@@ -83,13 +83,15 @@ namespace UnityEngine
 
         /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
         /// gets a blank object named after the field (a child of the component's object; a prefab, one whose name says
-        /// so, stays outside the scene), an array or List an empty one, a string "". Not further down. In the NGUI and
+        /// so, stays outside the scene), an array or List an empty one, a string "". Not further down, and not a field hidden from the Inspector. In the NGUI and
         /// Sdk stand-ins only component references are filled.</summary>
         public static void Fill(Component c)
         {
             foreach (FieldInfo f in Cloning.SerializedFields(c.GetType()))
             {
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+                // a field hidden from the Inspector is one the scene never set: the code sets it itself
+                if (f.IsDefined(typeof(HideInInspector))) continue;
                 Type t = f.FieldType;
                 object value = f.GetValue(c);
                 // an array the script sized itself (new UISprite[3]) gets its empty slots filled, as the scene filled them
