@@ -63,22 +63,6 @@ namespace GameServer
             to["mails"] = mails;
         }
 
-        /// <summary>Adds a count of an item to the record's items (one stack per item_info_no); returns the stack.</summary>
-        static JsonObject ItemLands(JsonObject rec, int itemInfoNo, int cnt)
-        {
-            var items = Arr(rec, "items");
-            foreach (JsonObject it in items)
-                if ((int)it["item_info_no"] == itemInfoNo)
-                {
-                    it["item_cnt"] = (int)it["item_cnt"] + cnt;
-                    return it;
-                }
-            var item = new JsonObject { ["item_no"] = NextNo(rec), ["item_info_no"] = itemInfoNo, ["item_cnt"] = cnt };
-            items.Add(item);
-            rec["items"] = items;
-            return item;
-        }
-
         static int RowInt(System.Collections.Generic.Dictionary<string, string> row, string column)
             => int.TryParse(row[column].Trim(), out int v) ? v : 0;
 
@@ -122,7 +106,7 @@ namespace GameServer
                 int infoNo = (int)m["item_info_no"], cnt = (int)m["item_cnt"];
                 if (infoNo <= 0) return Answer(403);
                 mails.Remove(m);
-                var item = ItemLands(rec, infoNo, cnt);
+                var item = GiveItem(rec, infoNo, cnt);
                 _users.Save(rec);
                 return Ok(new JsonObject
                 {
@@ -145,7 +129,7 @@ namespace GameServer
             {
                 if (IsEvent(m) || (int)m["item_info_no"] <= 0) continue;
                 mails.Remove(m);
-                var item = ItemLands(rec, (int)m["item_info_no"], (int)m["item_cnt"]);
+                var item = GiveItem(rec, (int)m["item_info_no"], (int)m["item_cnt"]);
                 items.Add(new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = (int)item["item_info_no"], ["item_cnt"] = (int)item["item_cnt"] });
             }
             _users.Save(rec);
@@ -167,7 +151,7 @@ namespace GameServer
                 o.Remove("event");
                 list.Add(o);
                 if ((int)m["item_info_no"] <= 0) continue;
-                var item = ItemLands(rec, (int)m["item_info_no"], (int)m["item_cnt"]);
+                var item = GiveItem(rec, (int)m["item_info_no"], (int)m["item_cnt"]);
                 items.Add(new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = (int)item["item_info_no"], ["item_cnt"] = (int)item["item_cnt"] });
             }
             if (list.Count > 0) _users.Save(rec);
@@ -191,7 +175,7 @@ namespace GameServer
             int itemInfoNo = RowInt(row, "achieve_item_info_no"), cnt = RowInt(row, "achieve_item_info_cnt");
             if (itemInfoNo > 0 && cnt > 0)
             {
-                var item = ItemLands(rec, itemInfoNo, cnt);
+                var item = GiveItem(rec, itemInfoNo, cnt);
                 data["item"] = new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = itemInfoNo, ["add_cnt"] = cnt };
             }
             _users.Save(rec);
@@ -228,7 +212,7 @@ namespace GameServer
             var dq = (JsonObject)rec["daily_quest"];
             dq["daily_Token"] = (int)dq["daily_Token"] + 1;
             int itemInfoNo = RowInt(row, "quest_reward_item_info_no"), cnt = RowInt(row, "quest_reward_item_info_cnt");
-            var item = ItemLands(rec, itemInfoNo, cnt);
+            var item = GiveItem(rec, itemInfoNo, cnt);
             _users.Save(rec);
             return Ok(new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = itemInfoNo, ["add_cnt"] = cnt });
         }
@@ -272,7 +256,7 @@ namespace GameServer
                 dq["daily_Token"] = (int)dq["daily_Token"] - (int)dq["daily_token_max"];
             else return Answer(403);
             int itemInfoNo = (int)dq["reward_item_info_no"], cnt = (int)_socialSettings["daily_token_reward_item_cnt"];
-            var item = ItemLands(rec, itemInfoNo, cnt);
+            var item = GiveItem(rec, itemInfoNo, cnt);
             _users.Save(rec);
             return Ok(new JsonObject
             {

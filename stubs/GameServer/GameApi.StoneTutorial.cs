@@ -113,23 +113,6 @@ namespace GameServer
             return Ok(new JsonObject { ["items"] = answered });
         }
 
-        /// <summary>Adds a count of an item to the record: to the item of that item_info_no it holds, or as a new
-        /// item.</summary>
-        static JsonObject GiveItem(JsonObject rec, int infoNo, int count)
-        {
-            var items = Arr(rec, "items");
-            rec["items"] = items;
-            foreach (var n in items)
-                if ((int)n["item_info_no"] == infoNo)
-                {
-                    n["item_cnt"] = (int)n["item_cnt"] + count;
-                    return (JsonObject)n;
-                }
-            var item = new JsonObject { ["item_no"] = NextNo(rec), ["item_info_no"] = infoNo, ["item_cnt"] = count };
-            items.Add(item);
-            return item;
-        }
-
         static bool HasFriend(JsonObject rec, int userNo)
         {
             foreach (var f in Arr(rec, "friends"))
