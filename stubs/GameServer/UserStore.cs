@@ -40,6 +40,9 @@ namespace GameServer
             File.Move(tmp, f, true);
         }
 
+        /// <summary>Removes the record of a player id (an unregistered player).</summary>
+        public void Delete(string playerId) => File.Delete(FileOf(playerId));
+
         public IEnumerable<JsonObject> All()
         {
             foreach (var f in Directory.GetFiles(_folder, "*.json"))

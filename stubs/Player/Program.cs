@@ -45,6 +45,7 @@ namespace Player
             try
             {
                 PlayerLoop.sceneLoader = Scenes.Build;
+                Placeholders.IsSceneScript = Scenes.IsSceneScript;
                 Host.LoadFirstScene(FirstScene);
                 Run(new Commands());
             }

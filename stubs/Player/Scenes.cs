@@ -31,14 +31,16 @@ namespace Player
     static class Scenes
     {
         /// <summary>The objects every scene has, found by name: the NGUI root (CutSceneManager.GetUIRoot finds
-        /// "UI Root (2D)", or any UIRoot), its "Camera" (popups, the fader and the chat are added under it) and
-        /// the "Panel" SceneManager.Init finds. Each with the components its role gives it, where the stand-ins
-        /// have them.</summary>
+        /// "UI Root (2D)", or any UIRoot), its "Camera" (popups, the fader and the chat are added under it), the
+        /// "Panel" SceneManager.Init finds and the chat's line on it. Each with the components its role gives it,
+        /// where the stand-ins have them.</summary>
         static readonly (string path, string[] components)[] Common =
         {
             ("UI Root (2D)", new[] { "UIRoot" }),
             ("UI Root (2D)/Camera", new[] { "UnityEngine.Camera", "UICamera" }),
             ("UI Root (2D)/Camera/Panel", new[] { "UIPanel" }),
+            // the line of the chat's last message (Chat.FindChatOutput finds it by name)
+            ("UI Root (2D)/Camera/Panel/chat_Label", new[] { "UILabel" }),
         };
 
         /// <summary>Every scene the code loads (Application.LoadLevel, SceneChanger.LoadLevel*, the loader scenes'
@@ -145,6 +147,15 @@ namespace Player
             }
             return null;
         }
+
+        /// <summary>Whether a type is the first root script of a scene of the table (the scene's own script).</summary>
+        internal static bool IsSceneScript(Type t)
+        {
+            if (sceneScripts == null)
+                sceneScripts = new HashSet<Type>(Table.Where(s => s.Roots.Length > 0).Select(s => FindType(s.Roots[0].Type)).Where(x => x != null));
+            return sceneScripts.Contains(t);
+        }
+        static HashSet<Type> sceneScripts;
 
         /// <summary>Builds the named scene (the engine has already unloaded the previous one).</summary>
         public static void Build(string name)

@@ -79,6 +79,9 @@ namespace UnityEngine
     /// <summary>What a missing scene or prefab would have given a script: blank objects for its references.</summary>
     public static class Placeholders
     {
+        /// <summary>Whether a type is a scene's own script (the player's scene table says): set by the player.</summary>
+        public static Predicate<Type> IsSceneScript;
+
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
         /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
@@ -102,7 +105,13 @@ namespace UnityEngine
                 if (value != null) continue;
                 // in the kits a null GameObject often means "this object" (a message target): only their component references are filled
                 if (Cloning.IsKit(f.DeclaringType.Assembly) && !typeof(Component).IsAssignableFrom(t)) continue;
-                if (IsObjectType(t)) f.SetValue(c, SceneScript(t) ?? Make(t, f.Name, c.transform));
+                if (IsObjectType(t))
+                {
+                    // a reference to another scene's own script stays empty: a scene holds no object of another
+                    Component script = SceneScript(t) ?? Owner(c, t) ?? Shared(c, f);
+                    if (script == null && IsSceneScript != null && IsSceneScript(t)) continue;
+                    f.SetValue(c, script ?? Make(t, f.Name, c.transform));
+                }
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (t == typeof(string)) f.SetValue(c, "");
@@ -153,6 +162,33 @@ namespace UnityEngine
                 }
             }
             return found;
+        }
+
+        /// <summary>The script of the game's own type that holds the component higher up (the popup or screen a
+        /// prefab's part points back at), or null.</summary>
+        static Component Owner(Component c, Type t)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(t) || Cloning.IsKit(t.Assembly)) return null;
+            for (Transform p = c.transform.parent; p != null; p = p.parent)
+                foreach (Component comp in p.gameObject.components)
+                    if (!comp.destroyed && t.IsInstanceOfType(comp)) return comp;
+            return null;
+        }
+
+        /// <summary>What a script higher up holds in a field of the same name and kit type (the one panel or scroll
+        /// view a prefab's parts both point at, as a chat and its list's scroller point at one draggable panel), or
+        /// null. Not a widget: each part draws its own.</summary>
+        static Component Shared(Component c, FieldInfo f)
+        {
+            if (!Cloning.IsKit(f.FieldType.Assembly)) return null;
+            for (Type b = f.FieldType; b != null; b = b.BaseType) if (b.Name == "UIWidget") return null;
+            for (Transform p = c.transform.parent; p != null; p = p.parent)
+                foreach (Component comp in p.gameObject.components)
+                {
+                    FieldInfo same = comp.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (same != null && same.FieldType == f.FieldType && same.GetValue(comp) is Component held && held) return held;
+                }
+            return null;
         }
 
         [ThreadStatic] static int depth;
