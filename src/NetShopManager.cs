@@ -4,15 +4,19 @@ using LitJson;
 
 /// <summary>
 /// GameInfo.netShopManager: loads the products of the shops added with Add (cmd 3500, one
-/// request per shop) and keeps their prices in MetaData, then calls loadComplete.
+/// request per shop) and keeps their prices in MetaData, then calls loadComplete (once).
 /// Shop 107 holds the AP/CP charge (read as MetaData.apChargeSale by GlobalInfoWindow), shop 111
-/// the limit-break reset (MetaData.limitBreakResetSale, PopupLimitBreakItem).
+/// the limit-break reset (MetaData.limitBreakResetSale, PopupLimitBreakItem), shop HERO_SHOP the heroes on sale
+/// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect).
 /// </summary>
 public class NetShopManager : MonoBehaviour
 {
 	public delegate void LoadComplete();
 
 	public LoadComplete loadComplete;
+
+	/// <summary>The heroes' shop: chosen here (the code states no number for it).</summary>
+	public const int HERO_SHOP = 112;
 
 	private Queue<int> _shops = new Queue<int>();
 	private int _loadingShop;
@@ -30,9 +34,12 @@ public class NetShopManager : MonoBehaviour
 	{
 		if (_shops.Count == 0)
 		{
-			if (loadComplete != null)
+			// Once: a later load (another screen's) does not call this one's callback again.
+			LoadComplete done = loadComplete;
+			loadComplete = null;
+			if (done != null)
 			{
-				loadComplete();
+				done();
 			}
 			return;
 		}
@@ -101,6 +108,13 @@ public class NetShopManager : MonoBehaviour
 			{
 				MetaData.limitBreakResetSale = (int)reset["sale_cost"];
 				MetaData.limitBreakResetPrime = (int)reset["prime_cost"];
+			}
+			break;
+		case HERO_SHOP:
+			for (int i = 0; i < products.Count; i++)
+			{
+				MetaData.heroBuySale[(int)products[i]["target_no"]] = (int)products[i]["sale_cost"];
+				MetaData.heroBuyProductCode[(int)products[i]["target_no"]] = (string)products[i]["product_code"];
 			}
 			break;
 		}

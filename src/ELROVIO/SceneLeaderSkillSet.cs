@@ -13,8 +13,8 @@ namespace ELROVIO
 	{
 		public HeroSelect main;
 
-		public MountedSpecialSkillSlot[] mountedSlots;
-		public SkillIcon[] specialSkillIcons;
+		public MountedSpecialSkillSlot[] mountedSlots = new MountedSpecialSkillSlot[3];
+		public SkillIcon[] specialSkillIcons = new SkillIcon[3];
 
 		private HeroInfo _hero;
 
@@ -36,6 +36,7 @@ namespace ELROVIO
 				if (i < _hero.mSpecialties.Length)
 					mounted = GetSkill((int)_hero.mSpecialties[i]);
 
+				slot.skillIcon.eventReciver = slot.gameObject;
 				slot.SetData(_hero, mounted);
 				// Only an owned hero's skills can be unmounted.
 				slot.isUnMountMode = _hero.mHeroNo >= 0 && mounted != null;

@@ -86,6 +86,8 @@ namespace ELROVIO
 
             SetHeroTexturePoint(); //영웅 텍스처 설정.
             InitHeroSelect();
+            GameInfo.Instance.netShopManager.Add(NetShopManager.HERO_SHOP);
+            GameInfo.Instance.netShopManager.Load();
 
 			ChatManager.Instance.Init();
             ATManager.getInstance().Show("heroSelect", this);

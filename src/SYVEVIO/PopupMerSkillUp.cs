@@ -15,8 +15,8 @@ namespace SYVEVIO
 		public Inn main;
 		public UIGrid grid;
 
-		public MerSkilBox[] merBoxs;
-		public SkillBox[] skillBoxs;
+		public MerSkilBox[] merBoxs = new MerSkilBox[5];
+		public SkillBox[] skillBoxs = new SkillBox[6];
 
 		public UILabel txtSkillName;
 		public UILabel txtSkillLv;
@@ -71,6 +71,9 @@ namespace SYVEVIO
 				{
 					if (i >= skillBoxs.Length)
 						break;
+					// Slot numbers other than 1 to 6 are no skill of the box (MerSkillBox ignores them too).
+					if (form.slotNo < 1 || form.slotNo > 6)
+						continue;
 
 					SkillInfo skill = new SkillInfo(form.skillInfoNo);
 					// skill_level_0 to skill_level_5 hold the levels of slots 1 to 6.

@@ -14,7 +14,7 @@ namespace SYVEVIO
 	{
 		public Inn main;
 		public UIGrid grid;
-		public MerSynthBox[] synthBoxs;
+		public MerSynthBox[] synthBoxs = new MerSynthBox[5];
 		public PopupMerSynthItem popupSynthItem;
 
 		UserInfo _userInfo;

@@ -117,7 +117,8 @@ public class UILabel : UIWidget
     [SerializeField] protected Effect mEffectStyle = Effect.None;
     [SerializeField] protected Color mEffectColor = Color.black;
 
-    public UIFont font { get { return mFont; } set { mFont = value; } }
+    /// <summary>The label's font: a label of a missing prefab or scene, which set none, has a blank one.</summary>
+    public UIFont font { get { return mFont != null ? mFont : (mFont = GameObject.CreateAsset("font").AddComponent<UIFont>()); } set { mFont = value; } }
     public string text { get { return mText; } set { mText = value ?? string.Empty; } }
     /// <summary>Width in pixels past which lines wrap (0: no wrapping).</summary>
     public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }

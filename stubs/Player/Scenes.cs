@@ -15,9 +15,9 @@ namespace Player
     sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
-    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector strings the
+    /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector values the
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
-    /// one of its fields holds).</summary>
+    /// one of its fields holds: a text, a root script's type for a message target, or a kind of component).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
     /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
     /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
@@ -101,10 +101,43 @@ namespace Player
             // CutSceneManager sets in its Awake.
             new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager") }),
             new("stone", new[] { new RootSpec("StoneManager") }),
-            new("heroSelect", new[] { new RootSpec("ELROVIO.HeroSelect") }),
-            new("inn", new[] { new RootSpec("SYVEVIO.Inn") }),
-            new("MerShop", new[] { new RootSpec("CYTENEX.MerShop") }),
-            new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }),
+            // Hero select and its sub-screens (skill set, leader skill, equipment), scripts of the scene the hero
+            // select's fields point at, hidden until it shows them.
+            new("heroSelect", new[]
+            {
+                new RootSpec("ELROVIO.HeroSelect", null, null, null, ("skillIcons.eventReciver", "ELROVIO.HeroSelect"),
+                    ("specialSkillIcon.eventReciver", "ELROVIO.HeroSelect"), ("sceneSkillSet", "inactive"),
+                    ("sceneLeaderSkillSet", "inactive"), ("sceneItem", "inactive")),
+                new RootSpec("ELROVIO.SceneSkillSet"), new RootSpec("ELROVIO.SceneLeaderSkillSet"), new RootSpec("ELROVIO.SceneHeroItem"),
+            }),
+            // The inn and its sub-screens, each a script of the scene (the inn's fields point at them); the
+            // sub-screens stay hidden until the inn shows them.
+            new("inn", new[]
+            {
+                // the sort buttons, each telling the list to sort by its own key
+                new RootSpec("SYVEVIO.Inn", null, null, null, ("sortBtns.eventReciver", "SYVEVIO.Inn"), ("sortBtns.0.sortName", "lv"),
+                    ("sortBtns.1.sortName", "grade"), ("sortBtns.2.sortName", "type"), ("sceneItem", "inactive"),
+                    ("sceneRevival", "inactive"), ("sceneGrow", "inactive"), ("sceneEvo", "inactive"), ("sceneSkillUp", "inactive"),
+                    ("sceneFire", "inactive"), ("multiFire", "inactive"), ("sceneLp", "inactive"), ("sceneLv", "inactive"),
+                    ("sceneSynth", "inactive")),
+                new RootSpec("SYVEVIO.SceneMerItem"), new RootSpec("SYVEVIO.PopupMerRevival"), new RootSpec("SYVEVIO.PopupMerEvo", null, null, null, ("result", "inactive")),
+                new RootSpec("SYVEVIO.PopupMerEvolve", null, null, null, ("popupResult", "inactive")), new RootSpec("SYVEVIO.PopupMerSkillUp"),
+                new RootSpec("SYVEVIO.PopupMerFire"), new RootSpec("SYVEVIO.MultiFire"), new RootSpec("SYVEVIO.PopupMerLpUp"),
+                new RootSpec("SYVEVIO.PopupMerLevelUp", null, null, null, ("popupResult", "inactive")),
+                new RootSpec("SYVEVIO.PopupMerSynth", null, null, null, ("popupSynthItem", "inactive")), new RootSpec("MerInfoboxM2"), new RootSpec("MerSkillBox"),
+                new RootSpec("GlobalInfoWindow"), new RootSpec("SYVEVIO.PopupMerLvUpResult"), new RootSpec("SYVEVIO.PopupMerEvolveResult"),
+                new RootSpec("PopupMerEvoResult"), new RootSpec("SYVEVIO.PopupMerSynthItem"),
+            }),
+            // MerShop: the open tweens are of a kind the scene chose (a guess: TweenPosition); the banner strip, the
+            // three result screens and the package buyer (a helper of the result screens) stay hidden until shown.
+            new("MerShop", new[] { new RootSpec("CYTENEX.MerShop", null, null, null, ("openMotion1", "TweenPosition"),
+                    ("openMotion2", "TweenPosition"), ("openMotion3", "TweenPosition"), ("banner", "inactive"), ("effNormal", "inactive"),
+                    ("effRare", "inactive"), ("effTheme", "inactive"), ("_package", "inactive")) }),
+            // A monster-book page (made from prefabGroup) finds its children "bg" and "groups" by name.
+            new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }, new[]
+            {
+                new FieldChild("MON_BOOK.MonBook", "prefabGroup", "bg"), new FieldChild("MON_BOOK.MonBook", "prefabGroup", "groups"),
+            }),
             new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop") }),
             new("message", new[] { new RootSpec("Message") }),
             // Achieve.Start takes the sprite of the Google button's child "Background".
@@ -194,13 +227,14 @@ namespace Player
                     if (ot != null) scripts.Add(go.AddComponent(ot));
                 }
             }
+            hidden.Clear();
             for (int i = 0; i < roots.Count; i++)
             {
                 var (root, script) = roots[i];
                 Component[] own = scripts.Where(c => c.gameObject == script.gameObject).ToArray();
                 foreach (Component c in own) LinkSceneScripts(c, scripts);
                 foreach (Component c in own) Placeholders.Fill(c);
-                foreach (var (path, value) in root.Values) SetValue(own, path, value);
+                foreach (var (path, value) in root.Values) SetValue(own, path, value, scripts);
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
                 if (i == 0)
@@ -209,7 +243,8 @@ namespace Player
                     if (!own.Contains(mb)) LinkSceneScripts(mb, scripts);
                 script.gameObject.isPlaceholder = true;
             }
-            foreach (var (_, script) in roots) script.gameObject.SetActive(true);
+            foreach (var (_, script) in roots)
+                if (!hidden.Contains(script.gameObject)) script.gameObject.SetActive(true);
         }
 
         /// <summary>A root script's type, or null (said) when the script is not in the build.</summary>
@@ -237,22 +272,57 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
-        /// "field.member" on the component or object that field holds.</summary>
-        static void SetValue(Component[] scripts, string path, string value)
+        /// <summary>Sets an Inspector value: "field" on the first of the object's scripts that has it, or
+        /// "field.member" on the component or object that field holds (on each one, for an array; "field.N.member" on
+        /// element N). "inactive" hides the object the field holds (until the code shows it); a string field gets the
+        /// text; a GameObject field the object of the scene's root script of that type (a message target); a field of
+        /// an abstract component type a blank component of that kind.</summary>
+        static void SetValue(Component[] scripts, string path, string value, List<Component> sceneScripts)
         {
             string[] parts = path.Split('.');
             foreach (Component script in scripts)
+                if (SetPath(script, parts, 0, value, sceneScripts)) return;
+            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no field " + path + " for " + value);
+        }
+
+        /// <summary>The objects the scene being built holds hidden.</summary>
+        static readonly HashSet<GameObject> hidden = new HashSet<GameObject>();
+
+        static bool SetPath(object target, string[] parts, int i, string value, List<Component> sceneScripts)
+        {
+            if (target is Array items)
             {
-                object target = script;
-                for (int i = 0; i < parts.Length - 1 && target != null; i++)
-                    target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
-                FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
-                if (f == null || f.FieldType != typeof(string)) continue;
-                f.SetValue(target, value);
-                return;
+                // "field.2.member": that element only
+                if (int.TryParse(parts[i], out int index))
+                    return index < items.Length && SetPath(items.GetValue(index), parts, i + 1, value, sceneScripts);
+                bool any = false;
+                foreach (object item in items) any |= SetPath(item, parts, i, value, sceneScripts);
+                return any;
             }
-            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no text field " + path);
+            FieldInfo f = target?.GetType().GetField(parts[i], InstanceFields);
+            if (f == null) return false;
+            if (i < parts.Length - 1) return SetPath(f.GetValue(target), parts, i + 1, value, sceneScripts);
+            if (value == "inactive" && ((f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject) is GameObject shown)
+            {
+                // an object the scene holds hidden until the code shows it (a root script's object stays so)
+                shown.SetActive(false);
+                hidden.Add(shown);
+                return true;
+            }
+            if (f.FieldType == typeof(string)) { f.SetValue(target, value); return true; }
+            if (f.FieldType == typeof(GameObject) && sceneScripts.FirstOrDefault(c => c.GetType().FullName == value) is Component root)
+            {
+                f.SetValue(target, root.gameObject);
+                return true;
+            }
+            // a reference of an abstract type (a UITweener) the scene gave a kind of: a blank object of that kind
+            if (target is Component owner && f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)
+                && f.GetValue(target) == null && FindType(value) is Type kind && f.FieldType.IsAssignableFrom(kind))
+            {
+                f.SetValue(target, Placeholders.Make(kind, f.Name, owner.transform));
+                return true;
+            }
+            return false;
         }
 
         static void AddButton(Component script, SceneButton b, Transform panel)

@@ -109,6 +109,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A script of the game's own (not the engine's, not a kit's).</summary>
+        public static bool IsGameScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly && !Cloning.IsKit(t.Assembly); }
+
         static readonly Dictionary<Type, Type> componentFor = new Dictionary<Type, Type>();
 
         /// <summary>The component a placeholder gets when asked for a type it lacks: the type itself when it is a
@@ -165,8 +168,9 @@ namespace UnityEngine
             GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
             if (parent != null && !prefab) go.transform.SetParentRaw(parent);
             // the component added to the blank object gets its own references filled too (a component added to a
-            // placeholder), but the objects made for those are the last level
-            bool fill = depth < 1;
+            // placeholder), but the objects made for those are the last level; a game script among them (an info box's
+            // skill box, its skill icons) is filled in turn, a few levels down, as the prefab nesting it would be
+            bool fill = depth < 1 || (depth < 4 && IsGameScript(t));
             go.isPlaceholder = fill;
             depth++;
             try { if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t); }
