@@ -17,7 +17,7 @@ namespace Player
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
     /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector values the
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
-    /// one of its fields holds).</summary>
+    /// one of its fields holds: a text, a root script's type for a message target, or a kind of component).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
     /// <summary>A child the code finds by name under the object a root script's field holds (made blank when the scene
     /// has none); with a function, a
@@ -121,10 +121,43 @@ namespace Player
                 new RootSpec("StoneManager", null, null, null, ("pausePopup", "inactive")),
                 new RootSpec("ScreenEffectManager", null, null, null, ("dusts", "3"), ("stone_piece", "2")),
             }, new[] { "shineAni", "shineBGAni", "stoneClearAni" }.Select(f => new FieldChild("ScreenEffectManager", f, "tween", null, "TweenAlpha")).ToArray()),
-            new("heroSelect", new[] { new RootSpec("ELROVIO.HeroSelect") }),
-            new("inn", new[] { new RootSpec("SYVEVIO.Inn") }),
-            new("MerShop", new[] { new RootSpec("CYTENEX.MerShop") }),
-            new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }),
+            // Hero select and its sub-screens (skill set, leader skill, equipment), scripts of the scene the hero
+            // select's fields point at, hidden until it shows them.
+            new("heroSelect", new[]
+            {
+                new RootSpec("ELROVIO.HeroSelect", null, null, null, ("skillIcons.eventReciver", "ELROVIO.HeroSelect"),
+                    ("specialSkillIcon.eventReciver", "ELROVIO.HeroSelect"), ("sceneSkillSet", "inactive"),
+                    ("sceneLeaderSkillSet", "inactive"), ("sceneItem", "inactive")),
+                new RootSpec("ELROVIO.SceneSkillSet"), new RootSpec("ELROVIO.SceneLeaderSkillSet"), new RootSpec("ELROVIO.SceneHeroItem"),
+            }),
+            // The inn and its sub-screens, each a script of the scene (the inn's fields point at them); the
+            // sub-screens stay hidden until the inn shows them.
+            new("inn", new[]
+            {
+                // the sort buttons, each telling the list to sort by its own key
+                new RootSpec("SYVEVIO.Inn", null, null, null, ("sortBtns.eventReciver", "SYVEVIO.Inn"), ("sortBtns.0.sortName", "lv"),
+                    ("sortBtns.1.sortName", "grade"), ("sortBtns.2.sortName", "type"), ("sceneItem", "inactive"),
+                    ("sceneRevival", "inactive"), ("sceneGrow", "inactive"), ("sceneEvo", "inactive"), ("sceneSkillUp", "inactive"),
+                    ("sceneFire", "inactive"), ("multiFire", "inactive"), ("sceneLp", "inactive"), ("sceneLv", "inactive"),
+                    ("sceneSynth", "inactive")),
+                new RootSpec("SYVEVIO.SceneMerItem"), new RootSpec("SYVEVIO.PopupMerRevival"), new RootSpec("SYVEVIO.PopupMerEvo", null, null, null, ("result", "inactive")),
+                new RootSpec("SYVEVIO.PopupMerEvolve", null, null, null, ("popupResult", "inactive")), new RootSpec("SYVEVIO.PopupMerSkillUp"),
+                new RootSpec("SYVEVIO.PopupMerFire"), new RootSpec("SYVEVIO.MultiFire"), new RootSpec("SYVEVIO.PopupMerLpUp"),
+                new RootSpec("SYVEVIO.PopupMerLevelUp", null, null, null, ("popupResult", "inactive")),
+                new RootSpec("SYVEVIO.PopupMerSynth", null, null, null, ("popupSynthItem", "inactive")), new RootSpec("MerInfoboxM2"), new RootSpec("MerSkillBox"),
+                new RootSpec("GlobalInfoWindow"), new RootSpec("SYVEVIO.PopupMerLvUpResult"), new RootSpec("SYVEVIO.PopupMerEvolveResult"),
+                new RootSpec("PopupMerEvoResult"), new RootSpec("SYVEVIO.PopupMerSynthItem"),
+            }),
+            // MerShop: the open tweens are of a kind the scene chose (a guess: TweenPosition); the banner strip, the
+            // three result screens and the package buyer (a helper of the result screens) stay hidden until shown.
+            new("MerShop", new[] { new RootSpec("CYTENEX.MerShop", null, null, null, ("openMotion1", "TweenPosition"),
+                    ("openMotion2", "TweenPosition"), ("openMotion3", "TweenPosition"), ("banner", "inactive"), ("effNormal", "inactive"),
+                    ("effRare", "inactive"), ("effTheme", "inactive"), ("_package", "inactive")) }),
+            // A monster-book page (made from prefabGroup) finds its children "bg" and "groups" by name.
+            new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }, new[]
+            {
+                new FieldChild("MON_BOOK.MonBook", "prefabGroup", "bg"), new FieldChild("MON_BOOK.MonBook", "prefabGroup", "groups"),
+            }),
             new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop") }),
             // The mailbox, achievement and quest scenes have the top bar (GlobalInfoWindow.Start names them): its chat
             // button, and its back button to the village, the one scene they are entered from.
@@ -233,13 +266,14 @@ namespace Player
                     if (ot != null) scripts.Add(go.AddComponent(ot));
                 }
             }
+            hidden.Clear();
             for (int i = 0; i < roots.Count; i++)
             {
                 var (root, script) = roots[i];
                 Component[] own = scripts.Where(c => c.gameObject == script.gameObject).ToArray();
                 foreach (Component c in own) LinkSceneScripts(c, scripts);
                 foreach (Component c in own) Placeholders.Fill(c);
-                foreach (var (path, value) in root.Values) SetValue(own, path, value);
+                foreach (var (path, value) in root.Values) SetValue(own, path, value, scripts);
                 foreach (FieldChild fc in spec.FieldChildren ?? new FieldChild[0])
                     if (fc.Type == root.Type) AddFieldChild(script, fc);
                 if (i == 0)
@@ -249,7 +283,8 @@ namespace Player
                 script.gameObject.isPlaceholder = true;
                 script.gameObject.hasAllScripts = true;
             }
-            foreach (var (_, script) in roots) script.gameObject.SetActive(true);
+            foreach (var (_, script) in roots)
+                if (!hidden.Contains(script.gameObject)) script.gameObject.SetActive(true);
         }
 
         /// <summary>A root script's type, or null (said) when the script is not in the build.</summary>
@@ -277,37 +312,68 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string, number or array size, or hides an object ("inactive"): "field" on the first of the object's scripts that has it, or
-        /// "field.member" on the component or object that field holds.</summary>
-        static void SetValue(Component[] scripts, string path, string value)
+        /// <summary>Sets an Inspector value: "field" on the first of the object's scripts that has it, or
+        /// "field.member" on the component or object that field holds (on each one, for an array; "field.N.member" on
+        /// element N). "inactive" hides the object the field holds (until the code shows it); a string or number field gets
+        /// the value; an array of components the size given, in blank objects; a GameObject field the object of the scene's root script of that type (a message target); a field of
+        /// an abstract component type a blank component of that kind.</summary>
+        static void SetValue(Component[] scripts, string path, string value, List<Component> sceneScripts)
         {
             string[] parts = path.Split('.');
             foreach (Component script in scripts)
+                if (SetPath(script, parts, 0, value, sceneScripts)) return;
+            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no field " + path + " for " + value);
+        }
+
+        /// <summary>The objects the scene being built holds hidden.</summary>
+        static readonly HashSet<GameObject> hidden = new HashSet<GameObject>();
+
+        static bool SetPath(object target, string[] parts, int i, string value, List<Component> sceneScripts)
+        {
+            if (target is Array items)
             {
-                object target = script;
-                for (int i = 0; i < parts.Length - 1 && target != null; i++)
-                    target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
-                FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
-                if (f != null && value == "inactive" && (f.GetValue(target) is GameObject || f.GetValue(target) is Component))
-                {
-                    // an object the scene holds hidden until the code shows it
-                    ((f.GetValue(target) as GameObject) ?? ((Component)f.GetValue(target)).gameObject).SetActive(false);
-                    return;
-                }
-                if (f != null && f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()))
-                {
-                    // an array's size: as many blank objects as the scene gave it
-                    Array slots = Array.CreateInstance(f.FieldType.GetElementType(), int.Parse(value));
-                    for (int i = 0; i < slots.Length; i++)
-                        slots.SetValue(Placeholders.Make(f.FieldType.GetElementType(), f.Name + i, ((Component)target).transform), i);
-                    f.SetValue(target, slots);
-                    return;
-                }
-                if (f == null || (f.FieldType != typeof(string) && f.FieldType != typeof(int))) continue;
-                f.SetValue(target, f.FieldType == typeof(int) ? int.Parse(value) : value);
-                return;
+                // "field.2.member": that element only
+                if (int.TryParse(parts[i], out int index))
+                    return index < items.Length && SetPath(items.GetValue(index), parts, i + 1, value, sceneScripts);
+                bool any = false;
+                foreach (object item in items) any |= SetPath(item, parts, i, value, sceneScripts);
+                return any;
             }
-            Console.WriteLine("player: " + scripts[0].GetType().Name + " has no such field " + path);
+            FieldInfo f = target?.GetType().GetField(parts[i], InstanceFields);
+            if (f == null) return false;
+            if (i < parts.Length - 1) return SetPath(f.GetValue(target), parts, i + 1, value, sceneScripts);
+            if (value == "inactive" && ((f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject) is GameObject shown)
+            {
+                // an object the scene holds hidden until the code shows it (a root script's object stays so)
+                shown.SetActive(false);
+                hidden.Add(shown);
+                return true;
+            }
+            if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()) && target is Component holder
+                && int.TryParse(value, out int size))
+            {
+                // an array's size: as many blank objects as the scene gave it
+                Array slots = Array.CreateInstance(f.FieldType.GetElementType(), size);
+                for (int n = 0; n < size; n++)
+                    slots.SetValue(Placeholders.Make(f.FieldType.GetElementType(), f.Name + n, holder.transform), n);
+                f.SetValue(target, slots);
+                return true;
+            }
+            if (f.FieldType == typeof(string)) { f.SetValue(target, value); return true; }
+            if (f.FieldType == typeof(int) && int.TryParse(value, out int number)) { f.SetValue(target, number); return true; }
+            if (f.FieldType == typeof(GameObject) && sceneScripts.FirstOrDefault(c => c.GetType().FullName == value) is Component root)
+            {
+                f.SetValue(target, root.gameObject);
+                return true;
+            }
+            // a reference of an abstract type (a UITweener) the scene gave a kind of: a blank object of that kind
+            if (target is Component owner && f.FieldType.IsAbstract && typeof(Component).IsAssignableFrom(f.FieldType)
+                && f.GetValue(target) == null && FindType(value) is Type kind && f.FieldType.IsAssignableFrom(kind))
+            {
+                f.SetValue(target, Placeholders.Make(kind, f.Name, owner.transform));
+                return true;
+            }
+            return false;
         }
 
         static void AddButton(Component script, SceneButton b, Transform panel)
@@ -355,7 +421,7 @@ namespace Player
             {
                 Component c = child.AddComponent(st);
                 Placeholders.Fill(c);
-                foreach (var (path, value) in fc.Values) SetValue(new[] { c }, path, value);
+                foreach (var (path, value) in fc.Values) SetValue(new[] { c }, path, value, new List<Component>());
                 foreach (Component owner in parent.gameObject.GetComponents<Component>())
                 {
                     FieldInfo rf = fc.Replaces == null ? null : owner.GetType().GetField(fc.Replaces, InstanceFields);

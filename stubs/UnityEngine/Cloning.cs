@@ -209,8 +209,9 @@ namespace UnityEngine
                 parent = parent.parent;
             if (parent != null && !prefab) go.transform.SetParentRaw(parent);
             // the component added to the blank object gets its own references filled too (a component added to a
-            // placeholder), but the objects made for those are the last level
-            bool fill = depth < 1;
+            // placeholder), but the objects made for those are the last level; a game script among them (an info box's
+            // skill box, its skill icons) is filled in turn, a few levels down, as the prefab nesting it would be
+            bool fill = depth < 1 || (depth < 4 && IsGameScript(t));
             go.isPlaceholder = fill;
             depth++;
             try { if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t); }
