@@ -115,9 +115,20 @@ namespace Player
             new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend") }),
             new("guild", new[] { new RootSpec("GuildManager") }),
             new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),
-            new("bossRaid", new[] { new RootSpec("BossRaid") }),
+            // The ranking popup is an object of the scene (its own row is one of its children).
+            new("bossRaid", new[] { new RootSpec("BossRaid"), new RootSpec("QUANEREL.BossRaidRanking") }),
             new("bossRaidResult", new[] { new RootSpec("QUANEREL.BossRaidResult") }),
-            new("colosseum", new[] { new RootSpec("Colosseum") }),
+            // The colosseum's popups and boards are objects of the scene, each with its own children (the board's own
+            // row, the opponent's five mercenary cards, the group rewards' slots).
+            new("colosseum", new[]
+            {
+                new RootSpec("Colosseum"),
+                new RootSpec("ClsMatchPopup", null, null, null, ("merThums", "5")),
+                new RootSpec("MatchWaitPopup"),
+                new RootSpec("ClsRewardPopup", null, null, null, ("groupRewardSlots", "4")),
+                new RootSpec("BELLETO.ClsLastRankBoard"),
+                new RootSpec("ClsOpenAnimation"),
+            }),
             new("colosseumResult", new[] { new RootSpec("ZALLEREX.BattleClsResult") }),
             // Villiage.GoDragonLair loads it; no script of it is in the project.
             new("DragonLair", new RootSpec[0]),
@@ -238,7 +249,8 @@ namespace Player
         }
 
         /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
-        /// "field.member" on the component or object that field holds.</summary>
+        /// "field.member" on the component or object that field holds; for an array of objects, the number of
+        /// its slots.</summary>
         static void SetValue(Component[] scripts, string path, string value)
         {
             string[] parts = path.Split('.');
@@ -248,6 +260,14 @@ namespace Player
                 for (int i = 0; i < parts.Length - 1 && target != null; i++)
                     target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
                 FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
+                // an array of objects the scene filled: the number of its slots, each a blank placeholder
+                if (f != null && f.FieldType.IsArray && target is Component holder && int.TryParse(value, out int n)
+                    && (f.FieldType.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())))
+                {
+                    f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), n));
+                    Placeholders.Fill(holder);
+                    return;
+                }
                 if (f == null || f.FieldType != typeof(string)) continue;
                 f.SetValue(target, value);
                 return;

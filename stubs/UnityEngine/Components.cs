@@ -17,7 +17,8 @@ namespace UnityEngine
         public float time = 5f;
     }
 
-    public partial class Collider : Component
+    // as in Unity, no object has a bare Collider: asked of a placeholder, it gets a BoxCollider (NGUI's kind)
+    public abstract partial class Collider : Component
     {
         public bool enabled = true;
         /// <summary>The world-space box the collider covers.</summary>

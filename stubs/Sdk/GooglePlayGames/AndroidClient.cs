@@ -58,7 +58,8 @@ namespace GooglePlayGames.Android
 
         public void SubmitScore(string leaderboardId, long score, Action<bool> callback)
         {
-            PlayGamesPlatform.Log("SubmitScore " + leaderboardId + " " + score + ": no games service");
+            // the score a game posts is said whether or not the plugin's debug log is on: it is the one trace of it
+            Debug.Log("[Play Games] SubmitScore " + leaderboardId + " " + score + ": no games service");
             if (callback != null) SdkCallbacks.Later(() => callback(false));
         }
 
