@@ -178,9 +178,20 @@ namespace Player
                 new RootSpec("PopupGuildBuffLevelUp"), new RootSpec("GuildSlot", null, "mMyGuildSlot") },
                 Enumerable.Range(0, 5).Select(i => new FieldChild("GuildMemberPage", "guildBuff", "buttons" + i, "OnBuffLevelUp")).ToArray()),
             new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),
-            new("bossRaid", new[] { new RootSpec("BossRaid") }),
+            // The ranking popup is an object of the scene (its own row is one of its children).
+            new("bossRaid", new[] { new RootSpec("BossRaid"), new RootSpec("QUANEREL.BossRaidRanking") }),
             new("bossRaidResult", new[] { new RootSpec("QUANEREL.BossRaidResult") }),
-            new("colosseum", new[] { new RootSpec("Colosseum") }),
+            // The colosseum's popups and boards are objects of the scene, each with its own children (the board's own
+            // row, the opponent's five mercenary cards, the group rewards' slots).
+            new("colosseum", new[]
+            {
+                new RootSpec("Colosseum"),
+                new RootSpec("ClsMatchPopup", null, null, null, ("merThums", "5")),
+                new RootSpec("MatchWaitPopup"),
+                new RootSpec("ClsRewardPopup", null, null, null, ("groupRewardSlots", "4")),
+                new RootSpec("BELLETO.ClsLastRankBoard"),
+                new RootSpec("ClsOpenAnimation"),
+            }),
             new("colosseumResult", new[] { new RootSpec("ZALLEREX.BattleClsResult") }),
             // Villiage.GoDragonLair loads it; no script of it is in the project.
             new("DragonLair", new RootSpec[0]),
@@ -315,8 +326,9 @@ namespace Player
         /// <summary>Sets an Inspector value: "field" on the first of the object's scripts that has it, or
         /// "field.member" on the component or object that field holds (on each one, for an array; "field.N.member" on
         /// element N). "inactive" hides the object the field holds (until the code shows it); a string or number field gets
-        /// the value; an array of components the size given, in blank objects; a GameObject field the object of the scene's root script of that type (a message target); a field of
-        /// an abstract component type a blank component of that kind.</summary>
+        /// the value; an array of objects the number of its slots, each a blank placeholder; a GameObject field the
+        /// object of the scene's root script of that type (a message target); a field of an abstract component type a
+        /// blank component of that kind.</summary>
         static void SetValue(Component[] scripts, string path, string value, List<Component> sceneScripts)
         {
             string[] parts = path.Split('.');
@@ -349,14 +361,12 @@ namespace Player
                 hidden.Add(shown);
                 return true;
             }
-            if (f.FieldType.IsArray && typeof(Component).IsAssignableFrom(f.FieldType.GetElementType()) && target is Component holder
-                && int.TryParse(value, out int size))
+            // an array of objects the scene filled: the number of its slots, each a blank placeholder
+            if (f.FieldType.IsArray && target is Component holder && int.TryParse(value, out int size)
+                && (f.FieldType.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())))
             {
-                // an array's size: as many blank objects as the scene gave it
-                Array slots = Array.CreateInstance(f.FieldType.GetElementType(), size);
-                for (int n = 0; n < size; n++)
-                    slots.SetValue(Placeholders.Make(f.FieldType.GetElementType(), f.Name + n, holder.transform), n);
-                f.SetValue(target, slots);
+                f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), size));
+                Placeholders.Fill(holder);
                 return true;
             }
             if (f.FieldType == typeof(string)) { f.SetValue(target, value); return true; }

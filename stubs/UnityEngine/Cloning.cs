@@ -201,6 +201,8 @@ namespace UnityEngine
         /// <summary>A blank object standing in for a missing scene object or prefab.</summary>
         public static object Make(Type t, string name, Transform parent)
         {
+            // an engine reference of an abstract type (a Collider) gets the engine's one kind of it (a BoxCollider)
+            if (t.IsAbstract && t.Assembly == typeof(Object).Assembly) t = ComponentFor(t) ?? t;
             if (t.IsAbstract || t.IsInterface) return null;
             bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 || (parent != null && parent.gameObject.isAsset);
             GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
