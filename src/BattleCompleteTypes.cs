@@ -1,10 +1,12 @@
 /// <summary>
 /// How a battle ended, sent with BattleMain.SendBattleComplete: a normal clear or a game over.
+/// BattleMain sends a literal 1 for a clear too (the last wave after a level-up, a met stage
+/// condition) and -1 for giving up, so a clear is 1 and a game over 0.
 /// </summary>
 public enum BATTLE_COMPLETE
 {
-	FORMAL = 0,
-	GAMEOVER = 1,
+	FORMAL = 1,
+	GAMEOVER = 0,
 }
 
 /// <summary>

@@ -253,6 +253,7 @@ namespace SELSALIX
 				GameInfo.Instance.mUserInfo.mStar = (int)(res.output["data"]["star"]);
 
 				foreach(FieldFieldSlot slot in main._currentWorld.fields){					
+					if (slot.data == null) continue; // a slot the world's fields left unused
 					slot.data.joinCount = (int)(res.output["data"]["join_count"]);
 					slot.data.maxCount = (int)(res.output["data"]["max_count"]);
 					slot.data.cashMode = (int)(res.output["data"]["cash_mode"]);

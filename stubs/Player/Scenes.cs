@@ -12,16 +12,19 @@ namespace Player
 {
     /// <summary>One scene: its name, its root scripts, the children the code finds by name under a root script's
     /// serialized field, and the buttons that call the scene script's handlers.</summary>
-    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
+    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null, int FillDepth = 1);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
     /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector strings the
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
     /// one of its fields holds).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
-    /// <summary>A child the code finds by name under the object a root script's field holds; with a function, a
-    /// button (UIButtonMessage) that sends it to the root script on a click.</summary>
-    sealed record FieldChild(string Type, string Field, string Child, string Function = null);
+    /// <summary>A child the code finds by name under the object a root script's field holds (no field: under the
+    /// root script's object); with a function, a button (UIButtonMessage) that sends it to the root script on a
+    /// click; with a script, a child carrying that script (a placeholder, filled as one) and the Inspector values
+    /// the scene gave it.</summary>
+    sealed record FieldChild(string Type, string Field, string Child, string Function = null, string Script = null,
+        params (string path, string value)[] Values);
 
     /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
     /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
@@ -31,14 +34,16 @@ namespace Player
     static class Scenes
     {
         /// <summary>The objects every scene has, found by name: the NGUI root (CutSceneManager.GetUIRoot finds
-        /// "UI Root (2D)", or any UIRoot), its "Camera" (popups, the fader and the chat are added under it) and
-        /// the "Panel" SceneManager.Init finds. Each with the components its role gives it, where the stand-ins
-        /// have them.</summary>
+        /// "UI Root (2D)", or any UIRoot), its "Camera" (popups, the fader and the chat are added under it), the
+        /// "Panel" SceneManager.Init finds and the chat's line on it. Each with the components its role gives it,
+        /// where the stand-ins have them.</summary>
         static readonly (string path, string[] components)[] Common =
         {
             ("UI Root (2D)", new[] { "UIRoot" }),
             ("UI Root (2D)/Camera", new[] { "UnityEngine.Camera", "UICamera" }),
             ("UI Root (2D)/Camera/Panel", new[] { "UIPanel" }),
+            // the line of the chat's last message (Chat.FindChatOutput finds it by name)
+            ("UI Root (2D)/Camera/Panel/chat_Label", new[] { "UILabel" }),
         };
 
         /// <summary>Every scene the code loads (Application.LoadLevel, SceneChanger.LoadLevel*, the loader scenes'
@@ -92,14 +97,41 @@ namespace Player
                 new RootSpec("VilliageButton", null, "showOption", null, ("methodName", "showOption")),
                 new RootSpec("VilliageButton", null, "showStartPack", null, ("methodName", "showStartPack")),
             }),
-            new("Field", new[] { new RootSpec("SELSALIX.Field") }),
+            // Field.SetWorldButton sets up its five world-category buttons (adventure, gem, dual, theme, extreme).
+            new("Field", new[] { new RootSpec("SELSALIX.Field", null, null, null, ("worldButtons", "5")) }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
-            new("battlePlacement", new[] { new RootSpec("ETM_PLACEMENT.BattlePlacement"), new RootSpec("ETM_PLACEMENT.ButtonDone") }),
-            new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") }),
-            new("battleMain", new[] { new RootSpec("BattleMain") }),
+            // The five formation groups, each of six cells (i 0-2 along the line, j 0 front, 1 back; the leader's
+            // cell first), found by LocGroupForm among its children. The unit info popups nest three deep.
+            new("battlePlacement", new[]
+            {
+                new RootSpec("BattlePlacement", null, null, null, Enumerable.Range(0, 5).Select(g => ("locGroup" + g + ".groupIndex", g.ToString())).ToArray()),
+                new RootSpec("ETM_PLACEMENT.ButtonDone"),
+                // the auto placement button (random, then by level, in turn)
+                new RootSpec("ETM_PLACEMENT.ButtonAutoPlacement"),
+            }, Enumerable.Range(0, 5).SelectMany(g => Enumerable.Range(0, 6).Select(k => new FieldChild("BattlePlacement", "locGroup" + g,
+                k == 0 ? "readerLoc" : "loc" + k, null, "ETM_PLACEMENT.LocationForm", ("i", ((k + 1) % 3).ToString()), ("j", (k / 3).ToString())))).ToArray(), null, 3),
+            // The shop's six product slots, each a slot script with its own parts.
+            new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") },
+                Enumerable.Range(0, 6).Select(k => new FieldChild("PELNOZA.BattleShopMain", "shop", "slots" + k, null, "PELNOZA.ItemSlot4BattleShop")).ToArray()),
+            // The battle's panels nest two deep (skill and item buttons, the time digits, the chapter banners); the
+            // raid boss's panel is hidden until a raid shows it.
+            new("battleMain", new[] { new RootSpec("BattleMain", null, null, null, ("bossInfoManager.active", "false"),
+                // one battle clock, which the buttons and the pause menu stop and start
+                ("uiButtons.battleTime", "=_battleTime"), ("uiButtons.menu.battleTime", "=_battleTime"),
+                // an info box for each of the party's six places
+                ("actorInfoManager.boxs", "6"),
+                // the map's slot layout (src/Resources/battle/minf_common.json)
+                ("minf_common", "battle/minf_common"),
+                // the chapter banners wait hidden until they run
+                ("chapterManager.chapterHeroLvUp.active", "false"), ("chapterManager.chapterRewardMer.active", "false")) },
+                // each info box raises its card by a tween
+                Enumerable.Range(0, 6).Select(k => new FieldChild("BattleMain", "actorInfoManager", "boxs" + k, null, "ZALLEREX.ActorInfoBox",
+                    ("readyTween", "+TweenPosition"))).ToArray(), null, 2),
             // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
-            // CutSceneManager sets in its Awake.
-            new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager") }),
+            // CutSceneManager sets in its Awake; none plays until one begins. Each of the result's stars appears by
+            // a tween.
+            new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager", null, null, null, ("targetCutscene", "")) },
+                Enumerable.Range(0, 3).Select(k => new FieldChild("ZALLEREX.BattleResultMain", null, "stars1" + k, null, "TweenScale")).ToArray()),
             new("stone", new[] { new RootSpec("StoneManager") }),
             new("heroSelect", new[] { new RootSpec("ELROVIO.HeroSelect") }),
             new("inn", new[] { new RootSpec("SYVEVIO.Inn") }),
@@ -156,6 +188,9 @@ namespace Player
                 Console.WriteLine("player: scene '" + name + "' is not in the build");
                 return;
             }
+
+            // How deep the scene's objects nest: the levels of placeholders a missing reference gets.
+            Placeholders.MaxDepth = spec.FillDepth;
 
             // The scene's own objects first, so GameObject.Find finds them before any placeholder of the same name.
             // (Objects kept from the last scene may bear the same names, so the parents are the ones made here.)
@@ -237,8 +272,11 @@ namespace Player
                 }
         }
 
-        /// <summary>Sets an Inspector string: "field" on the first of the object's scripts that has it, or
-        /// "field.member" on the component or object that field holds.</summary>
+        /// <summary>Sets an Inspector string or number: "field" on the first of the object's scripts that has it, or
+        /// "field.member" on the component or object that field holds; for an array of objects, the number of its
+        /// slots; for a text asset, its path under Resources; for a reference, "=other" the object the script's
+        /// field "other" holds, "+Type" a new component of that type, "" none; "field.active" the active box of
+        /// the object a field holds.</summary>
         static void SetValue(Component[] scripts, string path, string value)
         {
             string[] parts = path.Split('.');
@@ -248,6 +286,58 @@ namespace Player
                 for (int i = 0; i < parts.Length - 1 && target != null; i++)
                     target = target.GetType().GetField(parts[i], InstanceFields)?.GetValue(target);
                 FieldInfo f = target?.GetType().GetField(parts[parts.Length - 1], InstanceFields);
+                // an array of objects the scene filled: the number of its slots, each a blank placeholder
+                if (f != null && f.FieldType.IsArray && target is Component holder && int.TryParse(value, out int n)
+                    && (f.FieldType.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType.GetElementType())))
+                {
+                    f.SetValue(target, Array.CreateInstance(f.FieldType.GetElementType(), n));
+                    Placeholders.Fill(holder);
+                    return;
+                }
+                // "=field": the object another field of the script holds (one object the scene's scripts share)
+                if (f != null && value.StartsWith("=") && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                {
+                    object shared = script.GetType().GetField(value.Substring(1), InstanceFields)?.GetValue(script);
+                    GameObject sharedObject = (shared as GameObject) ?? (shared as Component)?.gameObject;
+                    if (sharedObject == null) continue;
+                    // the blank made for it before is no object of the scene
+                    GameObject blank = (f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject;
+                    if (blank != null && blank != sharedObject) blank.SetActive(false);
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? sharedObject : (object)sharedObject.GetComponent(f.FieldType));
+                    return;
+                }
+                // a text asset the scene held: the file of that path under the game's Resources
+                if (f != null && f.FieldType == typeof(TextAsset))
+                {
+                    f.SetValue(target, Resources.Load(value, typeof(TextAsset)));
+                    return;
+                }
+                // "": a reference the scene left empty
+                if (f != null && value.Length == 0 && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                {
+                    GameObject blank = (f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject;
+                    if (blank != null) blank.SetActive(false);
+                    f.SetValue(target, null);
+                    return;
+                }
+                // "+Type": a component of that type (the one the scene had where the field's type is abstract)
+                if (f != null && value.StartsWith("+") && typeof(Component).IsAssignableFrom(f.FieldType) && target is Component owner)
+                {
+                    f.SetValue(target, Placeholders.Make(FindType(value.Substring(1)), f.Name, owner.transform));
+                    return;
+                }
+                // "field.active": the Inspector's active box of the object a field holds
+                GameObject part = (target as GameObject) ?? (target as Component)?.gameObject;
+                if (parts.Length > 1 && parts[parts.Length - 1] == "active" && part != null && bool.TryParse(value, out bool active))
+                {
+                    part.SetActive(active);
+                    return;
+                }
+                if (f != null && f.FieldType == typeof(int) && int.TryParse(value, out int number))
+                {
+                    f.SetValue(target, number);
+                    return;
+                }
                 if (f == null || f.FieldType != typeof(string)) continue;
                 f.SetValue(target, value);
                 return;
@@ -277,10 +367,25 @@ namespace Player
 
         static void AddFieldChild(Component script, FieldChild fc)
         {
-            FieldInfo f = script.GetType().GetField(fc.Field, InstanceFields);
-            object v = f?.GetValue(script);
+            // no field: a child of the root script's own object
+            object v = fc.Field == null ? script : script.GetType().GetField(fc.Field, InstanceFields)?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
-            if (parent == null || parent.Find(fc.Child) != null) return;
+            if (parent == null) return;
+            if (fc.Script != null)
+            {
+                GameObject cell = parent.Find(fc.Child)?.gameObject;
+                if (cell == null)
+                {
+                    cell = new GameObject(fc.Child) { isPlaceholder = true };
+                    cell.transform.parent = parent;
+                }
+                Type st = FindType(fc.Script);
+                Component c = cell.GetComponent(st) ?? cell.AddComponent(st);
+                Placeholders.Fill(c);
+                foreach (var (path, value) in fc.Values) SetValue(new[] { c }, path, value);
+                return;
+            }
+            if (parent.Find(fc.Child) != null) return;
             GameObject child = new GameObject(fc.Child);
             child.transform.parent = parent;
             if (fc.Function != null)

@@ -104,14 +104,17 @@ namespace UnityEngine
         }
 
         /// <summary>A blank asset of the type asked, as Resources gives one for missing art: a placeholder prefab (an
-        /// asset, outside the scene) for a GameObject, an Object or a component type, a blank texture, sound or
-        /// material; null for any other type.</summary>
+        /// asset, outside the scene, with the script its name names) for a GameObject, an Object or a component type,
+        /// a blank texture, sound or material; null for any other type.</summary>
         static Object MakeBlank(Type type, string name)
         {
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = GameObject.CreateAsset(name);
                 prefab.isPlaceholder = true;
+                // a prefab named after a script of the game (PlacementSlotMer) carries that script
+                Type script = Placeholders.ScriptNamed(name);
+                if (script != null) prefab.AddComponent(script);
                 if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
                 return prefab.GetComponent(type);
             }

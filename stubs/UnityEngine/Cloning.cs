@@ -83,13 +83,15 @@ namespace UnityEngine
 
         /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
         /// gets a blank object named after the field (a child of the component's object; a prefab, one whose name says
-        /// so, stays outside the scene), an array or List an empty one, a string "". Not further down. In the NGUI and
-        /// Sdk stand-ins only component references are filled.</summary>
+        /// so, stays outside the scene), an array or List an empty one, a string "". Not further down, and not a field
+        /// hidden from the Inspector. In the NGUI and Sdk stand-ins only component references are filled.</summary>
         public static void Fill(Component c)
         {
             foreach (FieldInfo f in Cloning.SerializedFields(c.GetType()))
             {
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+                // a field hidden from the Inspector is one the scene never set: the code sets it itself
+                if (f.IsDefined(typeof(HideInInspector))) continue;
                 Type t = f.FieldType;
                 object value = f.GetValue(c);
                 // an array the script sized itself (new UISprite[3]) gets its empty slots filled, as the scene filled them
@@ -136,6 +138,27 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The concrete script (MonoBehaviour) of the game's own code whose class is named so, or null.</summary>
+        public static Type ScriptNamed(string name)
+        {
+            lock (componentFor)
+            {
+                if (scriptNamed.TryGetValue(name, out Type found)) return found;
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (a.GetName().Name != "Game") continue;
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    Type[] named = types.Where(t => t.Name == name && t.IsClass && !t.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(t)).ToArray();
+                    if (named.Length == 1) found = named[0];
+                }
+                scriptNamed[name] = found;
+                return found;
+            }
+        }
+
+        static readonly Dictionary<string, Type> scriptNamed = new Dictionary<string, Type>();
+
         /// <summary>The one script of the game's own type that stands at the root of the scene (the scene script a
         /// loaded scene's references point at), or null when there is none or more than one.</summary>
         static Component SceneScript(Type t)
@@ -157,6 +180,10 @@ namespace UnityEngine
 
         [ThreadStatic] static int depth;
 
+        /// <summary>How many levels of placeholders a placeholder's references get (1: the objects made for a
+        /// placeholder's references are the last level). The player sets it for a scene whose objects nest deeper.</summary>
+        public static int MaxDepth = 1;
+
         /// <summary>A blank object standing in for a missing scene object or prefab.</summary>
         public static object Make(Type t, string name, Transform parent)
         {
@@ -165,8 +192,8 @@ namespace UnityEngine
             GameObject go = prefab ? GameObject.CreateAsset(name) : new GameObject(name);
             if (parent != null && !prefab) go.transform.SetParentRaw(parent);
             // the component added to the blank object gets its own references filled too (a component added to a
-            // placeholder), but the objects made for those are the last level
-            bool fill = depth < 1;
+            // placeholder), but the objects made at the last level (MaxDepth) are not
+            bool fill = depth < MaxDepth;
             go.isPlaceholder = fill;
             depth++;
             try { if (t != typeof(GameObject) && t != typeof(Transform)) go.AddComponent(t); }

@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The adventure as a user plays it: field, placement, battle item shop, the battle and its result, through the
+    // player. The player's record holds five mercenaries (which also ends the action tutorial, by the code's own
+    // rule), 1000 gold and 20 stars.
+    public class BattleTests : IDisposable
+    {
+        const string ToField = PlayerRun.ToVillage + "; click GoField; wait 10";
+        // the first stage, two mercenaries placed beside the hero, on to the battle item shop
+        const string ToShop = ToField + "; click stages0; wait 2; click GoBattle; wait 10; click AT_mer_slot0; " +
+            "click locGroup0/loc1; click AT_mer_slot1; click locGroup0/loc4; wait 1; click ButtonDone; wait 10";
+
+        readonly string _data = PlayerRun.SignedUp("player1:Alice");
+
+        public BattleTests()
+        {
+            PlayerRun.EditRecord(_data, rec =>
+            {
+                JsonArray mers = new JsonArray();
+                int[] infos = { 101, 102, 101, 102, 101 };
+                for (int i = 0; i < infos.Length; i++)
+                {
+                    JsonObject skills = new JsonObject();
+                    for (int s = 0; s < 8; s++) skills["skill_level_" + s] = 1;
+                    mers.Add(new JsonObject
+                    {
+                        ["mercenary_no"] = 100 + i, ["mercenary_info_no"] = infos[i], ["level"] = 1, ["exp"] = 0, ["lp"] = 5,
+                        ["hp"] = 0, ["sp"] = 0, ["str"] = 0, ["def"] = 0, ["intel"] = 0, ["dex"] = 0, ["spd"] = 0, ["revive_dt"] = 0,
+                        ["mercenary_skill"] = skills,
+                        ["limit_break"] = new JsonObject { ["hp"] = 0, ["sp"] = 0, ["str"] = 0, ["def"] = 0, ["intel"] = 0, ["dex"] = 0, ["spd"] = 0 },
+                    });
+                }
+                rec["mercenaries"] = mers;
+                rec["gold"] = 1000;
+                rec["star"] = 20;
+            });
+        }
+
+        public void Dispose() => PlayerRun.Delete(_data);
+
+        [Fact]
+        public void FieldListsTheFirstFieldsStagesOpenAndLocked()
+        {
+            string log = PlayerRun.Play(_data, ToField + "; show");
+            Assert.Contains("scene: Field", log);
+            Assert.Contains("txtName  \"Meadow\"", log);
+            Assert.Contains("iconNo  <field_stage_count1>", log);      // stage 11 open
+            Assert.Contains("bg  <field_stage_locked_bg>", log);      // stage 12 waits for 11
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: Field")));
+        }
+
+        [Fact]
+        public void TooLittleApShowsTheFieldsOwnPopup()
+        {
+            PlayerRun.EditRecord(_data, rec => rec["ap"] = 2);
+            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 3; show");
+            Assert.Contains("txt  \"NO_AP\"", log);
+            Assert.DoesNotContain("scene: battlePlacement", log);
+            Assert.Equal(2, (int)PlayerRun.Record(_data)["ap"]);
+        }
+
+        [Fact]
+        public void PlacementPutsTwoMercenariesBesideTheHeroAndGoesToTheItemShop()
+        {
+            // a long touch on the third mercenary's slot shows its info
+            string log = PlayerRun.Play(_data, ToShop.Replace("click ButtonDone", "click AT_mer_slot2; click LongTouch; wait 2; show; " +
+                "click Exit; click ButtonDone") + "; show");
+            Assert.Contains("scene: battlePlacement", log);
+            Assert.Contains("txtName  \"Goblin\"", log);                    // mercenary 101's info
+            Assert.Contains("locEaViewer  \"3/6\"", log);                  // the hero and two mercenaries placed
+            Assert.Contains("scene: battleItemShop", log);
+            // the shop's products from the server: a potion for gold, an ether for stars
+            Assert.Contains("icon  <item_potion>", log);
+            Assert.Contains("moneyTypeIcon  <common_global_info_mark_star>", log);
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battlePlacement")));
+        }
+
+        [Fact]
+        public void ItemShopOpensASlotThenBuysTheMarkedPotionWithGoldAndStartsTheBattle()
+        {
+            // the second (locked) battle item slot opened for stars first
+            string log = PlayerRun.Play(_data, ToShop + "; click battleItems1; wait 1; click OkClick; wait 3; show; click slots0; click GoBattle; wait 5");
+            Assert.Contains("txt  \"BATTLEITEM_EXTEND_CMPT <>EA<> 2\"", log);
+            Assert.Contains("scene: battleMain", log);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(2, (int)rec["battle_itemslot_cnt"]);
+            Assert.Equal(20 - 10, (int)rec["star"]);
+            Assert.Equal(900, (int)rec["gold"]);
+            JsonNode potion = rec["items"].AsArray().First(i => (int)i["item_info_no"] == 1);
+            Assert.Equal(1, (int)potion["item_cnt"]);
+        }
+
+        [Fact]
+        public void WonBattleShowsItsRewardsKeepsTheClearAndOpensTheNextStage()
+        {
+            // the whole party placed by the auto placement button, one battle item bought
+            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
+                "click ButtonDone; wait 10; click slots0; click GoBattle; wait 550; show; click GoStep2; wait 3; click GoField; wait 1; show; wait 10; show");
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", battle);
+            Assert.Contains("scene: battleResult", battle);
+            Assert.Matches("heroIllu  <hero_\\d+_sd>", battle);             // the clear's picture
+            Assert.Contains("icon  <item_potion>", battle);               // the stage's first-clear item
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(1000 - 100 + 2 * 60, (int)rec["gold"]);         // the potion, two waves of stage 11's gold
+            Assert.Equal(2 * 40, (int)rec["heroes"][0]["exp"]);
+            Assert.Contains(11, rec["clear_stages"].AsArray().Select(n => (int)n));
+            Assert.Contains("cutscene_1(Clone)", battle);                 // stage 11's cutscene on the way
+            // back on the field, stage 12 is open and marked as the next one
+            string field = battle.Substring(battle.LastIndexOf("scene: Field"));
+            Assert.Contains("bg  <field_stage_boss_bg>", field);
+            Assert.Contains("e_9009(Clone)", field);
+        }
+
+        [Fact]
+        public void LostBattleEndsInTheResultSayingSo()
+        {
+            string log = PlayerRun.Play(_data, ToField + "; click stages2; wait 2; click GoBattle; wait 10; click AT_mer_slot0; " +
+                "click locGroup0/loc1; click ButtonDone; wait 10; click GoBattle; wait 300; show");
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", battle);
+            Assert.Contains("scene: battleResult", battle);
+            Assert.Matches("heroIllu  <hero_\\d+_sd2>", battle);            // the game over's picture
+            Assert.Contains("merSaveImage  <battle_result_save_fail>", battle);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Empty(rec["clear_stages"].AsArray());
+            Assert.Equal(1000, (int)rec["gold"]);
+        }
+    
+        [Fact]
+        public void SpecialFieldRechargesItsEntriesForStars()
+        {
+            PlayerRun.EditRecord(_data, rec => rec["special_fields"] = new JsonObject { ["3"] = new JsonObject { ["join_count"] = 2, ["cash_mode"] = 0 } });
+            string log = PlayerRun.Play(_data, ToField + "; click worldButtons2; wait 5; show; click time_charge; wait 1; click OkClick; wait 2; show");
+            string field = log.Substring(log.IndexOf("scene: Field"));
+            Assert.Contains("txtJoinLimit  \"1/3\"", field);             // two of three entries used
+            Assert.Contains("txt  \"OK_CHARGE\"", field);
+            Assert.Contains("txtJoinLimit  \"3/3\"", field);
+            Assert.DoesNotContain("Exception", field);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(20 - 5, (int)rec["star"]);
+            Assert.Equal(0, (int)rec["special_fields"]["3"]["join_count"]);
+        }
+
+        [Fact]
+        public void BattleItemTogglesPauseMenuAndGivingUpEndInALossThenBattleAgain()
+        {
+            // a loss's guide popup shows before the next battle: the back key closes it and goes on
+            // a healing herb in the bag: the shop puts it in the first battle item slot
+            PlayerRun.EditRecord(_data, rec => rec["items"] = new JsonArray { new JsonObject { ["item_no"] = 50, ["item_info_no"] = 4, ["item_cnt"] = 3 } });
+            string log = PlayerRun.Play(_data, ToShop + "; click GoBattle; wait 40; click itemButtons0; wait 20; click OnFastFoward; click OnAiMode; " +
+                "click OnAutoAttackMode; click OnInfo; wait 2; click OnPauseClick; click OnPauseClick; wait 1; show; click OnBGM; click OnExitHanddler; " +
+                "wait 1; click OkClick; wait 20; show; click GoBattle; wait 1; key escape; wait 10");
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", battle);
+            Assert.Contains("btnBGM", battle);                                // the pause menu is open
+            Assert.Matches("heroIllu  <hero_\\d+_sd2>", battle);               // given up: the result of a loss
+            Assert.Contains("scene: battlePlacement", battle.Substring(battle.IndexOf("scene: battleResult")));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(2, (int)rec["items"][0]["item_cnt"]);               // one herb used
+            Assert.Empty(rec["clear_stages"].AsArray());
+        }
+    
+        [Fact]
+        public void LevelUpInBattleShowsTheGuideThenTheFieldsUnlockPopup()
+        {
+            // 30 exp short of level 5 (700 in the level table): the first wave's 40 exp levels the hero up
+            PlayerRun.EditRecord(_data, rec => { rec["heroes"][0]["level"] = 4; rec["heroes"][0]["exp"] = 670; });
+            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
+                "click ButtonDone; wait 10; click GoBattle; wait 550; click GoStep2; wait 3; click GoField; wait 2; show; click OkClick; wait 1; " +
+                "click CancelClick; wait 10; show");
+            string result = log.Substring(log.IndexOf("scene: battleResult"));
+            Assert.Contains("txt  \"USER_GUIDE5PER\"", result);           // the level 5 guide
+            string field = result.Substring(result.IndexOf("scene: Field"));
+            Assert.Contains("desc_Label  \"Lv_Contents_5\"", field);      // what level 5 opens
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battleMain")));
+            Assert.Equal(5, (int)PlayerRun.Record(_data)["heroes"][0]["level"]);
+        }
+    }
+}
