@@ -74,12 +74,6 @@ namespace GameServer
 
         JsonObject UserByNo(int userNo) => _users.All().FirstOrDefault(u => (int)u["user_no"] == userNo);
 
-        static JsonObject SelectedHero(JsonObject rec)
-        {
-            var heroes = Arr(rec, "heroes");
-            return (heroes.FirstOrDefault(h => (int)h["hero_no"] == (int)rec["selected_hero_no"]) ?? heroes.FirstOrDefault()) as JsonObject;
-        }
-
         static int HighestLevel(JsonObject rec) => Arr(rec, "heroes").Select(h => (int)h["level"]).DefaultIfEmpty(0).Max();
 
         static List<int> Nos(JsonObject rec, string key) => Arr(rec, key).Select(n => (int)n).ToList();

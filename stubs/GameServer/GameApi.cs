@@ -325,6 +325,14 @@ namespace GameServer
             return item;
         }
 
+        /// <summary>The hero the player has chosen, or null.</summary>
+        static JsonObject SelectedHero(JsonObject rec)
+        {
+            foreach (var h in Arr(rec, "heroes"))
+                if ((int)h["hero_no"] == (int)rec["selected_hero_no"]) return (JsonObject)h;
+            return null;
+        }
+
         // ---- loading chain ----------------------------------------------------------------
 
         /// <summary>cmd 400 (LoadingManager.resultUserInfo).</summary>

@@ -12,20 +12,19 @@ namespace Player
 {
     /// <summary>One scene: its name, its root scripts, the children the code finds by name under a root script's
     /// serialized field, and the buttons that call the scene script's handlers.</summary>
-    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null);
+    sealed record SceneSpec(string Name, RootSpec[] Roots, FieldChild[] FieldChildren = null, SceneButton[] Buttons = null, int FillDepth = 1);
 
     /// <summary>A script on an object of its own in the scene: its type, the object's name (default the type's
     /// name), the tag the code looks it up by, the other scripts on the same object, and the Inspector values the
     /// scene gives them ("field" on the first of the object's scripts that has it, or "field.member" on the object
     /// one of its fields holds: a text, a root script's type for a message target, or a kind of component).</summary>
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
-    /// <summary>A child the code finds by name under the object a root script's field holds (made blank when the scene
-    /// has none); with a function, a
-    /// button (UIButtonMessage) that sends it to the root script on a click; with a script, that script on it (its
-    /// references filled as a placeholder's, its Inspector values set, and, with Replaces, put in that field of the
-    /// parent's script instead of the blank object there).</summary>
+    /// <summary>A child the code finds by name under the object a root script's field holds (no field: under the
+    /// root script's object; made blank when the scene has none); with a function, a button (UIButtonMessage) that
+    /// sends it to the root script on a click; with a script, a child carrying that script (a placeholder, filled
+    /// as one) and the Inspector values the scene gave it.</summary>
     sealed record FieldChild(string Type, string Field, string Child, string Function = null, string Script = null,
-        string Replaces = null, params (string path, string value)[] Values);
+        params (string path, string value)[] Values);
 
     /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
     /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
@@ -101,18 +100,41 @@ namespace Player
                 // The chat's top line (Chat.FindChatOutput finds it by name): the last chat line shown in the village.
                 new RootSpec("UILabel", null, "chat_Label"),
             }),
-            new("Field", new[] { new RootSpec("SELSALIX.Field") }),
+            // Field.SetWorldButton sets up its five world-category buttons (adventure, gem, dual, theme, extreme).
+            new("Field", new[] { new RootSpec("SELSALIX.Field", null, null, null, ("worldButtons", "5")) }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
-            // Each of the five placement groups holds its six cells (LocationForm, column i 0-2, row j 0-1); the
-            // group's leader cell (readerLoc) is one of them (a guess: the front middle one).
-            new("battlePlacement", new[] { new RootSpec("BattlePlacement"), new RootSpec("ETM_PLACEMENT.ButtonDone") },
-                Enumerable.Range(0, 30).Select(n => new FieldChild("BattlePlacement", "locGroup" + n / 6, "loc" + n % 6 % 3 + n % 6 / 3,
-                    null, "ETM_PLACEMENT.LocationForm", n % 6 == 4 ? "readerLoc" : null, ("i", (n % 6 % 3).ToString()), ("j", (n % 6 / 3).ToString()))).ToArray()),
-            new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") }),
-            new("battleMain", new[] { new RootSpec("BattleMain") }),
+            // The five formation groups, each of six cells (i 0-2 along the line, j 0 front, 1 back; the leader's
+            // cell first), found by LocGroupForm among its children. The unit info popups nest three deep.
+            new("battlePlacement", new[]
+            {
+                new RootSpec("BattlePlacement", null, null, null, Enumerable.Range(0, 5).Select(g => ("locGroup" + g + ".groupIndex", g.ToString())).ToArray()),
+                new RootSpec("ETM_PLACEMENT.ButtonDone"),
+                // the auto placement button (random, then by level, in turn)
+                new RootSpec("ETM_PLACEMENT.ButtonAutoPlacement"),
+            }, Enumerable.Range(0, 5).SelectMany(g => Enumerable.Range(0, 6).Select(k => new FieldChild("BattlePlacement", "locGroup" + g,
+                k == 0 ? "readerLoc" : "loc" + k, null, "ETM_PLACEMENT.LocationForm", ("i", ((k + 1) % 3).ToString()), ("j", (k / 3).ToString())))).ToArray(), null, 3),
+            // The shop's six product slots, each a slot script with its own parts.
+            new("battleItemShop", new[] { new RootSpec("PELNOZA.BattleShopMain") },
+                Enumerable.Range(0, 6).Select(k => new FieldChild("PELNOZA.BattleShopMain", "shop", "slots" + k, null, "PELNOZA.ItemSlot4BattleShop")).ToArray()),
+            // The battle's panels nest two deep (skill and item buttons, the time digits, the chapter banners); the
+            // raid boss's panel is hidden until a raid shows it.
+            new("battleMain", new[] { new RootSpec("BattleMain", null, null, null, ("bossInfoManager.active", "false"),
+                // one battle clock, which the buttons and the pause menu stop and start
+                ("uiButtons.battleTime", "=_battleTime"), ("uiButtons.menu.battleTime", "=_battleTime"),
+                // an info box for each of the party's six places
+                ("actorInfoManager.boxs", "6"),
+                // the map's slot layout (src/Resources/battle/minf_common.json)
+                ("minf_common", "battle/minf_common"),
+                // the chapter banners wait hidden until they run
+                ("chapterManager.chapterHeroLvUp.active", "false"), ("chapterManager.chapterRewardMer.active", "false")) },
+                // each info box raises its card by a tween
+                Enumerable.Range(0, 6).Select(k => new FieldChild("BattleMain", "actorInfoManager", "boxs" + k, null, "ZALLEREX.ActorInfoBox",
+                    ("readyTween", "+TweenPosition"))).ToArray(), null, 2),
             // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
-            // CutSceneManager sets in its Awake.
-            new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager") }),
+            // CutSceneManager sets in its Awake; none plays until one begins. Each of the result's stars appears by
+            // a tween.
+            new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager", null, null, null, ("targetCutscene", "")) },
+                Enumerable.Range(0, 3).Select(k => new FieldChild("ZALLEREX.BattleResultMain", null, "stars1" + k, null, "TweenScale")).ToArray()),
             // The stone game: its pause window, hidden until the pause button shows it; its effects: the intro box
             // (chapterStone), the particles the code plays by index, and the animations of the stone's end (shine, shine
             // background, clear), each a tween box.
@@ -240,6 +262,9 @@ namespace Player
                 return;
             }
 
+            // How deep the scene's objects nest: the levels of placeholders a missing reference gets.
+            Placeholders.MaxDepth = spec.FillDepth;
+
             // The scene's own objects first, so GameObject.Find finds them before any placeholder of the same name.
             // (Objects kept from the last scene may bear the same names, so the parents are the ones made here.)
             Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
@@ -326,16 +351,24 @@ namespace Player
         /// <summary>Sets an Inspector value: "field" on the first of the object's scripts that has it, or
         /// "field.member" on the component or object that field holds (on each one, for an array; "field.N.member" on
         /// element N). "inactive" hides the object the field holds (until the code shows it); a string or number field gets
-        /// the value; an array of objects the number of its slots, each a blank placeholder; a GameObject field the
-        /// object of the scene's root script of that type (a message target); a field of an abstract component type a
-        /// blank component of that kind.</summary>
+        /// the value; an array of objects the number of its slots, each a blank placeholder; a text asset its path
+        /// under Resources; a GameObject field the object of the scene's root script of that type (a message target);
+        /// a field of an abstract component type a blank component of that kind; a reference "=other" the object the
+        /// script's field "other" holds, "+Type" a new component of that type, "" none; "field.active" the active box
+        /// of the object a field holds.</summary>
         static void SetValue(Component[] scripts, string path, string value, List<Component> sceneScripts)
         {
             string[] parts = path.Split('.');
             foreach (Component script in scripts)
+            {
+                setting = script;
                 if (SetPath(script, parts, 0, value, sceneScripts)) return;
+            }
             Console.WriteLine("player: " + scripts[0].GetType().Name + " has no field " + path + " for " + value);
         }
+
+        /// <summary>The script whose Inspector value is being set.</summary>
+        static Component setting;
 
         /// <summary>The objects the scene being built holds hidden.</summary>
         static readonly HashSet<GameObject> hidden = new HashSet<GameObject>();
@@ -351,9 +384,48 @@ namespace Player
                 foreach (object item in items) any |= SetPath(item, parts, i, value, sceneScripts);
                 return any;
             }
+            // "field.active": the Inspector's active box of the object a field holds
+            GameObject part = (target as GameObject) ?? (target as Component)?.gameObject;
+            if (i > 0 && i == parts.Length - 1 && parts[i] == "active" && part != null && bool.TryParse(value, out bool active))
+            {
+                part.SetActive(active);
+                return true;
+            }
             FieldInfo f = target?.GetType().GetField(parts[i], InstanceFields);
             if (f == null) return false;
             if (i < parts.Length - 1) return SetPath(f.GetValue(target), parts, i + 1, value, sceneScripts);
+            bool reference = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType);
+            GameObject blank = (f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject;
+            // "=field": the object another field of the script holds (one object the scene's scripts share)
+            if (reference && value.StartsWith("="))
+            {
+                object shared = setting.GetType().GetField(value.Substring(1), InstanceFields)?.GetValue(setting);
+                GameObject sharedObject = (shared as GameObject) ?? (shared as Component)?.gameObject;
+                if (sharedObject == null) return false;
+                // the blank made for it before is no object of the scene
+                if (blank != null && blank != sharedObject) blank.SetActive(false);
+                f.SetValue(target, f.FieldType == typeof(GameObject) ? sharedObject : (object)sharedObject.GetComponent(f.FieldType));
+                return true;
+            }
+            // "": a reference the scene left empty
+            if (reference && value.Length == 0)
+            {
+                if (blank != null) blank.SetActive(false);
+                f.SetValue(target, null);
+                return true;
+            }
+            // "+Type": a component of that type (the one the scene had where the field's type is abstract)
+            if (reference && value.StartsWith("+") && target is Component adder)
+            {
+                f.SetValue(target, Placeholders.Make(FindType(value.Substring(1)), f.Name, adder.transform));
+                return true;
+            }
+            // a text asset the scene held: the file of that path under the game's Resources
+            if (f.FieldType == typeof(TextAsset))
+            {
+                f.SetValue(target, Resources.Load(value, typeof(TextAsset)));
+                return true;
+            }
             if (value == "inactive" && ((f.GetValue(target) as GameObject) ?? (f.GetValue(target) as Component)?.gameObject) is GameObject shown)
             {
                 // an object the scene holds hidden until the code shows it (a root script's object stays so)
@@ -408,8 +480,8 @@ namespace Player
 
         static void AddFieldChild(Component script, FieldChild fc)
         {
-            FieldInfo f = script.GetType().GetField(fc.Field, InstanceFields);
-            object v = f?.GetValue(script);
+            // no field: a child of the root script's own object
+            object v = fc.Field == null ? script : script.GetType().GetField(fc.Field, InstanceFields)?.GetValue(script);
             Transform parent = (v as GameObject)?.transform ?? (v as Component)?.transform;
             if (parent == null) return;
             // a child the scene has already (another script's reference) gets the button; else a blank one is made
@@ -429,16 +501,9 @@ namespace Player
             Type st = fc.Script == null ? null : FindType(fc.Script);
             if (st != null)
             {
-                Component c = child.AddComponent(st);
+                Component c = child.GetComponent(st) ?? child.AddComponent(st);
                 Placeholders.Fill(c);
                 foreach (var (path, value) in fc.Values) SetValue(new[] { c }, path, value, new List<Component>());
-                foreach (Component owner in parent.gameObject.GetComponents<Component>())
-                {
-                    FieldInfo rf = fc.Replaces == null ? null : owner.GetType().GetField(fc.Replaces, InstanceFields);
-                    if (rf == null || !rf.FieldType.IsInstanceOfType(c)) continue;
-                    (rf.GetValue(owner) as Component)?.gameObject.SetActive(false);
-                    rf.SetValue(owner, c);
-                }
             }
             child.isPlaceholder = true;
         }

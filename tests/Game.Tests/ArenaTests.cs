@@ -12,10 +12,6 @@ namespace Game.Tests
 
         public void Dispose() => PlayerRun.Delete(_data);
 
-        /// <summary>The battles run on the placement and battle scenes of the battle issue, worked on beside this one.</summary>
-        const string NeedsBattle = "needs the battle issue's placement and battle scenes";
-        const string NeedsBattleAndFriends = NeedsBattle + " and the friend issue's friend list";
-
         void Level10(string player, Action<JsonObject> more = null) => PlayerRun.EditRecord(_data, r =>
         {
             r["heroes"][0]["level"] = 10;
@@ -80,7 +76,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: bossRaid"), log.IndexOf("scene: battlePlacement") - log.IndexOf("scene: bossRaid")));
         }
 
-        [Fact(Skip = NeedsBattle)]
+        [Fact]
         public void ChallengeFromTheRankingChangesBpInResultAndRankingAndTheOtherTakesRevenge()
         {
             Level10("player1", r => { r["bp"] = 100; r["heroes"][0]["str"] = 500; });
@@ -101,7 +97,7 @@ namespace Game.Tests
             Assert.Equal(1, (int)history[1]["revenge"]);       // the row of Alice's challenge, answered
         }
 
-        [Fact(Skip = NeedsBattleAndFriends)]
+        [Fact]
         public void AFriendlyBattleBetweenFriendsReturnsToFriend()
         {
             Level10("player1", r => { r["bp"] = 100; r["friends"] = new JsonArray(2); r["heroes"][0]["str"] = 500; });
@@ -113,7 +109,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battleMain")));
         }
 
-        [Fact(Skip = NeedsBattle)]
+        [Fact]
         public void ARaidBattleDealsDamageThatTheResultAndTheRankingShow()
         {
             // a healing herb in the bag: the shop puts it in the first battle item slot

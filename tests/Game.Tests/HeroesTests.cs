@@ -382,7 +382,7 @@ namespace Game.Tests
         [Fact]
         public void MonsterBookFromTheRecruitShopShowsAMonstersInfoAndGoesBackThere()
         {
-            PlayerRun.EditRecord(_data, r => r["monbook_monsters"] = JsonNode.Parse("[101, 102, 103, 110]"));
+            PlayerRun.EditRecord(_data, r => r["monbook_monsters"] = JsonNode.Parse("[101, 102, 103, 104, 110]"));
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoMerShop; wait 10; click OpenMonBook; wait 8; " +
                 "click prefabThumb(Clone); wait 1; show; key escape; wait 1; key escape; wait 8");
             string book = log.Substring(log.IndexOf("scene: MonBook"));
