@@ -111,7 +111,8 @@ namespace CYTENEX {
 				return;
 			}
 
-			ATManager.getInstance().Show("MerShop", main);
+			if(main != null)
+				ATManager.getInstance().Show("MerShop", main);
 			ATManager.getInstance().ShowSubContent();	
 			if( !ATManager.getInstance().IsTutorialPlaying() )
 				Popup.ShowItem( DataString.Get("MER_SHOP_RECIEVED_COUPONE" , "<>ITEM<>",
@@ -125,7 +126,8 @@ namespace CYTENEX {
 
 		private void CompleteTweenMotion(ETweenBox tween) {
 			
-			ATManager.getInstance().Show("MerShop", main);
+			if(main != null)
+				ATManager.getInstance().Show("MerShop", main);
 			ATManager.getInstance().ShowSubContent();
 			// The effect plays only when the grade reaches the Inspector threshold, e.g.
 			// fxEffectGrade 5 plays it for grades 5 and up.

@@ -10,9 +10,8 @@ public class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
 
-    GameObject mTarget;
     /// <summary>Gets the message; the control's own object when none is set.</summary>
-    public GameObject target { get { return mTarget; } set { mTarget = value; } }
+    public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
     /// <summary>Send the message to every object under the target as well.</summary>
@@ -33,7 +32,7 @@ public class UIButtonMessage : MonoBehaviour
     public void Send()
     {
         if (string.IsNullOrEmpty(functionName)) return;
-        GameObject to = mTarget != null ? mTarget : gameObject;
+        GameObject to = target != null ? target : gameObject;
         if (includeChildren)
         {
             foreach (Transform t in to.GetComponentsInChildren<Transform>(true))

@@ -158,7 +158,8 @@ namespace Player
             {
                 new FieldChild("MON_BOOK.MonBook", "prefabGroup", "bg"), new FieldChild("MON_BOOK.MonBook", "prefabGroup", "groups"),
             }),
-            new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop") }),
+            // The package icon's button (its message set by CheckPackage) sends to the shop.
+            new("ZenreroShop", new[] { new RootSpec("ZALVAZO.ZenreroShop", null, null, null, ("packageMessage.target", "ZALVAZO.ZenreroShop")) }),
             // The mailbox, achievement and quest scenes have the top bar (GlobalInfoWindow.Start names them): its chat
             // button, and its back button to the village, the one scene they are entered from.
             new("message", new[] { new RootSpec("Message"), new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) }),

@@ -67,18 +67,53 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StarPurchaseInTheCashShopGoesToTheStoreAndEndsUnpaid()
+        public void StarPurchaseInTheCashShopEndsCancelledByTheStoreAndTheBackKeyClosesTheShop()
         {
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoZenreroShop; wait 10; " +
-                "click ShopStarItemList; wait 2; show; click slots0; wait 5; show");
+                "click ShopStarItemList; wait 2; click slots0; wait 5; show; click OkClick; wait 1; key escape; wait 2; show");
 
             Assert.DoesNotContain("Exception", log);
             Assert.Contains("txtName  \"10 Stars\"", log);
-            // the store bridge is asked and never pays: no receipt reaches the server (3540)
+            // the store bridge is asked and answers cancelled: the shop's own failure popup, the lock released
             Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            string failed = log.Substring(0, log.LastIndexOf("\n[", StringComparison.Ordinal));
+            Assert.Contains("txt  \"IAB_ERROR\"", LastScreen(failed));
+            Assert.DoesNotContain("lockImg", LastScreen(failed));
+            Assert.DoesNotContain("popup_cash_shop", LastScreen(log));
             Assert.Contains("noStar  \"0\"", LastScreen(log));
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(0, (int)rec["star"]);
+            Assert.Empty(rec["items"].AsArray());
+        }
+
+        [Fact]
+        public void DailyStarPurchaseEndsCancelledByTheStoreAndGrantsNothing()
+        {
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoZenreroShop; wait 10; " +
+                "click ShopStarItemList; wait 2; click ShopDailyStarList; wait 2; click slots0; wait 1; click OkClick; wait 5; show");
+
+            Assert.DoesNotContain("Exception", log);
+            Assert.Contains("txtName  \"Daily Stars\"", log);
+            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            Assert.Contains("txt  \"IAB_ERROR\"", LastScreen(log));
+            Assert.DoesNotContain("lockImg", LastScreen(log));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(0, (int)rec["star"]);
+            Assert.Equal(0, (int)rec["daily_star"]["day_count"]);
+        }
+
+        [Fact]
+        public void ShopsPackageIconOpensTheStarterPackWhichEndsCancelledByTheStore()
+        {
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoZenreroShop; wait 10; " +
+                "click packageMessage; wait 2; show; click OkClick; wait 5; show");
+
+            Assert.DoesNotContain("Exception", log);
+            Assert.Contains("_titleLabel  \"Starter Pack\"", log);
+            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            Assert.DoesNotContain("lockImg", LastScreen(log));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Null(rec["packages_bought"]);
             Assert.Empty(rec["items"].AsArray());
         }
 
@@ -95,6 +130,23 @@ namespace Game.Tests
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Null(rec["packages_bought"]);
             Assert.Empty(rec["items"].AsArray());
+        }
+
+        [Fact]
+        public void MercenaryBoxOpenedInTheShopDuringTheActionTutorialShowsTheRecruit()
+        {
+            // a new player, still in the action tutorial, whose MerShop step the item shop's effect has no scene for
+            PlayerRun.EditRecord(_data, r => r["items"] = new JsonArray(Item(109, 7110, 1)));
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoZenreroShop; wait 10; " +
+                "click item_1_00007110_00000109; click UseItem; wait 1; click OnUse; wait 5; show; click Exit; wait 2; show");
+
+            Assert.DoesNotContain("Exception", log);
+            string effect = log.Substring(0, log.LastIndexOf("\n[", StringComparison.Ordinal));
+            Assert.Contains("normal_list_eff(Clone)", LastScreen(effect));
+            Assert.DoesNotContain("normal_list_eff(Clone)", LastScreen(log));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Single(rec["mercenaries"].AsArray());
+            Assert.Equal(0, Count(rec, 7110));
         }
 
         [Fact]
