@@ -29,6 +29,7 @@ namespace MON_BOOK{
 		MonBookGroupData[] groups = new MonBookGroupData[3];
 		
 		public ETMGrid[] grids = new ETMGrid[3];
+		public MonBookReciveBtn[] reciveBtns = new MonBookReciveBtn[3];
 		
 		void Awake()
 		{
@@ -56,6 +57,7 @@ namespace MON_BOOK{
 				thumb.SetData(m);
 			}
 			trf.repositionNow = true;
+			reciveBtns[groupCnt].SetData(GameData.Instance.mMonBook.Get(data.groupNo), data.mers.TrueForAll(m => m.isHave4MonBook));
 		}
 		
 		void Start()

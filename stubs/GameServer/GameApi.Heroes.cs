@@ -1,5 +1,5 @@
 // Stands in for the game server's commands of the heroes and mercenaries screens: hero select (510, 530, 570,
-// 590, and the heroes' shop list, 3500 shop 112), the inn (430, 610, 630, 640, 650, 680, 690, 730, 735, 3570),
+// 590, and the shop lists of the heroes, 3500 shop 112, and of the limit-break reset, shop 111), the inn (430, 610, 630, 640, 650, 680, 690, 730, 735, 3570),
 // the recruit shop (660-677) and the monster book (710). Each is answered from the player's record and the sample
 // tables with the fields its result method in src/ reads; prices, the recruits' grades and the heroes on sale are in
 // Heroes_settings.json. A request the record can't pay gets 403 and leaves the record unchanged.
@@ -25,10 +25,11 @@ namespace GameServer
             foreach (int cmd in new[] { 660, 667, 665, 670, 675, 677 })
                 _playerCommands[cmd] = (rec, req) => Hire(rec, cmd);
             _playerCommands[430] = (rec, req) => MerSlotExtend(rec);
-            // The heroes on sale are the shop list (3500) of the heroes' shop, NetShopManager.HERO_SHOP (112);
-            // the other shops' lists stay as they are answered.
+            // The heroes on sale are the shop list (3500) of the heroes' shop, NetShopManager.HERO_SHOP (112), the
+            // limit-break reset that of shop 111; the other shops' lists stay as they are answered.
             var shopList = _playerCommands.GetValueOrDefault(3500);
             _playerCommands[3500] = (rec, req) => Int(req, "shop_type") == 112 ? HeroShop()
+                : Int(req, "shop_type") == 111 ? LimitBreakResetShop()
                 : shopList != null ? shopList(rec, req) : Answer(UnknownCommand);
             _playerCommands[530] = (rec, req) => HeroChange(rec, Int(req, "hero_no"));
             _playerCommands[510] = (rec, req) => HeroBuy(rec, Str(req, "product_code"));
@@ -151,6 +152,13 @@ namespace GameServer
                     ["prime_cost"] = Int(sale, "star"),
                 });
             return Ok(new JsonObject { ["products"] = products });
+        }
+
+        /// <summary>cmd 3500, shop 111 (NetShopManager): the limit-break reset, for the settings' stars.</summary>
+        string LimitBreakResetShop()
+        {
+            int star = Int(_heroSettings, "limit_break_reset_star");
+            return Ok(new JsonObject { ["products"] = new JsonArray(new JsonObject { ["product_code"] = "limit_break.reset", ["sale_cost"] = star, ["prime_cost"] = star }) });
         }
 
         /// <summary>cmd 510 (HeroSelect.ResultHeroBuy): the settings' hero of that product code for its stars.

@@ -148,11 +148,12 @@ namespace Player
                 new RootSpec("GlobalInfoWindow"), new RootSpec("SYVEVIO.PopupMerLvUpResult"), new RootSpec("SYVEVIO.PopupMerEvolveResult"),
                 new RootSpec("PopupMerEvoResult"), new RootSpec("SYVEVIO.PopupMerSynthItem"),
             }),
-            // MerShop: the open tweens are of a kind the scene chose (a guess: TweenPosition); the banner strip, the
-            // three result screens and the package buyer (a helper of the result screens) stay hidden until shown.
+            // MerShop: the open tweens are of a kind the scene chose (a guess: TweenPosition); the banner strip and the
+            // three result screens stay hidden until shown; the package buyer (a helper of the result screens, which
+            // nothing shows) is active, as its coroutines need.
             new("MerShop", new[] { new RootSpec("CYTENEX.MerShop", null, null, null, ("openMotion1", "TweenPosition"),
                     ("openMotion2", "TweenPosition"), ("openMotion3", "TweenPosition"), ("banner", "inactive"), ("effNormal", "inactive"),
-                    ("effRare", "inactive"), ("effTheme", "inactive"), ("_package", "inactive")) }),
+                    ("effRare", "inactive"), ("effTheme", "inactive")) }),
             // A monster-book page (made from prefabGroup) finds its children "bg" and "groups" by name.
             new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }, new[]
             {

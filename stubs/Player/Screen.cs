@@ -42,7 +42,7 @@ namespace Player
         /// Where several share the name, the newest (the one on top) gets it.
         /// Where no such object handles OnClick, NAME is taken as the handler a button of a missing prefab or scene
         /// would call (UIButtonMessage's functionName): the newest active script that has it gets it, with the button
-        /// (or its own object) as the argument where the handler takes one.</summary>
+        /// (or its own object) as the argument where the handler takes one; OBJECT/HANDLER sends it to that object's scripts only.</summary>
         public static string Click(string name)
         {
             GameObject go = FindActive(name);
@@ -57,7 +57,11 @@ namespace Player
                     return null;
                 }
             }
-            MonoBehaviour handler = ActiveObjects().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>())
+            // OBJECT/HANDLER: the handler of that object's scripts (one of several alike parts of a prefab)
+            GameObject owner = null;
+            int slash = name.LastIndexOf('/');
+            if (go == null && slash > 0 && (owner = FindActive(name.Substring(0, slash))) != null) name = name.Substring(slash + 1);
+            MonoBehaviour handler = ActiveObjects().Reverse().Where(g => owner == null || g == owner).SelectMany(g => g.GetComponents<MonoBehaviour>())
                 .FirstOrDefault(mb => mb.enabled && HasMethod(mb.GetType(), name));
             if (handler != null)
             {

@@ -390,5 +390,62 @@ namespace Game.Tests
             Assert.Contains("popup_merinfo(Clone)", book);
             Assert.Contains("scene: MerShop", book);
         }
+        [Fact]
+        public void ClaimACompletedMonsterBookGroupsReward()
+        {
+            PlayerRun.EditRecord(_data, r => r["monbook_monsters"] = JsonNode.Parse("[101, 102]"));
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click OpenMonBook; wait 10; click reciveBtns0/OnRecieve; wait 5; show");
+            string book = log.Substring(log.IndexOf("scene: MonBook"));
+            Assert.DoesNotContain("Exception", book);
+            Assert.Contains("txt  \"RECIVE_ITEM <>ITEM<> Potion <>EA<> 5\"", book);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal("[1]", rec["monbook_groups"].ToJsonString());
+            Assert.Contains("\"item_info_no\":1,\"item_cnt\":5", Item(rec, 1));
+        }
+
+        [Fact]
+        public void ResetTheHerosLimitBreakWithStars()
+        {
+            PlayerRun.EditRecord(_data, r => { r["heroes"][0]["limit_break"]["hp"] = 1; r["star"] = 20; });
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click OpenLimitBreaker; wait 2; " +
+                "click ResetLimitBreak; wait 3; show; click OkClick; wait 3");
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: heroSelect")));
+            Assert.Contains("txt  \"LB_RESET <>STAR<> 10\"", log);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(10, (int)rec["star"]);
+            Assert.Equal(0, (int)rec["heroes"][0]["limit_break"]["hp"]);
+        }
+
+        [Fact]
+        public void ResetAMercenarysLimitBreakInTheInn()
+        {
+            Give(0, 20, new[] { Mer(20, 110, 1, 5) });
+            PlayerRun.EditRecord(_data, r => r["mercenaries"][0]["limit_break"]["str"] = 1);
+            string log = PlayerRun.Play(_data, ToInn + "; click OpenLimitBreaker; wait 2; click ResetLimitBreak; wait 3; show; click OkClick; wait 3; show");
+            string inn = log.Substring(log.IndexOf("scene: inn"));
+            Assert.DoesNotContain("Exception", inn);
+            Assert.Contains("txtName  \"Wisp +1\"", inn);
+            Assert.Contains("txtName  \"Wisp\"", inn.Substring(inn.LastIndexOf("MerInfoboxM2")));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(10, (int)rec["star"]);
+            Assert.Equal(0, (int)rec["mercenaries"][0]["limit_break"]["str"]);
+        }
+
+        [Fact]
+        public void AGradeFourRecruitOffersTheBoosterPackWhichEndsUnpaid()
+        {
+            PlayerRun.EditRecord(_data, r => r["star"] = 100);
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoMerShop; wait 10; click OnButtonClickTheme; click OkClick; wait 8; " +
+                "show; click OkClick; wait 8");
+            string shop = log.Substring(log.IndexOf("scene: MerShop"));
+            Assert.DoesNotContain("Exception", shop);
+            Assert.Contains("gradeMark  <mer_star_4>", shop);
+            Assert.Contains("_priceLabel  \"USD 2.99\"", shop);
+            // the store bridge is asked and never pays: no receipt reaches the server (100030)
+            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", shop);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(60, (int)rec["star"]);
+            Assert.Null(rec["packages_bought"]);
+        }
     }
 }
