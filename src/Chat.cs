@@ -985,6 +985,21 @@ public class Chat : MonoBehaviour
 				mInputChannel.enabled = true;
 				mInputMessage.enabled = true;
 				break;
+
+			case 4: // GUILD: its channel is mGuildChannelNo + the guild's number (chosen here)
+				if(_oldTabState == (int)TAB_TYPE.NOTIFY || _oldTabState == (int)TAB_TYPE.ALARM)
+				{
+					FillChatMessage();
+				}
+				if(mChannelNo != mGuildChannelNo + GameInfo.Instance.mUserInfo.mGuild.No)
+				{
+					OnConnect(mGuildChannelNo + GameInfo.Instance.mUserInfo.mGuild.No);
+				}
+				sendBtn.isEnabled = true;
+				channelBtn.isEnabled = false;
+				mInputChannel.enabled = false;
+				mInputMessage.enabled = true;
+				break;
 		}	
 	}
 

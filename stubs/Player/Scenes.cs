@@ -168,13 +168,19 @@ namespace Player
             // PopupCashShop.RefreshQuestSlot finds the quest script by this tag.
             new("quest", new[] { new RootSpec("VELTATO.Quest", "QuestScene"), new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) }),
             // The friend's info box (its hero picture and stats) is an object of the scene, and so is the chat's top line
-            // (Chat.FindChatOutput finds it by name).
-            new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend"), new RootSpec("ETM_FRIEND.FriendInfoBox"),
+            // (Chat.FindChatOutput finds it by name). The friend list's and the invitation list's (sceneRegist) two sort
+            // buttons each tell their list to sort by their own key. Both sub-screens stay hidden until the friend screen shows them.
+            new("Friend", new[] { new RootSpec("ETM_FRIEND.Friend", null, null, null, ("sortBtns.eventReciver", "ETM_FRIEND.Friend"),
+                    ("sortBtns.0.sortName", "lv"), ("sortBtns.1.sortName", "type"), ("sceneInviteKakao", "inactive"), ("sceneRegist", "inactive")),
+                new RootSpec("ETM_FRIEND.FriendInfoBox"),
+                new RootSpec("ETM_FRIEND.FriendRegist", null, "sceneRegist", null, ("sortBtns.eventReciver", "ETM_FRIEND.FriendRegist"),
+                    ("sortBtns.0.sortName", "lv"), ("sortBtns.1.sortName", "type")),
                 new RootSpec("UILabel", null, "chat_Label") }),
             // The guild's own page (GuildManager.mGuild_in) with its buff buttons and buff level-up popup, and the slot of
             // the player's guild, are objects of the scene. Each buff button sends the page OnBuffLevelUp (the handler takes
-            // the button).
-            new("guild", new[] { new RootSpec("GuildManager"), new RootSpec("GuildBuff"), new RootSpec("GuildMemberPage"),
+            // the button). The page's guild upgrade popup stays hidden: nothing shows it (OnGuildUpgrade only logs).
+            new("guild", new[] { new RootSpec("GuildManager"), new RootSpec("GuildBuff"),
+                new RootSpec("GuildMemberPage", null, null, null, ("guildBuffUpgrade", "inactive")),
                 new RootSpec("PopupGuildBuffLevelUp"), new RootSpec("GuildSlot", null, "mMyGuildSlot") },
                 Enumerable.Range(0, 5).Select(i => new FieldChild("GuildMemberPage", "guildBuff", "buttons" + i, "OnBuffLevelUp")).ToArray()),
             new("makeGuild", new[] { new RootSpec("MakeGuildManager") }),
@@ -185,6 +191,26 @@ namespace Player
             // Villiage.GoDragonLair loads it; no script of it is in the project.
             new("DragonLair", new RootSpec[0]),
         };
+
+        /// <summary>The scripts of missing prefabs (the prefab's name, its script and the Inspector values and buttons it
+        /// gave it), set when a placeholder gets that script. The chat's tab buttons (general, guild, notices), each
+        /// sending the chat OnSelectTab with itself.</summary>
+        static readonly SceneSpec[] Prefabs =
+        {
+            new("UI/chat", new[] { new RootSpec("Chat", null, null, null, ("tabs", "3"), ("tabs.0.mTabState", "3"),
+                ("tabs.1.mTabState", "4"), ("tabs.2.mTabState", "0")) }, null, new[] { new SceneButton("OnSelectTab", "tabs") }),
+            // The guild buff caps: each buff row's raise button sends the popup OnSetBuff with itself (a child of its row).
+            new("UI/popup_set_guild_buff", new[] { new RootSpec("PopupSetGuildBuff") }, null, new[] { new SceneButton("OnSetBuff", "buffList.btnUp") }),
+        };
+
+        /// <summary>Gives a script a placeholder got the values and buttons of its prefab (Prefabs), outside a scene's build.</summary>
+        internal static void SetPrefabScript(Component c)
+        {
+            SceneSpec spec = Prefabs.FirstOrDefault(p => FindType(p.Roots[0].Type) == c.GetType());
+            if (spec == null) return;
+            foreach (var (path, value) in spec.Roots[0].Values) SetValue(new[] { c }, path, value, new List<Component>());
+            foreach (SceneButton b in spec.Buttons ?? new SceneButton[0]) AddButton(c, b, c.transform);
+        }
 
         static Assembly game;
         static Assembly Game
@@ -376,16 +402,26 @@ namespace Player
             return false;
         }
 
-        static void AddButton(Component script, SceneButton b, Transform panel)
+        static void AddButton(Component script, SceneButton b, Transform panel, GameObject go = null)
         {
-            GameObject go;
-            if (b.Field != null)
+            if (go == null && b.Field != null)
             {
-                object v = script.GetType().GetField(b.Field, InstanceFields)?.GetValue(script);
+                string[] parts = b.Field.Split('.');
+                object v = script.GetType().GetField(parts[0], InstanceFields)?.GetValue(script);
+                // an array's buttons: each element's object (or the object its "field.member" holds)
+                if (v is Component[] each)
+                {
+                    foreach (Component e in each)
+                    {
+                        object part = parts.Length > 1 ? e.GetType().GetField(parts[1], InstanceFields)?.GetValue(e) : e;
+                        if (part is Component pc) AddButton(script, b with { Field = null }, null, pc.gameObject);
+                    }
+                    return;
+                }
                 go = (v as GameObject) ?? (v as Component)?.gameObject;
                 if (go == null) { Console.WriteLine("player: " + script.GetType().Name + " has no object in " + b.Field); return; }
             }
-            else
+            else if (go == null)
             {
                 go = new GameObject(b.Function);
                 go.transform.parent = panel;

@@ -42,7 +42,7 @@ namespace Player
         /// Where several share the name, the newest (the one on top) gets it.
         /// Where no such object handles OnClick, NAME is taken as the handler a button of a missing prefab or scene
         /// would call (UIButtonMessage's functionName): the newest active script that has it gets it, with the button
-        /// (or its own object) as the argument where the handler takes one.</summary>
+        /// (or its own object) as the argument where the handler takes one (a GameObject).</summary>
         public static string Click(string name)
         {
             GameObject go = FindActive(name);
@@ -100,7 +100,8 @@ namespace Player
         {
             for (System.Type t = type; t != null; t = t.BaseType)
                 if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                     .Any(m => m.Name == name && m.GetParameters().Length <= 1)) return true;
+                     .Any(m => m.Name == name && (m.GetParameters().Length == 0
+                         || (m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(typeof(GameObject)))))) return true;
             return false;
         }
     }

@@ -82,6 +82,9 @@ namespace UnityEngine
         /// <summary>Whether a type is a scene's own script (the player's scene table says): set by the player.</summary>
         public static Predicate<Type> IsSceneScript;
 
+        /// <summary>Called with each component Fill has filled (the player sets the values a missing prefab gave its script).</summary>
+        public static Action<Component> Filled;
+
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
         /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
@@ -118,6 +121,7 @@ namespace UnityEngine
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
                 else if (t == typeof(string)) f.SetValue(c, "");
             }
+            Filled?.Invoke(c);
         }
 
         /// <summary>A script of the game's own (not the engine's, not a kit's).</summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -159,6 +161,54 @@ namespace Game.Tests
             JsonObject bob = PlayerRun.Record(_data, "player2");
             Assert.Equal(802, (int)((JsonArray)bob["mails"]).Single()["item_info_no"]);
             Assert.Equal(0, (int)bob["guild_no"]);
+        }
+
+        [Fact]
+        public void FriendListSortsByLevelAndType()
+        {
+            MakeFriends();
+            string log = PlayerRun.Play(_data, ToFriend + "; click sortBtns0; wait 1; show; click sortBtns1; wait 1; show");
+            // the slots are named by the sort key: level 1 (999 - 1) and the hero's type
+            Assert.Matches(@"\n  grid\n    s998_\d\n", log);
+            Assert.Matches(@"\n  grid\n    s_\d_998\n", log);
+        }
+
+        [Fact]
+        public void MasterRaisesABuffCap()
+        {
+            GuildOfTwo("[0,0,0,0,0]");
+            PlayerRun.EditRecord(_data, r =>
+            {
+                r["guild"]["pwd"] = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("1234"))).ToLowerInvariant();
+                r["guild"]["buff_point"] = 100;
+            });
+            string log = PlayerRun.Play(_data, ToGuild + "; click OnGuildIn; wait 3; click OnMasterMenu; click OnSetBuff; wait 2; " +
+                "click buffList0/btnUp; click OkClick; wait 1; type inputPw 1234; click OkClick; wait 3; show");
+            Assert.Contains("OK_GUILD_BUFFMAXLEVEL_UP <>NAME<> GUILD_BUFF_1 <>LEVEL<> 1", log);
+            Assert.Contains("buffPoint  \"90\"", log);
+            Assert.Contains("buffList0\n        btnUp\n        mark  <position_type_badge_attack>\n        level  \"Lv 0/1\"", log);
+            JsonObject guild = (JsonObject)PlayerRun.Record(_data)["guild"];
+            Assert.Equal(1, (int)guild["buff_max_level"][0]);
+            Assert.Equal(90, (int)guild["buff_point"]);
+        }
+
+        [Fact]
+        public void GuildChatTabCarriesLinesBetweenMembers()
+        {
+            GuildOfTwo("[0,0,0,0,0]");
+            const string ToGuildChat = ToGuild + "; click OnGuildIn; wait 3; click OnGuildChat; wait 2; click tabs1; wait 3";
+            PlayerRun.Play(_data, ToGuildChat + "; type mInputMessage hello guild; click OnSendMessage; wait 3");
+            string log = PlayerRun.Play(_data, ToGuildChat + "; wait 5; show; click tabs0; wait 3; show", "player2");
+            Assert.Contains("UILabel  \"CHAT_CONNECT_GUILD_CH\"\n      UILabel  \"Alice : hello guild\"", log);
+            Assert.Contains("UILabel  \"Alice : hello guild\"\n      UILabel  \"CHAT_CONNECT_TRY\"\n      UILabel  \"CHAT_CONNECT_CH <>CH<> 1\"", log);
+        }
+
+        [Fact]
+        public void GuildChatTabWithoutAGuildShowsTheCodesPopup()
+        {
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click enableChat; wait 2; click tabs1; wait 1; show");
+            Assert.Contains("txt  \"MSG_GUILD_CHAT_ONLY_MEMBER\"", log);
+            Assert.DoesNotContain("CHAT_CONNECT_GUILD_CH", log);
         }
     }
 }
