@@ -46,6 +46,7 @@ namespace Player
             {
                 PlayerLoop.sceneLoader = Scenes.Build;
                 Placeholders.IsSceneScript = Scenes.IsSceneScript;
+                Placeholders.Made = Scenes.NamePart;
                 Host.LoadFirstScene(FirstScene);
                 Run(new Commands());
             }

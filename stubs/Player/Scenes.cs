@@ -21,7 +21,8 @@ namespace Player
     sealed record RootSpec(string Type, string Tag = null, string Name = null, string[] With = null, params (string path, string value)[] Values);
     /// <summary>A child the code finds by name under the object a root script's field holds (made blank when the scene
     /// has none); with a function, a
-    /// button (UIButtonMessage) that sends it to the root script on a click; with a script, that script on it (its
+    /// button (UIButtonMessage) that sends it on a click to the script the field holds when that has it, else to the
+    /// root script; with a script, that script on it (its
     /// references filled as a placeholder's, its Inspector values set, and, with Replaces, put in that field of the
     /// parent's script instead of the blank object there).</summary>
     sealed record FieldChild(string Type, string Field, string Child, string Function = null, string Script = null,
@@ -29,8 +30,8 @@ namespace Player
 
     /// <summary>A button of the scene (UIButtonMessage) sending a function of the scene's first root script on a
     /// click: on the object a field of that script holds when Field is given, else on an object of its own under the
-    /// scene's panel, named after the function.</summary>
-    sealed record SceneButton(string Function, string Field = null);
+    /// scene's panel, named Name (default after the function).</summary>
+    sealed record SceneButton(string Function, string Field = null, string Name = null);
 
     static class Scenes
     {
@@ -82,7 +83,7 @@ namespace Player
                 new RootSpec("Villiage", "VilliageScene", null, new[] { "VilliageQuestBtn" },
                     ("btnMessage.methodName", "GoMessage"), ("btnGuild.methodName", "GoGuild"), ("methodName", "GoQuest")),
                 new RootSpec("VilliageMerBtn", null, "vbutton Button_mershop", null, ("methodName", "GoMerShop")),
-                new RootSpec("VilliageInnBtn", null, null, null, ("methodName", "GoInn")),
+                new RootSpec("VilliageInnBtn", null, "AT vbutton Button_inn", null, ("methodName", "GoInn")),
                 new RootSpec("VilliageFriendBtn", null, null, null, ("methodName", "GoFriend")),
                 new RootSpec("VilliageAchieveBtn", null, null, null, ("methodName", "GoAchieve")),
                 new RootSpec("VillageClsBtn", null, null, null, ("methodName", "GoColosseum")),
@@ -91,7 +92,7 @@ namespace Player
                 new RootSpec("BannerManager"),
                 // The top bar: AP, gold, stars and honour of the user, redrawn each frame.
                 new RootSpec("GlobalInfoWindow"),
-                // The field, hero and recruit buttons bear the names the action tutorial raises them by (ATDataMaker_ZQ).
+                // The field, hero, inn and recruit buttons bear the names the action tutorial raises them by (ATDataMaker_ZQ).
                 new RootSpec("VilliageButton", null, "AT_battle", null, ("methodName", "GoField")),
                 new RootSpec("VilliageButton", null, "AT_button_Hero", null, ("methodName", "GoHeroSelect")),
                 new RootSpec("VilliageButton", null, "GoZenreroShop", null, ("methodName", "GoZenreroShop")),
@@ -145,14 +146,33 @@ namespace Player
                 new RootSpec("SYVEVIO.PopupMerFire"), new RootSpec("SYVEVIO.MultiFire"), new RootSpec("SYVEVIO.PopupMerLpUp"),
                 new RootSpec("SYVEVIO.PopupMerLevelUp", null, null, null, ("popupResult", "inactive")),
                 new RootSpec("SYVEVIO.PopupMerSynth", null, null, null, ("popupSynthItem", "inactive")), new RootSpec("MerInfoboxM2"), new RootSpec("MerSkillBox"),
-                new RootSpec("GlobalInfoWindow"), new RootSpec("SYVEVIO.PopupMerLvUpResult"), new RootSpec("SYVEVIO.PopupMerEvolveResult"),
-                new RootSpec("PopupMerEvoResult"), new RootSpec("SYVEVIO.PopupMerSynthItem"),
-            }),
+                new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")), new RootSpec("SYVEVIO.PopupMerLvUpResult"),
+                new RootSpec("SYVEVIO.PopupMerEvolveResult"), new RootSpec("PopupMerEvoResult"), new RootSpec("SYVEVIO.PopupMerSynthItem"),
+            },
+            // the buttons of the level-up and evolve screens and the top bar's back button, named as the action tutorial
+            // raises them
+            new[]
+            {
+                new FieldChild("SYVEVIO.Inn", "sceneLv", "AT_Button_levelup", "LevelUp"),
+                new FieldChild("SYVEVIO.Inn", "sceneLv", "AT_Button_levelupClose", "Exit"),
+                new FieldChild("SYVEVIO.Inn", "sceneEvo", "Button_use", "OnEvo"),
+                new FieldChild("GlobalInfoWindow", "btnBack", "6 exit_Button", "OnBackButtonClick"),
+            },
+            new[] { new SceneButton("OnLevel", null, "AT_Button_levelup_up"), new SceneButton("Evolve", null, "AT_Button_evolution_up") }),
             // MerShop: the open tweens are of a kind the scene chose (a guess: TweenPosition); the banner strip, the
             // three result screens and the package buyer (a helper of the result screens) stay hidden until shown.
             new("MerShop", new[] { new RootSpec("CYTENEX.MerShop", null, null, null, ("openMotion1", "TweenPosition"),
                     ("openMotion2", "TweenPosition"), ("openMotion3", "TweenPosition"), ("banner", "inactive"), ("effNormal", "inactive"),
-                    ("effRare", "inactive"), ("effTheme", "inactive"), ("_package", "inactive")) }),
+                    ("effRare", "inactive"), ("effTheme", "inactive"), ("_package", "inactive")),
+                    // the top bar, its back button to the village bearing the name the action tutorial raises it by
+                    new RootSpec("GlobalInfoWindow", null, null, null, ("backSceneName", "village")) },
+                new[]
+                {
+                    new FieldChild("CYTENEX.MerShop", "effRare", "Button_rare_close", "Exit"),
+                    new FieldChild("GlobalInfoWindow", "btnBack", "6 exit_Button", "OnBackButtonClick"),
+                },
+                // the star recruit's button, named as the action tutorial raises it
+                new[] { new SceneButton("OnButtonClickRare", null, "Button_rare_normal") }),
             // A monster-book page (made from prefabGroup) finds its children "bg" and "groups" by name.
             new("MonBook", new[] { new RootSpec("MON_BOOK.MonBook") }, new[]
             {
@@ -185,6 +205,29 @@ namespace Player
             // Villiage.GoDragonLair loads it; no script of it is in the project.
             new("DragonLair", new RootSpec[0]),
         };
+
+        /// <summary>Parts of the missing prefabs the code finds by name (the action tutorial raises them, ATDataMaker_ZQ):
+        /// the script, its field, the name the prefab gave the part and the script's handler a click on it calls.</summary>
+        static readonly (string type, string field, string name, string function)[] Parts =
+        {
+            ("Popup", "btnOk", "AT_popup_ok", "OkClick"),
+            ("SYVEVIO.PopupMerLvUpResult", "btnExit", "AT_merlvAniButton_ok", "OnDone"),
+            ("SYVEVIO.PopupMerEvolveResult", "btnExit", "AT_merlvAniButton_ok", "OnDone"),
+        };
+
+        /// <summary>Gives a blank object made for a script's field the name and button the missing prefab gave it.</summary>
+        internal static void NamePart(Component owner, string field, GameObject part)
+        {
+            foreach (var (type, f, name, function) in Parts)
+            {
+                if (owner.GetType().FullName != type || field != f) continue;
+                part.name = name;
+                part.hasAllScripts = true;
+                UIButtonMessage button = part.AddComponent<UIButtonMessage>();
+                button.target = owner.gameObject;
+                button.functionName = function;
+            }
+        }
 
         static Assembly game;
         static Assembly Game
@@ -387,8 +430,10 @@ namespace Player
             }
             else
             {
-                go = new GameObject(b.Function);
+                go = new GameObject(b.Name ?? b.Function);
                 go.transform.parent = panel;
+                // a plain button: asking it for a game script (ATControler.ShowButton) finds none
+                go.hasAllScripts = true;
             }
             UIButtonMessage button = go.AddComponent<UIButtonMessage>();
             button.target = script.gameObject;
@@ -409,11 +454,13 @@ namespace Player
             {
                 child = new GameObject(fc.Child);
                 child.transform.parent = parent;
+                child.hasAllScripts = fc.Script == null && fc.Function != null;
             }
             if (fc.Function != null)
             {
                 UIButtonMessage button = child.AddComponent<UIButtonMessage>();
-                button.target = script.gameObject;
+                // the script the field holds when it has the handler (a sub-screen's own button), else the root script
+                button.target = v is Component holder && holder.GetType().GetMethod(fc.Function, InstanceFields) != null ? holder.gameObject : script.gameObject;
                 button.functionName = fc.Function;
             }
             Type st = fc.Script == null ? null : FindType(fc.Script);

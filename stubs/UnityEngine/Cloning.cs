@@ -82,6 +82,10 @@ namespace UnityEngine
         /// <summary>Whether a type is a scene's own script (the player's scene table says): set by the player.</summary>
         public static Predicate<Type> IsSceneScript;
 
+        /// <summary>Called on each blank object Fill made for a field (the script, the field's name, the object), so the
+        /// player gives it what the missing prefab gave that part: set by the player.</summary>
+        public static Action<Component, string, GameObject> Made;
+
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
         /// <summary>Fills a component's null serialized fields as a loaded scene would: a GameObject or Component field
@@ -112,7 +116,9 @@ namespace UnityEngine
                     // a reference to another scene's own script stays empty: a scene holds no object of another
                     Component script = SceneScript(t) ?? Owner(c, t) ?? Shared(c, f);
                     if (script == null && IsSceneScript != null && IsSceneScript(t)) continue;
-                    f.SetValue(c, script ?? Make(t, f.Name, c.transform));
+                    object made = script ?? Make(t, f.Name, c.transform);
+                    f.SetValue(c, made);
+                    if (script == null && Made != null && ((made as GameObject) ?? (made as Component)?.gameObject) is GameObject part) Made(c, f.Name, part);
                 }
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));

@@ -103,7 +103,8 @@ namespace UnityEngine
         /// <summary>True for the blank objects the engine makes where a missing scene or prefab would have given one.</summary>
         public bool isPlaceholder;
         /// <summary>True for a scene's root object, which the scene table made with its scripts: asked for a game
-        /// script it lacks, it has none (a widget it lacks is added, as on any placeholder).</summary>
+        /// script it lacks, it has none (a widget it lacks is added, as on any placeholder); so is a placeholder that
+        /// holds a game script.</summary>
         public bool hasAllScripts;
         /// <summary>True for a prefab asset (loaded from Resources or referenced as a prefab): not in the scene, never awake.</summary>
         public bool isAsset { get; private set; }
@@ -198,7 +199,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null && !(hasAllScripts && Placeholders.IsGameScript(made))) return AddComponent(made); }
+            // a placeholder holding a game script already is that script's object: it has no other game script
+            if (isPlaceholder) { Type made = Placeholders.ComponentFor(type); if (made != null && !((hasAllScripts || components.Any(c => !c.destroyed && Placeholders.IsGameScript(c.GetType()))) && Placeholders.IsGameScript(made))) return AddComponent(made); }
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

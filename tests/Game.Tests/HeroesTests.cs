@@ -42,7 +42,7 @@ namespace Game.Tests
         static string Item(JsonObject rec, int itemInfoNo) =>
             rec["items"].AsArray().Where(i => (int)i["item_info_no"] == itemInfoNo).Select(i => i.ToJsonString()).FirstOrDefault();
 
-        const string ToInn = PlayerRun.ToVillage + "; click VilliageInnBtn; wait 10";
+        const string ToInn = PlayerRun.ToVillage + "; click AT vbutton Button_inn; wait 10";
 
         [Fact]
         public void RecruitTwiceWithGoldThenBothStayInTheInn()
@@ -57,7 +57,7 @@ namespace Game.Tests
             Assert.Equal(2, rec["mercenaries"].AsArray().Count);
             Assert.Equal(4000, (int)rec["gold"]);
 
-            string inn = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click VilliageInnBtn; wait 10; show");
+            string inn = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click AT vbutton Button_inn; wait 10; show");
             Assert.Contains("scene: inn", inn);
             Assert.Contains("noGold  \"4,000\"", inn);
             Assert.Equal(2, inn.Split('\n').Count(l => l.TrimStart().StartsWith("bAT_merSlot")));
@@ -156,7 +156,7 @@ namespace Game.Tests
         {
             Give(0, 0, new[] { Mer(20, 101, 1, 5) });
             string log = PlayerRun.Play(_data, ToInn + "; click LongTouch; wait 1; click OnBackButtonClick; wait 10; " +
-                "click VilliageInnBtn; wait 10; show");
+                "click AT vbutton Button_inn; wait 10; show");
             string second = log.Substring(log.LastIndexOf("scene: inn"));
             Assert.DoesNotContain("Exception", second);
             Assert.Contains("lockMark", second);

@@ -84,6 +84,94 @@ namespace Game.Tests
             Assert.Equal(10, TutorialStep(data));
         }
 
+        /// <summary>A player in the action tutorial at the given saved step (the step plus one), with the slime and the
+        /// bat the inn steps use, two gems, gold and stars.</summary>
+        string TutorialPlayer(int saved)
+        {
+            string data = SignedUp();
+            SetTutorialStep(data, saved);
+            PlayerRun.EditRecord(data, rec =>
+            {
+                rec["gold"] = 5000;
+                rec["star"] = 500;
+                rec["mercenaries"] = new JsonArray(Mer(40, 411301), Mer(41, 52302));
+                rec["items"] = new JsonArray(JsonNode.Parse("{\"item_no\":30,\"item_info_no\":80502,\"item_cnt\":2}"));
+                rec["next_no"] = 100;
+            });
+            return data;
+        }
+
+        static JsonNode Mer(int no, int infoNo) => JsonNode.Parse("{\"mercenary_no\":" + no + ",\"mercenary_info_no\":" + infoNo +
+            ",\"level\":1,\"exp\":0,\"lp\":5,\"hp\":0,\"sp\":0,\"str\":0,\"def\":0,\"intel\":0,\"dex\":0,\"spd\":0,\"revive_dt\":0," +
+            "\"mercenary_skill\":{\"skill_level_0\":1,\"skill_level_1\":1,\"skill_level_2\":1,\"skill_level_3\":1,\"skill_level_4\":1,\"skill_level_5\":1}," +
+            "\"limit_break\":{\"hp\":0,\"sp\":0,\"str\":0,\"def\":0,\"intel\":0,\"dex\":0,\"spd\":0}}");
+
+        const string TwoTaps = "click OnTouch; wait 2; click OnTouch; wait 1";
+
+        [Fact]
+        public void ActionTutorialInnStepLevelsUpTheSlimeWithAGem()
+        {
+            string data = TutorialPlayer(7);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; " + TwoTaps + "; " + TwoTaps + "; show; click AT vbutton Button_inn; wait 10; " +
+                TwoTaps + "; " + TwoTaps + "; click AT_merSlot411301; click AT_Button_levelup_up; wait 1; " + TwoTaps + "; " + TwoTaps +
+                "; click AT_merlvupSlot0; click AT_Button_levelup; wait 1; show; click AT_popup_ok; wait 5; show; click AT_merlvAniButton_ok; " +
+                "wait 1; click AT_Button_levelupClose; wait 1; show");
+            Assert.Contains("txt  \"Go to the [Merc] menu!\"", log);
+            string inn = log.Substring(log.IndexOf("scene: inn"));
+            Assert.DoesNotContain("Exception", inn);
+            Assert.Contains("txt  \"MER_GROW <>NAME<> Slime\"", inn);
+            Assert.Contains("      AT_merlvAniButton_ok", inn);
+            Assert.Equal(9, TutorialStep(data));
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(1, ItemCount(rec, 80502));
+            Assert.Equal(2, (int)rec["mercenaries"].AsArray().First(m => (int)m["mercenary_info_no"] == 411301)["level"]);
+        }
+
+        [Fact]
+        public void ActionTutorialEvolveStepEvolvesTheSlimeWithTheBat()
+        {
+            string data = TutorialPlayer(9);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; " + TwoTaps + "; click AT_merSlot411301; click AT_Button_evolution_up; wait 1; " +
+                "click tAT_merSlot52302; click Button_use; wait 1; show; click AT_popup_ok; wait 8; show");
+            string inn = log.Substring(log.IndexOf("scene: inn"));
+            Assert.DoesNotContain("Exception", inn);
+            Assert.Contains("txt  \"EVO_MENT <>NAME<> Slime\"", inn);
+            Assert.Contains("      AT_merlvAniButton_ok", inn.Substring(inn.LastIndexOf("[inn]")));
+            Assert.Equal(10, TutorialStep(data));
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(411302, (int)rec["mercenaries"].AsArray().Single()["mercenary_info_no"]);
+            Assert.Equal(4000, (int)rec["gold"]);
+        }
+
+        [Fact]
+        public void ActionTutorialRecruitStepsHireWithStarsAndGoBackToTheVillage()
+        {
+            string data = TutorialPlayer(10);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; " + TwoTaps + "; click vbutton Button_mershop; wait 10; " + TwoTaps +
+                "; click Button_rare_normal; click AT_popup_ok; wait 10; " + TwoTaps + "; click Button_rare_close; wait 1; click 6 exit_Button; wait 10; show");
+            string shop = log.Substring(log.IndexOf("scene: MerShop"));
+            Assert.DoesNotContain("Exception", shop);
+            Assert.Contains("scene: village", shop);
+            Assert.Contains("txt  \"Well, now you’re ready to begin\\nyour journey on your own!\"", shop);
+            Assert.Equal(13, TutorialStep(data));
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(3, rec["mercenaries"].AsArray().Count);
+            Assert.True((int)rec["star"] < 500);
+        }
+
+        [Fact]
+        public void ActionTutorialInnStepLevelUpWithoutAGemShowsItsPopup()
+        {
+            string data = TutorialPlayer(8);
+            string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; " + TwoTaps + "; " + TwoTaps + "; click AT_merSlot411301; " +
+                "click AT_Button_levelup_up; wait 1; " + TwoTaps + "; " + TwoTaps + "; click AT_Button_levelup; wait 1; show");
+            Assert.Contains("txt  \"SELECT_LV_ITEM\"", log);
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(2, ItemCount(rec, 80502));
+            Assert.Equal(5000, (int)rec["gold"]);
+            Assert.Equal(8, TutorialStep(data));
+        }
+
         [Fact]
         public void VillageHelpTutorialOpensFromItsButtonAndClosesOnATap()
         {
