@@ -47,6 +47,7 @@ namespace Player
                 PlayerLoop.sceneLoader = Scenes.Build;
                 Placeholders.IsSceneScript = Scenes.IsSceneScript;
                 Placeholders.Filled = Scenes.SetPrefabScript;
+                Placeholders.Made = Scenes.NamePart;
                 Host.LoadFirstScene(FirstScene);
                 Run(new Commands());
             }

@@ -39,14 +39,15 @@ namespace Player
         static string Escape(string s) { return (s ?? "").Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", ""); }
 
         /// <summary>Sends OnClick to the active object of that name (or path), as NGUI's camera does on a tap.
-        /// Where several share the name, the newest (the one on top) gets it.
-        /// Where no such object handles OnClick, NAME is taken as the handler a button of a missing prefab or scene
+        /// Where several share the name, the newest (the one on top) gets it; where none has it, the newest object with
+        /// a script of that name (a village button the scene named otherwise). Where no such object handles OnClick, NAME is taken as the handler a button of a missing prefab or scene
         /// would call (UIButtonMessage's functionName): the newest active script that has it gets it, with the button
         /// (or its own object) as the argument where the handler takes one (a GameObject). OBJECT/HANDLER sends the
         /// handler to that object's own scripts.</summary>
         public static string Click(string name)
         {
-            GameObject go = FindActive(name);
+            // a button the scene named otherwise (as the action tutorial raises it) is found by its script's name too
+            GameObject go = FindActive(name) ?? ActiveObjects().LastOrDefault(g => g.GetComponents<MonoBehaviour>().Any(mb => mb.GetType().Name == name));
             if (go != null)
             {
                 // NGUI's camera reaches only objects whose collider is on (a disabled button turns its collider off).

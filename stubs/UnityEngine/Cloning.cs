@@ -84,6 +84,9 @@ namespace UnityEngine
 
         /// <summary>Called with each component Fill has filled (the player sets the values a missing prefab gave its script).</summary>
         public static Action<Component> Filled;
+        /// <summary>Called on each blank object Fill made for a field (the script, the field's name, the object), so the
+        /// player gives it what the missing prefab gave that part: set by the player.</summary>
+        public static Action<Component, string, GameObject> Made;
 
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
@@ -115,7 +118,9 @@ namespace UnityEngine
                     // a reference to another scene's own script stays empty: a scene holds no object of another
                     Component script = SceneScript(t) ?? Owner(c, t) ?? Shared(c, f);
                     if (script == null && IsSceneScript != null && IsSceneScript(t)) continue;
-                    f.SetValue(c, script ?? Make(t, f.Name, c.transform));
+                    object made = script ?? Make(t, f.Name, c.transform);
+                    f.SetValue(c, made);
+                    if (script == null && Made != null && ((made as GameObject) ?? (made as Component)?.gameObject) is GameObject part) Made(c, f.Name, part);
                 }
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
