@@ -276,7 +276,8 @@ namespace GameServer
 
         /// <summary>cmd 3050 (CoreNormal.ResultNextWave): the wave the request names is cleared: the hero takes the
         /// stage's wave gold and exp (Battle_settings.json stage_rewards), its level follows its exp by the level
-        /// table; the answer carries the totals and the next wave. 404 no such battle or wave.</summary>
+        /// table, a daily quest of the type a wave counts counts one (complete at its row's need count); the answer
+        /// carries the totals, the next wave and the daily quests. 404 no such battle or wave.</summary>
         string NextWave(JsonObject rec, JsonNode req)
         {
             var battle = Battle(rec, req);
@@ -294,6 +295,14 @@ namespace GameServer
             }
             battle["wave_no"] = (int)battle["wave_no"] + 1;
             var next = WaveData(battle, stage, (int)battle["wave_no"]);
+            // the record's open daily quests of the type a wave counts (Battle_settings.json wave_daily_quest_type)
+            foreach (var q in Arr(rec, "daily_quests"))
+            {
+                var row = _tables.Row("daily_quest_info", "daily_quest_info_no", (int)q["daily_quest_info_no"]);
+                if (row == null || (int)q["complete"] == 1 || Col(row, "daily_quest_type") != Int(_battleSettings, "wave_daily_quest_type")) continue;
+                q["daily_quest_cnt"] = (int)q["daily_quest_cnt"] + 1;
+                if ((int)q["daily_quest_cnt"] >= Col(row, "daily_quest_need_cnt")) q["complete"] = 1;
+            }
             _users.Save(rec);
             return Ok(new JsonObject
             {
@@ -303,6 +312,9 @@ namespace GameServer
                 ["ap"] = (int)rec["ap"],
                 ["ap_max"] = (int)rec["ap_max"],
                 ["next"] = next,
+                ["dailyQuest"] = Copy(Arr(rec, "daily_quests")),
+                ["daily_Token"] = Int(rec["daily_quest"], "daily_Token"),
+                ["daily_token_reward_cnt"] = Int(rec["daily_quest"], "daily_token_reward_cnt"),
             });
         }
 

@@ -101,13 +101,17 @@ namespace Player
                 new RootSpec("UILabel", null, "chat_Label"),
             }),
             // Field.SetWorldButton sets up its five world-category buttons (adventure, gem, dual, theme, extreme).
-            new("Field", new[] { new RootSpec("SELSALIX.Field", null, null, null, ("worldButtons", "5")) }),
+            // The stage popup's join button (its GoBattle) is the one the action tutorial raises.
+            new("Field", new[] { new RootSpec("SELSALIX.Field", null, null, null, ("worldButtons", "5")) },
+                new[] { new FieldChild("SELSALIX.Field", "popupInfo", "AT_battleJoin", "GoBattle") }),
             // ButtonDone (its main the placement script) saves the grid and goes on.
             // The five formation groups, each of six cells (i 0-2 along the line, j 0 front, 1 back; the leader's
             // cell first), found by LocGroupForm among its children. The unit info popups nest three deep.
             new("battlePlacement", new[]
             {
-                new RootSpec("BattlePlacement", null, null, null, Enumerable.Range(0, 5).Select(g => ("locGroup" + g + ".groupIndex", g.ToString())).ToArray()),
+                // the helper's face, one sprite for each of the two face atlases
+                new RootSpec("BattlePlacement", null, null, null, Enumerable.Range(0, 5).Select(g => ("locGroup" + g + ".groupIndex", g.ToString()))
+                    .Append(("friFaces", "2")).ToArray()),
                 new RootSpec("ETM_PLACEMENT.ButtonDone"),
                 // the auto placement button (random, then by level, in turn)
                 new RootSpec("ETM_PLACEMENT.ButtonAutoPlacement"),
@@ -123,6 +127,8 @@ namespace Player
                 ("uiButtons.battleTime", "=_battleTime"), ("uiButtons.menu.battleTime", "=_battleTime"),
                 // an info box for each of the party's six places
                 ("actorInfoManager.boxs", "6"),
+                // the helper's face, one sprite for each of the two face atlases
+                ("friFaces", "2"),
                 // the map's slot layout (src/Resources/battle/minf_common.json)
                 ("minf_common", "battle/minf_common"),
                 // the chapter banners wait hidden until they run
@@ -255,6 +261,8 @@ namespace Player
                 ("tabs.1.mTabState", "4"), ("tabs.2.mTabState", "0")) }, null, new[] { new SceneButton("OnSelectTab", "tabs") }),
             // The guild buff caps: each buff row's raise button sends the popup OnSetBuff with itself (a child of its row).
             new("UI/popup_set_guild_buff", new[] { new RootSpec("PopupSetGuildBuff") }, null, new[] { new SceneButton("OnSetBuff", "buffList.btnUp") }),
+            // A world of the field: the buttons the action tutorial raises (AT_btn1, AT_btn2) are its first two stages.
+            new("field_world", new[] { new RootSpec("SELSALIX.FieldWorld", null, null, null, ("stageBtn4AT_1", "=stages.0"), ("stageBtn4AT_2", "=stages.1")) }),
         };
 
         /// <summary>Gives a script a placeholder got the values and buttons of its prefab (Prefabs), outside a scene's build.</summary>
@@ -431,7 +439,7 @@ namespace Player
         /// the value; an array of objects the number of its slots, each a blank placeholder; a text asset its path
         /// under Resources; a GameObject field the object of the scene's root script of that type (a message target);
         /// a field of an abstract component type a blank component of that kind; a reference "=other" the object the
-        /// script's field "other" holds, "+Type" a new component of that type, "" none; "field.active" the active box
+        /// script's field "other" holds ("=other.N": its element N), "+Type" a new component of that type, "" none; "field.active" the active box
         /// of the object a field holds.</summary>
         static void SetValue(Component[] scripts, string path, string value, List<Component> sceneScripts)
         {
@@ -476,7 +484,10 @@ namespace Player
             // "=field": the object another field of the script holds (one object the scene's scripts share)
             if (reference && value.StartsWith("="))
             {
-                object shared = setting.GetType().GetField(value.Substring(1), InstanceFields)?.GetValue(setting);
+                string[] from = value.Substring(1).Split('.');
+                object shared = setting.GetType().GetField(from[0], InstanceFields)?.GetValue(setting);
+                // "=field.N": element N of an array field
+                if (from.Length > 1 && shared is Array all && int.TryParse(from[1], out int at) && at < all.Length) shared = all.GetValue(at);
                 GameObject sharedObject = (shared as GameObject) ?? (shared as Component)?.gameObject;
                 if (sharedObject == null) return false;
                 // the blank made for it before is no object of the scene

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -12,7 +13,7 @@ namespace Game.Tests
     {
         const string ToField = PlayerRun.ToVillage + "; click GoField; wait 10";
         // the first stage, two mercenaries placed beside the hero, on to the battle item shop
-        const string ToShop = ToField + "; click stages0; wait 2; click GoBattle; wait 10; click AT_mer_slot0; " +
+        const string ToShop = ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click AT_mer_slot0; " +
             "click locGroup0/loc1; click AT_mer_slot1; click locGroup0/loc4; wait 1; click ButtonDone; wait 10";
 
         readonly string _data = PlayerRun.SignedUp("player1:Alice");
@@ -58,7 +59,7 @@ namespace Game.Tests
         public void TooLittleApShowsTheFieldsOwnPopup()
         {
             PlayerRun.EditRecord(_data, rec => rec["ap"] = 2);
-            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 3; show");
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 3; show");
             Assert.Contains("txt  \"NO_AP\"", log);
             Assert.DoesNotContain("scene: battlePlacement", log);
             Assert.Equal(2, (int)PlayerRun.Record(_data)["ap"]);
@@ -99,7 +100,7 @@ namespace Game.Tests
         public void WonBattleShowsItsRewardsKeepsTheClearAndOpensTheNextStage()
         {
             // the whole party placed by the auto placement button, one battle item bought
-            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
                 "click ButtonDone; wait 10; click slots0; click GoBattle; wait 550; show; click GoStep2; wait 3; click GoField; wait 1; show; wait 10; show");
             string battle = log.Substring(log.IndexOf("scene: battleMain"));
             Assert.DoesNotContain("Exception", battle);
@@ -171,7 +172,7 @@ namespace Game.Tests
         {
             // 30 exp short of level 5 (700 in the level table): the first wave's 40 exp levels the hero up
             PlayerRun.EditRecord(_data, rec => { rec["heroes"][0]["level"] = 4; rec["heroes"][0]["exp"] = 670; });
-            string log = PlayerRun.Play(_data, ToField + "; click stages0; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
                 "click ButtonDone; wait 10; click GoBattle; wait 550; click GoStep2; wait 3; click GoField; wait 2; show; click OkClick; wait 1; " +
                 "click CancelClick; wait 10; show");
             string result = log.Substring(log.IndexOf("scene: battleResult"));
@@ -180,6 +181,62 @@ namespace Game.Tests
             Assert.Contains("desc_Label  \"Lv_Contents_5\"", field);      // what level 5 opens
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battleMain")));
             Assert.Equal(5, (int)PlayerRun.Record(_data)["heroes"][0]["level"]);
+        }
+
+        [Fact]
+        public void HelperChosenInPlacementFightsAlongThenIsInvitedFromTheResult()
+        {
+            // Bob, another player and not yet a friend, lends his hero (hero 1000, whose helper skill the battle names)
+            PlayerRun.Play(_data, string.Format(PlayerRun.SignUp, "Bob"), "player2");
+            PlayerRun.EditRecord(_data, rec => rec["heroes"][0]["hero_info_no"] = 1000, "player2");
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click ChangeMode; wait 1; " +
+                "click a998; click ChangeMode; click ButtonAutoPlacement; click ButtonDone; wait 10; click GoBattle; wait 60; " +
+                "click RunFriendSkill; wait 30; show; wait 460; show; click OkClick; wait 3; show");
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battlePlacement")));
+            Assert.Contains("friFaces0  <hero_1>", battle);                  // the helper's face (5020 read his hero)
+            Assert.Contains("friendBox  <ui_battle_friend_dis>", battle);    // his skill used
+            Assert.Contains("txt  \"FRIEND_RECMD_FRIEND_INVITE <>NICK<> Bob\"", battle);
+            Assert.Contains("txt  \"FRIEND_INVITE_SENT <>NICK<> Bob\"", battle);
+            Assert.Contains(2, PlayerRun.Record(_data)["helper_uses"].AsArray().Select(u => (int)u["user_no"]));
+            Assert.Contains(1, PlayerRun.Record(_data, "player2")["friend_invites"].AsArray().Select(n => (int)n));
+        }
+
+        [Fact]
+        public void DailyQuestCompletedByAWaveShowsItsToastInBattle()
+        {
+            // one wave short of the daily quest's need count (10 in daily_quest_info)
+            PlayerRun.EditRecord(_data, rec => rec["daily_quests"] = new JsonArray { new JsonObject { ["daily_quest_info_no"] = 1,
+                ["complete_reward"] = 0, ["complete"] = 0, ["type"] = 1, ["daily_quest_cnt"] = 9, ["reset_cnt"] = 0 } });
+            // the toast stays a second: the screen is looked at every half second
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
+                "click ButtonDone; wait 10; click GoBattle" + string.Concat(Enumerable.Repeat("; wait 0.5; show", 400)));
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", battle);
+            Assert.Contains("ToastWindow(Clone)", battle);
+            Assert.Contains("txtTitle  \"ACHIEVE_NAME_1\"", battle);
+            JsonNode quest = PlayerRun.Record(_data)["daily_quests"][0];
+            Assert.Equal(1, (int)quest["complete"]);
+            Assert.Equal(10, (int)quest["daily_quest_cnt"]);
+        }
+
+        [Fact]
+        public void ActionTutorialsFieldStepRaisesTheFirstStageAndItsJoinButtonIntoTheBattle()
+        {
+            // a new player's party (no mercenaries), the tutorial at its first step (kept as the step plus one)
+            PlayerRun.EditRecord(_data, rec => rec["mercenaries"] = new JsonArray());
+            string file = Path.Combine(_data, "playerprefs.json");
+            JsonObject prefs = (JsonObject)JsonNode.Parse(File.ReadAllText(file));
+            prefs["g11_"] = new JsonArray("i", "1");
+            File.WriteAllText(file, prefs.ToJsonString());
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click OnTouch; click OnTouch; wait 1; click OnTouch; click OnTouch; " +
+                "wait 1; click AT_battle; wait 10; show; click AT_btn1; wait 2; click AT_battleJoin; wait 15; show");
+            string field = log.Substring(log.IndexOf("scene: Field"));
+            Assert.Contains("iconNo  <field_stage_count1>", field.Substring(field.IndexOf("ActionTutorial(Clone)")));  // stage 11 raised
+            string battle = field.Substring(field.IndexOf("scene: battleMain"));
+            Assert.Contains("txt  \"Battles are automatic", battle);
+            Assert.DoesNotContain("Exception", field);
+            Assert.Equal("3", (string)JsonNode.Parse(File.ReadAllText(file))["g11_"][1]);
         }
     }
 }
