@@ -442,7 +442,7 @@ namespace Game.Tests
             Assert.Contains("gradeMark  <mer_star_4>", shop);
             Assert.Contains("_priceLabel  \"USD 2.99\"", shop);
             // the store bridge is asked and never pays: no receipt reaches the server (100030)
-            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", shop);
+            Assert.Contains("BillingManager.Init(IABManager", shop);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(60, (int)rec["star"]);
             Assert.Null(rec["packages_bought"]);

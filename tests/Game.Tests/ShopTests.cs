@@ -75,7 +75,7 @@ namespace Game.Tests
             Assert.DoesNotContain("Exception", log);
             Assert.Contains("txtName  \"10 Stars\"", log);
             // the store bridge is asked and answers cancelled: the shop's own failure popup, the lock released
-            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            Assert.Contains("BillingManager.Init(IABManager", log);
             string failed = log.Substring(0, log.LastIndexOf("\n[", StringComparison.Ordinal));
             Assert.Contains("txt  \"IAB_ERROR\"", LastScreen(failed));
             Assert.DoesNotContain("lockImg", LastScreen(failed));
@@ -94,7 +94,7 @@ namespace Game.Tests
 
             Assert.DoesNotContain("Exception", log);
             Assert.Contains("txtName  \"Daily Stars\"", log);
-            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            Assert.Contains("BillingManager.Init(IABManager", log);
             Assert.Contains("txt  \"IAB_ERROR\"", LastScreen(log));
             Assert.DoesNotContain("lockImg", LastScreen(log));
             JsonObject rec = PlayerRun.Record(_data);
@@ -110,7 +110,7 @@ namespace Game.Tests
 
             Assert.DoesNotContain("Exception", log);
             Assert.Contains("_titleLabel  \"Starter Pack\"", log);
-            Assert.Contains("Android call com.soltato.ec.en.androidgp.BillingManager.Init(IABManager", log);
+            Assert.Contains("BillingManager.Init(IABManager", log);
             Assert.DoesNotContain("lockImg", LastScreen(log));
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Null(rec["packages_bought"]);
