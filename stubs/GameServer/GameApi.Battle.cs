@@ -151,8 +151,6 @@ namespace GameServer
             });
         }
     
-        static int Col(Dictionary<string, string> row, string name)
-            => row != null && row.TryGetValue(name, out var v) && int.TryParse(v.Trim(), out int n) ? n : 0;
 
         /// <summary>The stage's waves (wave_info_no_1..10 of its row, 0 ends), as wave_info rows.</summary>
         List<Dictionary<string, string>> Waves(Dictionary<string, string> stage)
@@ -160,7 +158,7 @@ namespace GameServer
             var waves = new List<Dictionary<string, string>>();
             for (int i = 1; i <= 10; i++)
             {
-                var w = _tables.Row("wave_info", "wave_info_no", Col(stage, "wave_info_no_" + i));
+                var w = _tables.Row("wave_info", "wave_info_no", Cell(stage, "wave_info_no_" + i));
                 if (w == null) break;
                 waves.Add(w);
             }
@@ -176,16 +174,16 @@ namespace GameServer
             var monsters = new JsonArray();
             for (int slot = 0; slot < 6; slot++)
             {
-                int info = Col(waves[waveNo], "mercenary_info_no_" + (slot + 1));
+                int info = Cell(waves[waveNo], "mercenary_info_no_" + (slot + 1));
                 if (info == 0) continue;
-                bool boss = Col(_tables.Row("mercenary_info", "mercenary_info_no", info), "boss_type") != 0;
+                bool boss = Cell(_tables.Row("mercenary_info", "mercenary_info_no", info), "boss_type") != 0;
                 int no = (int)battle["next_monster_no"];
                 battle["next_monster_no"] = no + 1;
                 monsters.Add(new JsonObject
                 {
                     ["monster_no"] = no,
                     ["mercenary_info_no"] = info,
-                    ["level"] = Col(stage, boss ? "boss_mercenary_level" : "normal_mercenary_level"),
+                    ["level"] = Cell(stage, boss ? "boss_mercenary_level" : "normal_mercenary_level"),
                     ["slot"] = slot,
                 });
             }
@@ -200,20 +198,20 @@ namespace GameServer
             int stageNo = Int(req, "stage_info_no");
             var stage = _tables.Row("stage_info", "stage_info_no", stageNo);
             if (stage == null || stage["status"].Trim() == "D") return Answer(404);
-            int ap = Col(stage, "need_ap");
+            int ap = Cell(stage, "need_ap");
             if ((int)rec["ap"] < ap) return Answer(401);
             JsonObject needItem = null;
-            if (Col(stage, "need_item_info_no") > 0)
+            if (Cell(stage, "need_item_info_no") > 0)
             {
-                needItem = RecordItem(rec, Col(stage, "need_item_info_no"));
-                if ((int)needItem["item_cnt"] < Col(stage, "need_item_cnt")) return Answer(402);
-                needItem["item_cnt"] = (int)needItem["item_cnt"] - Col(stage, "need_item_cnt");
+                needItem = RecordItem(rec, Cell(stage, "need_item_info_no"));
+                if ((int)needItem["item_cnt"] < Cell(stage, "need_item_cnt")) return Answer(402);
+                needItem["item_cnt"] = (int)needItem["item_cnt"] - Cell(stage, "need_item_cnt");
             }
             rec["ap"] = (int)rec["ap"] - ap;
             // an entry of a special field is counted
-            if (_battleSettings["special_fields"]?[Col(stage, "field_info_no").ToString()] != null)
+            if (_battleSettings["special_fields"]?[Cell(stage, "field_info_no").ToString()] != null)
             {
-                var e = SpecialEntry(rec, Col(stage, "field_info_no").ToString());
+                var e = SpecialEntry(rec, Cell(stage, "field_info_no").ToString());
                 e["join_count"] = (int)e["join_count"] + 1;
             }
             var battle = new JsonObject
@@ -236,7 +234,7 @@ namespace GameServer
             var all = new JsonArray();
             foreach (var w in Waves(stage))
                 for (int slot = 1; slot <= 6; slot++)
-                    if (Col(w, "mercenary_info_no_" + slot) != 0) all.Add(Col(w, "mercenary_info_no_" + slot));
+                    if (Cell(w, "mercenary_info_no_" + slot) != 0) all.Add(Cell(w, "mercenary_info_no_" + slot));
             var clears = StageClears(rec);
             var data = new JsonObject
             {
@@ -270,7 +268,7 @@ namespace GameServer
         {
             int level = 1;
             foreach (var row in _tables.Table("level_up_exp_info"))
-                if (Col(row, "exp") <= exp) level = Math.Max(level, Col(row, "level"));
+                if (Cell(row, "exp") <= exp) level = Math.Max(level, Cell(row, "level"));
             return level;
         }
 
@@ -299,9 +297,9 @@ namespace GameServer
             foreach (var q in Arr(rec, "daily_quests"))
             {
                 var row = _tables.Row("daily_quest_info", "daily_quest_info_no", (int)q["daily_quest_info_no"]);
-                if (row == null || (int)q["complete"] == 1 || Col(row, "daily_quest_type") != Int(_battleSettings, "wave_daily_quest_type")) continue;
+                if (row == null || (int)q["complete"] == 1 || Cell(row, "daily_quest_type") != Int(_battleSettings, "wave_daily_quest_type")) continue;
                 q["daily_quest_cnt"] = (int)q["daily_quest_cnt"] + 1;
-                if ((int)q["daily_quest_cnt"] >= Col(row, "daily_quest_need_cnt")) q["complete"] = 1;
+                if ((int)q["daily_quest_cnt"] >= Cell(row, "daily_quest_need_cnt")) q["complete"] = 1;
             }
             _users.Save(rec);
             return Ok(new JsonObject
@@ -332,7 +330,7 @@ namespace GameServer
             var data = new JsonObject { ["type"] = clear ? 1 : 0 };
             if (clear)
             {
-                int star = Int(req, "play_time") <= Col(stage, "clear_limit_time") ? 3 : 1;
+                int star = Int(req, "play_time") <= Cell(stage, "clear_limit_time") ? 3 : 1;
                 var clears = StageClears(rec);
                 var c = clears[stageNo.ToString()] as JsonObject;
                 if (c == null)
@@ -341,15 +339,15 @@ namespace GameServer
                     var list = Arr(rec, "clear_stages");
                     rec["clear_stages"] = list;
                     list.Add(stageNo);
-                    if (Col(stage, "first_clear_item_info_no") > 0)
+                    if (Cell(stage, "first_clear_item_info_no") > 0)
                     {
-                        var item = RecordItem(rec, Col(stage, "first_clear_item_info_no"));
-                        item["item_cnt"] = (int)item["item_cnt"] + Col(stage, "first_clear_item_cnt");
+                        var item = RecordItem(rec, Cell(stage, "first_clear_item_info_no"));
+                        item["item_cnt"] = (int)item["item_cnt"] + Cell(stage, "first_clear_item_cnt");
                         data["clear_item"] = new JsonObject
                         {
                             ["item_no"] = (int)item["item_no"],
                             ["item_info_no"] = (int)item["item_info_no"],
-                            ["add_cnt"] = Col(stage, "first_clear_item_cnt"),
+                            ["add_cnt"] = Cell(stage, "first_clear_item_cnt"),
                         };
                     }
                 }
@@ -422,13 +420,13 @@ namespace GameServer
             var e = SpecialEntry(rec, no);
             return new JsonObject
             {
-                ["field_info_no"] = Col(row, "field_info_no"),
-                ["field_type"] = Col(row, "field_type"),
+                ["field_info_no"] = Cell(row, "field_info_no"),
+                ["field_type"] = Cell(row, "field_type"),
                 ["field_icon"] = row["field_icon"].Trim(),
                 ["name"] = row["name_id"].Trim(),   // the string table's key: the stand-in holds no texts
-                ["capture_rate"] = Col(row, "capture_rate"),
-                ["hunt_exp_rate"] = Col(row, "hunt_exp_rate"),
-                ["gold_rate"] = Col(row, "gold_rate"),
+                ["capture_rate"] = Cell(row, "capture_rate"),
+                ["hunt_exp_rate"] = Cell(row, "hunt_exp_rate"),
+                ["gold_rate"] = Cell(row, "gold_rate"),
                 ["end_dt"] = Int(set, "end_dt"),
                 ["join_count"] = (int)e["join_count"],
                 ["max_count"] = Int(set, "max_count"),
@@ -444,7 +442,7 @@ namespace GameServer
         {
             var fields = new JsonArray();
             foreach (var row in _tables.Table("field_info"))
-                if (Col(row, "world_no") == worldNo && _battleSettings["special_fields"]?[row["field_info_no"].Trim()] != null)
+                if (Cell(row, "world_no") == worldNo && _battleSettings["special_fields"]?[row["field_info_no"].Trim()] != null)
                     fields.Add(SpecialFieldData(rec, row));
             _users.Save(rec);
             return Ok(new JsonObject { ["fields"] = fields });
@@ -459,7 +457,7 @@ namespace GameServer
             {
                 string no = row["field_info_no"].Trim();
                 var set = _battleSettings["special_fields"]?[no];
-                if (set == null || req["field_type"] != null && Col(row, "field_type") != Int(req, "field_type")) continue;
+                if (set == null || req["field_type"] != null && Cell(row, "field_type") != Int(req, "field_type")) continue;
                 var e = SpecialEntry(rec, no);
                 if ((int)e["join_count"] == 0) return Answer(405);
                 if ((int)rec["star"] < Int(set, "sale_cost")) return Answer(403);

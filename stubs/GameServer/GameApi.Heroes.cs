@@ -59,9 +59,6 @@ namespace GameServer
             if (Int(item, "item_cnt") <= 0) Arr(rec, "items").Remove(item);
         }
 
-        int TableInt(Dictionary<string, string> row, string column)
-            => row != null && row.TryGetValue(column, out var v) && int.TryParse(v.Trim(), out int n) ? n : 0;
-
         // ---- recruit shop -------------------------------------------------------------------
 
         /// <summary>Recruits (660 gold, 667 honour, 665 normal coupon, 670 stars, 675 star coupon, 677 theme):
@@ -82,7 +79,7 @@ namespace GameServer
             }
             else if (Int(rec, pay) < price) return Answer(403);
             var grades = ((JsonArray)hire["grades"]).Select(g => (int)g).ToList();
-            var rows = _tables.Table("mercenary_info").Where(r => grades.Contains(TableInt(r, "grade"))).ToList();
+            var rows = _tables.Table("mercenary_info").Where(r => grades.Contains(Cell(r, "grade"))).ToList();
             if (rows.Count == 0) return Answer(404);
 
             if (item != null) TakeItem(rec, item, price);
@@ -104,13 +101,13 @@ namespace GameServer
         {
             var mer = (JsonObject)Copy(_heroSettings["new_mercenary"]);
             mer["mercenary_no"] = NextNo(rec);
-            mer["mercenary_info_no"] = TableInt(row, "mercenary_info_no");
-            mer["lp"] = TableInt(row, "lp_max");
+            mer["mercenary_info_no"] = Cell(row, "mercenary_info_no");
+            mer["lp"] = Cell(row, "lp_max");
             var mers = Arr(rec, "mercenaries");
             mers.Add(mer);
             rec["mercenaries"] = mers;
             var seen = Arr(rec, "monbook_monsters");
-            if (!seen.Any(n => (int)n == TableInt(row, "mercenary_info_no"))) seen.Add(TableInt(row, "mercenary_info_no"));
+            if (!seen.Any(n => (int)n == Cell(row, "mercenary_info_no"))) seen.Add(Cell(row, "mercenary_info_no"));
             rec["monbook_monsters"] = seen;
             return mer;
         }
@@ -203,12 +200,12 @@ namespace GameServer
             int exp = Int(mer, "exp");
             foreach (var item in used)
             {
-                exp += TableInt(_tables.Row("item_info", "item_info_no", Int(item, "item_info_no")), "exp");
+                exp += Cell(_tables.Row("item_info", "item_info_no", Int(item, "item_info_no")), "exp");
                 TakeItem(rec, item, 1);
             }
             var info = _tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no"));
             mer["exp"] = exp;
-            mer["level"] = MerLevelOf(exp, TableInt(info, "level_up_exp_rate"), TableInt(info, "max_lv"), Int(mer, "level"));
+            mer["level"] = MerLevelOf(exp, Cell(info, "level_up_exp_rate"), Cell(info, "max_lv"), Int(mer, "level"));
             _users.Save(rec);
             return Ok(new JsonObject
             {
@@ -222,8 +219,8 @@ namespace GameServer
         {
             foreach (var row in _tables.Table("level_up_exp_info"))
             {
-                int lv = TableInt(row, "level");
-                if (lv > level && lv <= maxLv && TableInt(row, "exp") * rate / 100 <= exp) level = lv;
+                int lv = Cell(row, "level");
+                if (lv > level && lv <= maxLv && Cell(row, "exp") * rate / 100 <= exp) level = lv;
             }
             return level;
         }
@@ -237,7 +234,7 @@ namespace GameServer
             var info = _tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no"));
             Arr(rec, "mercenaries").Remove(mer);
             var data = new JsonObject { ["mercenary_no"] = merNo };
-            int itemInfoNo = TableInt(info, "fire_item_info_no"), count = TableInt(info, "discharge_reward");
+            int itemInfoNo = Cell(info, "fire_item_info_no"), count = Cell(info, "discharge_reward");
             if (itemInfoNo > 0 && count > 0)
             {
                 var item = GiveItem(rec, itemInfoNo, count);
@@ -260,7 +257,7 @@ namespace GameServer
             int price = Int(_heroSettings["revive"], pay);
             if (Int(rec, pay) < price) return Answer(403);
             rec[pay] = Int(rec, pay) - price;
-            mer["lp"] = TableInt(_tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no")), "lp_max");
+            mer["lp"] = Cell(_tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no")), "lp_max");
             mer["revive_dt"] = 0;
             _users.Save(rec);
             return Ok(new JsonObject { ["lp"] = Int(mer, "lp"), ["revive_dt"] = 0, [pay] = Int(rec, pay) });
@@ -283,7 +280,7 @@ namespace GameServer
             var item = FindNo(rec, "items", "item_no", itemNo);
             if (mer == null || item == null) return Answer(404);
             var row = _tables.Row("item_info", "item_info_no", Int(item, "item_info_no"));
-            foreach (string k in Stats) mer[k] = Int(mer, k) + TableInt(row, k);
+            foreach (string k in Stats) mer[k] = Int(mer, k) + Cell(row, k);
             TakeItem(rec, item, 1);
             _users.Save(rec);
             return Ok(new JsonObject { ["stat"] = StatsOf(mer) });
@@ -296,9 +293,9 @@ namespace GameServer
             var mer = FindNo(rec, "mercenaries", "mercenary_no", merNo);
             var item = FindNo(rec, "items", "item_no", itemNo);
             if (mer == null || item == null || Int(item, "item_cnt") < count) return Answer(404);
-            int max = TableInt(_tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no")), "lp_max");
+            int max = Cell(_tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no")), "lp_max");
             if (Int(mer, "lp") >= max) return Answer(405);
-            int lp = TableInt(_tables.Row("item_info", "item_info_no", Int(item, "item_info_no")), "lp") * count;
+            int lp = Cell(_tables.Row("item_info", "item_info_no", Int(item, "item_info_no")), "lp") * count;
             mer["lp"] = Math.Min(max, Int(mer, "lp") + lp);
             TakeItem(rec, item, count);
             _users.Save(rec);
@@ -316,18 +313,18 @@ namespace GameServer
             if (mer == null) return Answer(404);
             var info = _tables.Row("mercenary_info", "mercenary_info_no", Int(mer, "mercenary_info_no"));
             var evo = _tables.Row("mercenary_evolution_info", "mercenary_info_no", Int(mer, "mercenary_info_no"));
-            bool grow = evo == null && TableInt(info, "number_type") == 2;
-            if (evo == null && (!grow || Int(mer, "level") >= TableInt(info, "max_lv") - 1)) return Answer(409);
-            int gold = grow ? 0 : TableInt(evo, "gold_cost");
+            bool grow = evo == null && Cell(info, "number_type") == 2;
+            if (evo == null && (!grow || Int(mer, "level") >= Cell(info, "max_lv") - 1)) return Answer(409);
+            int gold = grow ? 0 : Cell(evo, "gold_cost");
             var materials = (materialNos ?? new JsonArray()).Select(n => FindNo(rec, "mercenaries", "mercenary_no", (int)n)).ToList();
-            if (Int(mer, "level") < TableInt(evo, "need_level") || materials.Any(m => m == null || m == mer)) return Answer(405);
+            if (Int(mer, "level") < Cell(evo, "need_level") || materials.Any(m => m == null || m == mer)) return Answer(405);
             if (Int(rec, "gold") < gold) return Answer(403);
             rec["gold"] = Int(rec, "gold") - gold;
             var mers = Arr(rec, "mercenaries");
             mers.Remove(mer);
             foreach (var m in materials) mers.Remove(m);
-            var result = NewMercenary(rec, grow ? info : _tables.Row("mercenary_info", "mercenary_info_no", TableInt(evo, "evo_mercenary_info_no")));
-            result["level"] = grow ? Int(mer, "level") + 1 : Math.Max(1, TableInt(evo, "evo_mercenary_level"));
+            var result = NewMercenary(rec, grow ? info : _tables.Row("mercenary_info", "mercenary_info_no", Cell(evo, "evo_mercenary_info_no")));
+            result["level"] = grow ? Int(mer, "level") + 1 : Math.Max(1, Cell(evo, "evo_mercenary_level"));
             if (grow) foreach (string k in Stats) result[k] = Int(mer, k);
             _users.Save(rec);
             var data = (JsonObject)Copy(result);
@@ -410,7 +407,7 @@ namespace GameServer
             if (groups.Any(g => (int)g == groupNo)) return Answer(405);
             groups.Add(groupNo);
             rec["monbook_groups"] = groups;
-            var item = GiveItem(rec, TableInt(row, "item_info_no"), TableInt(row, "item_cnt"));
+            var item = GiveItem(rec, Cell(row, "item_info_no"), Cell(row, "item_cnt"));
             _users.Save(rec);
             return Ok(new JsonObject
             {

@@ -57,8 +57,7 @@ namespace GameServer
             _playerCommands[580] = (rec, req) => UseHeroExp(rec, req);
             _playerCommands[3610] = (rec, req) => UseMercenaryBox(rec, req);
             _playerCommands[3620] = (rec, req) => UseEgg(rec, req);
-            // The inn and the recruit shop send it too: whoever added it first serves it.
-            _playerCommands.TryAdd(430, (rec, req) => ExtendMercenarySlots(rec));
+            // 430 (the use popup's slot extension) is the inn's command, served in GameApi.Heroes.cs.
 
             _playerCommands[350] = (rec, req) => PushSetting(rec, req);
             _playerCommands[327] = (rec, req) => FacebookLogOut(rec);
@@ -170,8 +169,6 @@ namespace GameServer
 
         Dictionary<string, string> ItemRow(JsonObject item) => _tables.Row("item_info", "item_info_no", (int)item["item_info_no"]);
 
-        static int ItemCell(Dictionary<string, string> row, string column) => int.TryParse(row?[column]?.Trim(), out int v) ? v : 0;
-
         // ---- buying and selling -------------------------------------------------------------
 
         /// <summary>cmd 3510 / 3520 / 4000 (PopupItemBuy.ResultItemBuy / ResultItemPointBuy): the product's
@@ -240,9 +237,9 @@ namespace GameServer
             var item = BagItemByInfoNo(rec, Int(req, "item_info_no"));
             if (item == null || count <= 0 || (int)item["item_cnt"] < count) return Answer(CannotPay);
             var row = ItemRow(item);
-            if (ItemCell(row, "sell_yn") != 1) return Answer(CannotPay);
+            if (Cell(row, "sell_yn") != 1) return Answer(CannotPay);
             item["item_cnt"] = (int)item["item_cnt"] - count;
-            rec["gold"] = (int)rec["gold"] + ItemCell(row, "sell_gold") * count;
+            rec["gold"] = (int)rec["gold"] + Cell(row, "sell_gold") * count;
             CountAchieve(rec, "item_sell", count);
             BagSpent(rec, item);
             _users.Save(rec);
@@ -284,7 +281,7 @@ namespace GameServer
             var item = BagHeld(rec, req, count);
             if (item == null) return Answer(CannotPay);
             item["item_cnt"] = (int)item["item_cnt"] - count;
-            rec[resource] = (int)rec[resource] + ItemCell(ItemRow(item), "exchange_cnt") * count;
+            rec[resource] = (int)rec[resource] + Cell(ItemRow(item), "exchange_cnt") * count;
             var data = new JsonObject { [resource] = (int)rec[resource], ["item_cnt"] = (int)item["item_cnt"] };
             BagSpent(rec, item);
             _users.Save(rec);
@@ -296,7 +293,7 @@ namespace GameServer
         {
             var item = BagHeld(rec, req, 1);
             if (item == null) return Answer(CannotPay);
-            int add = ItemCell(ItemRow(item), "exchange_cnt");
+            int add = Cell(ItemRow(item), "exchange_cnt");
             item["item_cnt"] = (int)item["item_cnt"] - 1;
             rec["star"] = (int)rec["star"] + add;
             var data = new JsonObject { ["star"] = (int)rec["star"], ["add_star"] = add, ["item_cnt"] = (int)item["item_cnt"] };
@@ -355,7 +352,7 @@ namespace GameServer
                 if ((int)h["hero_no"] == Int(req, "hero_no")) hero = (JsonObject)h;
             if (item == null || hero == null) return Answer(CannotPay);
             item["item_cnt"] = (int)item["item_cnt"] - 1;
-            hero["exp"] = (int)hero["exp"] + ItemCell(ItemRow(item), "exp");
+            hero["exp"] = (int)hero["exp"] + Cell(ItemRow(item), "exp");
             var data = new JsonObject { ["hero_no"] = (int)hero["hero_no"], ["exp"] = (int)hero["exp"], ["level"] = (int)hero["level"], ["item_cnt"] = (int)item["item_cnt"] };
             BagSpent(rec, item);
             _users.Save(rec);
@@ -370,7 +367,7 @@ namespace GameServer
             var mer = new JsonObject
             {
                 ["mercenary_no"] = NextNo(rec), ["mercenary_info_no"] = mercenaryInfoNo, ["level"] = 1, ["exp"] = 0,
-                ["lp"] = ItemCell(row, "lp_max"), ["hp"] = 0, ["sp"] = 0, ["str"] = 0, ["def"] = 0, ["intel"] = 0, ["dex"] = 0, ["spd"] = 0,
+                ["lp"] = Cell(row, "lp_max"), ["hp"] = 0, ["sp"] = 0, ["str"] = 0, ["def"] = 0, ["intel"] = 0, ["dex"] = 0, ["spd"] = 0,
                 ["revive_dt"] = 0,
                 ["mercenary_skill"] = new JsonObject { ["skill_level_0"] = 1, ["skill_level_1"] = 1, ["skill_level_2"] = 1, ["skill_level_3"] = 1, ["skill_level_4"] = 1, ["skill_level_5"] = 1 },
                 ["limit_break"] = new JsonObject { ["hp"] = 0, ["sp"] = 0, ["str"] = 0, ["def"] = 0, ["intel"] = 0, ["dex"] = 0, ["spd"] = 0 },
@@ -420,19 +417,6 @@ namespace GameServer
             BagSpent(rec, item);
             _users.Save(rec);
             return Ok(data);
-        }
-
-        /// <summary>cmd 430 (PopupItemUse / Inn ResultSlotExtend): the settings' slots for their stars; 405 at
-        /// the settings' maximum.</summary>
-        string ExtendMercenarySlots(JsonObject rec)
-        {
-            var ext = _shop["mercenary_slot_extend"];
-            if ((int)rec["mercenary_cnt"] + (int)ext["slots"] > (int)ext["max"]) return Answer(405);
-            if ((int)rec["star"] < (int)ext["star"]) return Answer(CannotPay);
-            rec["star"] = (int)rec["star"] - (int)ext["star"];
-            rec["mercenary_cnt"] = (int)rec["mercenary_cnt"] + (int)ext["slots"];
-            _users.Save(rec);
-            return Ok(new JsonObject { ["slot_cnt"] = (int)rec["mercenary_cnt"], ["star"] = (int)rec["star"] });
         }
 
         // ---- options ------------------------------------------------------------------------

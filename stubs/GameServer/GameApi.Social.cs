@@ -63,9 +63,6 @@ namespace GameServer
             to["mails"] = mails;
         }
 
-        static int RowInt(System.Collections.Generic.Dictionary<string, string> row, string column)
-            => int.TryParse(row[column].Trim(), out int v) ? v : 0;
-
         // ---- mailbox --------------------------------------------------------------------------
 
         static bool IsEvent(JsonNode mail) => mail["event"] != null && (int)mail["event"] == 1;
@@ -172,7 +169,7 @@ namespace GameServer
             done.Add(infoNo);
             rec["achieve_complete"] = done;
             var data = new JsonObject();
-            int itemInfoNo = RowInt(row, "achieve_item_info_no"), cnt = RowInt(row, "achieve_item_info_cnt");
+            int itemInfoNo = Cell(row, "achieve_item_info_no"), cnt = Cell(row, "achieve_item_info_cnt");
             if (itemInfoNo > 0 && cnt > 0)
             {
                 var item = GiveItem(rec, itemInfoNo, cnt);
@@ -211,7 +208,7 @@ namespace GameServer
             q["complete_reward"] = 1;
             var dq = (JsonObject)rec["daily_quest"];
             dq["daily_Token"] = (int)dq["daily_Token"] + 1;
-            int itemInfoNo = RowInt(row, "quest_reward_item_info_no"), cnt = RowInt(row, "quest_reward_item_info_cnt");
+            int itemInfoNo = Cell(row, "quest_reward_item_info_no"), cnt = Cell(row, "quest_reward_item_info_cnt");
             var item = GiveItem(rec, itemInfoNo, cnt);
             _users.Save(rec);
             return Ok(new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = itemInfoNo, ["add_cnt"] = cnt });

@@ -20,36 +20,6 @@ namespace GameServer
 
             _playerCommands[9060] = (rec, req) => StartStone(rec, req);
             _playerCommands[9070] = (rec, req) => EndStone(rec, req);
-            // The placement before a stone game asks for the helpers; answered here only where the battle
-            // group's file does not answer them.
-            _playerCommands.TryAdd(5000, (rec, req) => Ok(new JsonObject { ["list"] = RecommendFriends(rec) }));
-            _playerCommands.TryAdd(5080, (rec, req) => Ok(new JsonObject { ["list"] = Copy(Arr(rec, "friend_use_history")) }));
-        }
-
-        /// <summary>cmd 5000 (BattlePlacement.ResultFriendRecommendList): the other players who are not the
-        /// player's friends, each with the hero they play.</summary>
-        JsonArray RecommendFriends(JsonObject rec)
-        {
-            var list = new JsonArray();
-            foreach (var other in _users.All())
-            {
-                int userNo = (int)other["user_no"];
-                if (userNo == (int)rec["user_no"] || HasFriend(rec, userNo)) continue;
-                foreach (var h in Arr(other, "heroes"))
-                {
-                    if ((int)h["hero_no"] != Int(other, "selected_hero_no")) continue;
-                    list.Add(new JsonObject
-                    {
-                        ["user_no"] = userNo,
-                        ["hero_no"] = (int)h["hero_no"],
-                        ["hero_info_no"] = (int)h["hero_info_no"],
-                        ["level"] = (int)h["level"],
-                        ["nick_name"] = (string)other["nick"],
-                        ["limit_break_cnt"] = Int(h, "limit_break_cnt"),
-                    });
-                }
-            }
-            return list;
         }
 
         /// <summary>cmd 9060: 402 no join left, 403 the helper named is neither the player's friend nor another

@@ -119,6 +119,10 @@ namespace GameServer
             return n.GetValueKind() == System.Text.Json.JsonValueKind.String ? (string)n : n.ToJsonString();
         }
 
+        /// <summary>A sample-table row's cell as a number (0 for no row, no such column, or no number).</summary>
+        static int Cell(System.Collections.Generic.Dictionary<string, string> row, string column)
+            => row != null && row.TryGetValue(column, out var v) && int.TryParse(v?.Trim(), out int n) ? n : 0;
+
         static JsonArray Arr(JsonObject rec, string name) => rec[name] as JsonArray ?? new JsonArray();
 
         static JsonNode Copy(JsonNode n) => n == null ? null : JsonNode.Parse(n.ToJsonString());
