@@ -38,7 +38,8 @@ namespace GameServer
             _playerCommands[680] = (rec, req) => MerRevive(rec, Int(req, "mercenary_no"), "gold");
             _playerCommands[690] = (rec, req) => MerRevive(rec, Int(req, "mercenary_no"), "star");
             _playerCommands[710] = (rec, req) => MonBookReward(rec, Int(req, "group_no"));
-            _playerCommands[640] = (rec, req) => MerStatItem(rec, Int(req, "mercenary_no"), Int(req, "item_no"));
+            _playerCommands[640] = (rec, req) => StatItem(rec, req["hero_no"] != null ? FindNo(rec, "heroes", "hero_no", Int(req, "hero_no"))
+                : FindNo(rec, "mercenaries", "mercenary_no", Int(req, "mercenary_no")), Int(req, "item_no"));
             _playerCommands[3570] = (rec, req) => MerLpItem(rec, Int(req, "mercenary_no"), Int(req, "item_no"), Int(req, "item_cnt", 1));
             _playerCommands[650] = (rec, req) => MerEvolve(rec, Int(req, "mercenary_no"), req["mercenary_list"] as JsonArray);
             _playerCommands[735] = (rec, req) => MerSynth(rec, req["mercenary_list"] as JsonArray, Int(req, "item_info_no"));
@@ -168,9 +169,7 @@ namespace GameServer
             if (Arr(rec, "heroes").Any(h => Int(h, "hero_info_no") == heroInfoNo)) return Answer(405);
             if (Int(rec, "star") < Int(sale, "star")) return Answer(403);
             rec["star"] = Int(rec, "star") - Int(sale, "star");
-            var hero = (JsonObject)Copy(_newHero);
-            hero["hero_no"] = NextNo(rec);
-            hero["hero_info_no"] = heroInfoNo;
+            var hero = NewHero(rec, heroInfoNo);
             Arr(rec, "heroes").Add(hero);
             _users.Save(rec);
             var h = (JsonObject)Copy(hero);
@@ -272,18 +271,17 @@ namespace GameServer
             return stat;
         }
 
-        /// <summary>cmd 640 (SceneMerItem.ResultStatUpgradeHero): one stat item used, its item table stats added
-        /// to the mercenary's.</summary>
-        string MerStatItem(JsonObject rec, int merNo, int itemNo)
+        /// <summary>cmd 640 (SceneMerItem / SceneHeroItem .ResultStatUpgradeHero): one stat item used, its item table
+        /// stats added to the mercenary's or the hero's the request names.</summary>
+        string StatItem(JsonObject rec, JsonObject unit, int itemNo)
         {
-            var mer = FindNo(rec, "mercenaries", "mercenary_no", merNo);
             var item = FindNo(rec, "items", "item_no", itemNo);
-            if (mer == null || item == null) return Answer(404);
+            if (unit == null || item == null) return Answer(404);
             var row = _tables.Row("item_info", "item_info_no", Int(item, "item_info_no"));
-            foreach (string k in Stats) mer[k] = Int(mer, k) + Cell(row, k);
+            foreach (string k in Stats) unit[k] = Int(unit, k) + Cell(row, k);
             TakeItem(rec, item, 1);
             _users.Save(rec);
-            return Ok(new JsonObject { ["stat"] = StatsOf(mer) });
+            return Ok(new JsonObject { ["stat"] = StatsOf(unit) });
         }
 
         /// <summary>cmd 3570 (PopupMerLpUp.ResultLpItem): LP items used, their item table lp added within the

@@ -5,6 +5,7 @@
 // gets an error status, never a made-up success. Nothing is sold: no purchase completes here.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 
@@ -288,10 +289,8 @@ namespace GameServer
             var heroes = Arr(rec, "heroes");
             if (heroes.Count > 0) return Answer(403);
 
-            int heroNo = NextNo(rec);
-            var hero = (JsonObject)Copy(_newHero);
-            hero["hero_no"] = heroNo;
-            hero["hero_info_no"] = heroInfoNo;
+            var hero = NewHero(rec, heroInfoNo);
+            int heroNo = (int)hero["hero_no"];
             heroes.Add(hero);
             rec["heroes"] = heroes;
             rec["selected_hero_no"] = heroNo;
@@ -303,6 +302,26 @@ namespace GameServer
                 ["point"] = 0,
                 ["setpwd"] = rec["user_pw"] != null ? 1 : 0,
             });
+        }
+
+        /// <summary>A copy of the new hero with the next number, the hero_info_no given and that hero's skills of the
+        /// hero skill table, in slot order (the client takes a skill's place in the list as its slot), those open at
+        /// level 1 learned (level 1), the others not yet (level 0).</summary>
+        JsonObject NewHero(JsonObject rec, int heroInfoNo)
+        {
+            var hero = (JsonObject)Copy(_newHero);
+            hero["hero_no"] = NextNo(rec);
+            hero["hero_info_no"] = heroInfoNo;
+            var skills = new JsonArray();
+            foreach (var row in _tables.Table("hero_skill_info").Where(r => Cell(r, "hero_info_no") == heroInfoNo).OrderBy(r => Cell(r, "slot_no")))
+                skills.Add(new JsonObject
+                {
+                    ["hero_skill_no"] = Cell(row, "hero_skill_info_no"),
+                    ["skill_info_no"] = Cell(row, "skill_info_no"),
+                    ["level"] = Cell(row, "open_lv") <= 1 && Cell(row, "pre_skill") == 0 ? 1 : 0,
+                });
+            hero["skills"] = skills;
+            return hero;
         }
 
         static int NextNo(JsonObject rec)

@@ -132,15 +132,16 @@ namespace Player
                 // the map's slot layout (src/Resources/battle/minf_common.json)
                 ("minf_common", "battle/minf_common"),
                 // the chapter banners wait hidden until they run
-                ("chapterManager.chapterHeroLvUp.active", "false"), ("chapterManager.chapterRewardMer.active", "false")) },
+                ("chapterManager.chapterHeroLvUp.active", "false"), ("chapterManager.chapterRewardMer.active", "false"),
                 // each info box raises its card by a tween
-                Enumerable.Range(0, 6).Select(k => new FieldChild("BattleMain", "actorInfoManager", "boxs" + k, null, "ZALLEREX.ActorInfoBox",
-                    ("readyTween", "+TweenPosition"))).ToArray(), null, 2),
+                ("actorInfoManager.boxs.readyTween", "+TweenPosition")) }, null, null, 2),
             // BattleResultMain plays cutscenes through CutSceneManager.instance, which the scene's own
             // CutSceneManager sets in its Awake; none plays until one begins. Each of the result's stars appears by
             // a tween.
             new("battleResult", new[] { new RootSpec("ZALLEREX.BattleResultMain"), new RootSpec("CutSceneManager", null, null, null, ("targetCutscene", "")) },
-                Enumerable.Range(0, 3).Select(k => new FieldChild("ZALLEREX.BattleResultMain", null, "stars1" + k, null, "TweenScale")).ToArray()),
+                Enumerable.Range(0, 3).Select(k => new FieldChild("ZALLEREX.BattleResultMain", null, "stars1" + k, null, "TweenScale")).ToArray(),
+                // the continue button, which the action tutorial raises by its name
+                new[] { new SceneButton("GoField", null, "AT_Button_close") }),
             // The stone game: its pause window, hidden until the pause button shows it; its effects: the intro box
             // (chapterStone), the particles the code plays by index, and the animations of the stone's end (shine, shine
             // background, clear), each a tween box.
@@ -157,7 +158,12 @@ namespace Player
                     ("specialSkillIcon.eventReciver", "ELROVIO.HeroSelect"), ("sceneSkillSet", "inactive"),
                     ("sceneLeaderSkillSet", "inactive"), ("sceneItem", "inactive")),
                 new RootSpec("ELROVIO.SceneSkillSet"), new RootSpec("ELROVIO.SceneLeaderSkillSet"), new RootSpec("ELROVIO.SceneHeroItem"),
-            }),
+            },
+            // the buttons the action tutorial raises by name: the item screen's use and close, its opener and the top
+            // bar's back, which sends the hero select GoToViliage
+            new[] { new FieldChild("ELROVIO.HeroSelect", "sceneItem", "AT_Button_itemUse", "UseItem"),
+                new FieldChild("ELROVIO.HeroSelect", "sceneItem", "AT_Button_itemClose", "Exit") },
+            new[] { new SceneButton("OnItem", null, "AT_button_statup"), new SceneButton("GoToViliage", null, "AT 6 exit_Button") }),
             // The inn and its sub-screens, each a script of the scene (the inn's fields point at them); the
             // sub-screens stay hidden until the inn shows them.
             new("inn", new[]
@@ -261,6 +267,7 @@ namespace Player
                 ("tabs.1.mTabState", "4"), ("tabs.2.mTabState", "0")) }, null, new[] { new SceneButton("OnSelectTab", "tabs") }),
             // The guild buff caps: each buff row's raise button sends the popup OnSetBuff with itself (a child of its row).
             new("UI/popup_set_guild_buff", new[] { new RootSpec("PopupSetGuildBuff") }, null, new[] { new SceneButton("OnSetBuff", "buffList.btnUp") }),
+            new("UI/popup_item_used", new[] { new RootSpec("PopupItemUsed") }, null, new[] { new SceneButton("Exit", null, "AT_button_itemused") }),
             // A world of the field: the buttons the action tutorial raises (AT_btn1, AT_btn2) are its first two stages.
             new("field_world", new[] { new RootSpec("SELSALIX.FieldWorld", null, null, null, ("stageBtn4AT_1", "=stages.0"), ("stageBtn4AT_2", "=stages.1")) }),
         };
@@ -282,12 +289,16 @@ namespace Player
         static readonly HashSet<Component> settingPrefab = new HashSet<Component>();
 
         /// <summary>Parts of the missing prefabs the code finds by name (the action tutorial raises them, ATDataMaker_ZQ):
-        /// the script, its field, the name the prefab gave the part and the script's handler a click on it calls.</summary>
+        /// the script, its field (an array's: the field and the element's index), the name the prefab gave the part and the
+        /// script's handler a click on it calls (none: the part's own script takes the click).</summary>
         static readonly (string type, string field, string name, string function)[] Parts =
         {
             ("Popup", "btnOk", "AT_popup_ok", "OkClick"),
             ("SYVEVIO.PopupMerLvUpResult", "btnExit", "AT_merlvAniButton_ok", "OnDone"),
             ("SYVEVIO.PopupMerEvolveResult", "btnExit", "AT_merlvAniButton_ok", "OnDone"),
+            // the battle's first info box and first skill button, each clicked through its own script
+            ("ZALLEREX.ActorInfoManager", "boxs0", "0 AT_actorInfoBox", null),
+            ("ZALLEREX.SkillButtonManager", "skillButtons0", "AT_baatle_skill_icon0", null),
         };
 
         /// <summary>Gives a blank object made for a script's field the name and button the missing prefab gave it.</summary>
@@ -297,6 +308,7 @@ namespace Player
             {
                 if (owner.GetType().FullName != type || field != f) continue;
                 part.name = name;
+                if (function == null) continue;
                 part.hasAllScripts = true;
                 UIButtonMessage button = part.AddComponent<UIButtonMessage>();
                 button.target = owner.gameObject;

@@ -84,7 +84,8 @@ namespace UnityEngine
 
         /// <summary>Called with each component Fill has filled (the player sets the values a missing prefab gave its script).</summary>
         public static Action<Component> Filled;
-        /// <summary>Called on each blank object Fill made for a field (the script, the field's name, the object), so the
+        /// <summary>Called on each blank object Fill made for a field (the script, the field's name, or an array's name and
+        /// the element's index, the object), so the
         /// player gives it what the missing prefab gave that part: set by the player.</summary>
         public static Action<Component, string, GameObject> Made;
 
@@ -107,7 +108,12 @@ namespace UnityEngine
                 if (value is Array slots && IsObjectType(t.GetElementType()))
                 {
                     for (int i = 0; i < slots.Length; i++)
-                        if (slots.GetValue(i) == null) slots.SetValue(Make(t.GetElementType(), f.Name + i, c.transform), i);
+                        if (slots.GetValue(i) == null)
+                        {
+                            object element = Make(t.GetElementType(), f.Name + i, c.transform);
+                            slots.SetValue(element, i);
+                            if (Made != null && ((element as GameObject) ?? (element as Component)?.gameObject) is GameObject part) Made(c, f.Name + i, part);
+                        }
                     continue;
                 }
                 if (value != null) continue;

@@ -221,7 +221,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ActionTutorialsFieldStepRaisesTheFirstStageAndItsJoinButtonIntoTheBattle()
+        public void ActionTutorialLeadsFromTheFieldThroughItsBattleAndResultBackToTheVillage()
         {
             // a new player's party (no mercenaries), the tutorial at its first step (kept as the step plus one)
             PlayerRun.EditRecord(_data, rec => rec["mercenaries"] = new JsonArray());
@@ -230,13 +230,25 @@ namespace Game.Tests
             prefs["g11_"] = new JsonArray("i", "1");
             File.WriteAllText(file, prefs.ToJsonString());
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click OnTouch; click OnTouch; wait 1; click OnTouch; click OnTouch; " +
-                "wait 1; click AT_battle; wait 10; show; click AT_btn1; wait 2; click AT_battleJoin; wait 15; show");
+                "wait 1; click AT_battle; wait 10; show; click AT_btn1; wait 2; click AT_battleJoin; wait 15; show; " +
+                // the hero's face, then its first skill; the first wave falls, then the reinforcements' texts
+                "click OnTouch; click OnTouch; wait 1; show; click 0 AT_actorInfoBox; wait 1; show; click AT_baatle_skill_icon0; wait 300; show; " +
+                "click OnTouch; wait 1; click OnTouch; click OnTouch; wait 600; click OnTouch; wait 1; click OnTouch; wait 1; show; " +
+                "click AT_Button_close; wait 20; show");
             string field = log.Substring(log.IndexOf("scene: Field"));
             Assert.Contains("iconNo  <field_stage_count1>", field.Substring(field.IndexOf("ActionTutorial(Clone)")));  // stage 11 raised
             string battle = field.Substring(field.IndexOf("scene: battleMain"));
             Assert.Contains("txt  \"Battles are automatic", battle);
+            Assert.Contains("      bg\n      0 AT_actorInfoBox", battle);
+            Assert.Contains("      bg\n      AT_baatle_skill_icon0\n        icon  <skill_100", battle);  // the hero's first skill (1001 or 1003)
+            Assert.Contains("txt  \"Oh no! More Slimes!", battle);
+            string result = battle.Substring(battle.IndexOf("scene: battleResult"));
+            Assert.Contains("txt  \"Great job!", result);
+            Assert.Contains("      bg\n      AT_Button_close", result);
+            Assert.Contains("txt  \"Now let’s learn how to \\nstrengthen the hero.\"", result.Substring(result.IndexOf("scene: village")));
             Assert.DoesNotContain("Exception", field);
-            Assert.Equal("3", (string)JsonNode.Parse(File.ReadAllText(file))["g11_"][1]);
+            Assert.Equal("5", (string)JsonNode.Parse(File.ReadAllText(file))["g11_"][1]);
+            Assert.Equal(new[] { 11 }, PlayerRun.Record(_data)["clear_stages"].AsArray().Select(n => (int)n));
         }
     }
 }

@@ -233,19 +233,19 @@ namespace Game.Tests
         [Fact]
         public void ChangeTheHeroAndTheVillageFollows()
         {
-            // the other of the two sample heroes joins the one chosen at sign-up
-            int other = 0;
+            // hero 2 joins hero 1 (sign-up offers the sample heroes in a random order: the record says which)
+            const int other = 2;
             PlayerRun.EditRecord(_data, r =>
             {
+                r["heroes"][0]["hero_info_no"] = 1;
                 JsonObject second = (JsonObject)JsonNode.Parse(r["heroes"][0].ToJsonString());
-                other = 3 - (int)second["hero_info_no"];
                 second["hero_no"] = 90;
                 second["hero_info_no"] = other;
                 second["level"] = 7;
                 r["heroes"].AsArray().Add(second);
             });
-            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click " +
-                (other == 2 ? "OnAllowRight" : "OnAllowLeft") + "; wait 3; click GoToViliage; wait 10; show");
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click OnAllowRight; wait 3; " +
+                "click GoToViliage; wait 10; show");
             Assert.Contains("scene: heroSelect", log);
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: heroSelect"), log.LastIndexOf("scene: village") - log.IndexOf("scene: heroSelect")));
             Assert.Contains("nameTag  <ui_base_nametag_hero_" + other + ">", log);
@@ -256,17 +256,18 @@ namespace Game.Tests
         [Fact]
         public void BuyTheLockedHeroWithStars()
         {
-            int other = 0;
+            // the player holds hero 1; hero 2 is locked
+            const int other = 2;
             PlayerRun.EditRecord(_data, r =>
             {
                 r["star"] = 60;
-                other = 3 - (int)r["heroes"][0]["hero_info_no"];
+                r["heroes"][0]["hero_info_no"] = 1;
             });
-            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click " +
-                (other == 2 ? "OnAllowRight" : "OnAllowLeft") + "; wait 3; show; click HeroBuy; wait 1; click OkClick; wait 5; show");
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click OnAllowRight; wait 3; show; " +
+                "click HeroBuy; wait 1; click OkClick; wait 5; show");
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: heroSelect")));
             Assert.Contains("nosHeroBuyCose1  <global_info_type_5>", log);
-            Assert.Contains("txt  \"HERO_BUT_CMPT <>NAME<> " + (other == 1 ? "Swordsman" : "Archer") + "\"", log);
+            Assert.Contains("txt  \"HERO_BUT_CMPT <>NAME<> Archer\"", log);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(10, (int)rec["star"]);
             Assert.Contains(rec["heroes"].AsArray(), h => (int)h["hero_info_no"] == other);
@@ -331,7 +332,7 @@ namespace Game.Tests
             Assert.Contains("btnPassive  <ui_base_btn_passive_up>", log);
             Assert.Contains("\nSceneSkillSet\n", log);
             string item = log.Substring(log.LastIndexOf("\nSceneHeroItem\n"));
-            Assert.Matches("heroName  <ui_base_nametag_hero_[12]>", item);
+            Assert.Matches("heroName  <ui_base_nametag_hero_[0-9]+>", item);
         }
 
         [Fact]

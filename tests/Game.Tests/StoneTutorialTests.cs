@@ -69,19 +69,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ActionTutorialHeroStepSkipsTheStepsWhoseItemsAreMissingAndGoesOnToTheRecruitStep()
+        public void ActionTutorialHeroStepUsesTheHeroCardSkipsTheStepsWhoseItemsAreMissingAndGoesOnToTheRecruitStep()
         {
             string data = SignedUp();
             SetTutorialStep(data, 5);
+            PlayerRun.EditRecord(data, rec => rec["items"] = new JsonArray(JsonNode.Parse("{\"item_no\":30,\"item_info_no\":90001,\"item_cnt\":1}")));
             string log = PlayerRun.Play(data, PlayerRun.ToVillage + "; show; click OnTouch; wait 3; click OnTouch; wait 1; " +
-                "click AT_button_Hero; wait 15; show");
+                "click AT_button_Hero; wait 15; " + TwoTaps + "; click AT_button_statup; wait 1; click AT_itemSlot0; click AT_Button_itemUse; " +
+                "wait 1; click AT_popup_ok; wait 3; show; click AT_button_itemused; wait 1; click AT_Button_itemClose; wait 1; " + TwoTaps +
+                "; click AT 6 exit_Button; wait 15; show");
             Assert.Contains("txt  \"Now let’s learn how to \\nstrengthen the hero.\"", log);
-            Assert.Contains("scene: heroSelect", log);
-            // the hero's card, the merc level-up and the evolve steps need items and mercs the player lacks: skipped
-            string back = log.Substring(log.IndexOf("scene: heroSelect"));
-            Assert.Contains("scene: village", back);
+            string hero = log.Substring(log.IndexOf("scene: heroSelect"));
+            Assert.Contains("txtSuccess  \"STR_UP_MENT <>VALUE<> 1\"", hero);
+            Assert.Contains("      bg\n      AT_button_itemused", hero);
+            // the merc level-up and the evolve steps need items and mercs the player lacks: skipped
+            string back = hero.Substring(hero.IndexOf("scene: village"));
             Assert.Contains("txt  \"Now, let's go to Merc Recruit and get\\nsomething better than a puny Slime.", back);
+            Assert.DoesNotContain("Exception", hero);
             Assert.Equal(10, TutorialStep(data));
+            JsonObject rec = PlayerRun.Record(data);
+            Assert.Equal(1, (int)rec["heroes"][0]["str"]);
+            Assert.Equal(0, ItemCount(rec, 90001));
         }
 
         /// <summary>A player in the action tutorial at the given saved step (the step plus one), with the slime and the
