@@ -82,6 +82,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALongTouchOnDoneSkipsTheItemShop()
+        {
+            string log = PlayerRun.Play(_data, ToShop.Replace("click ButtonDone", "click ButtonDone/LongTouch; wait 1; show; click OkClick"));
+            Assert.Contains("txt  \"GO_BATTLE_SKIP_SHOP\"", log);
+            Assert.Contains("scene: battleMain", log);
+            Assert.DoesNotContain("scene: battleItemShop", log);
+        }
+
+        [Fact]
         public void ItemShopOpensASlotThenBuysTheMarkedPotionWithGoldAndStartsTheBattle()
         {
             // the second (locked) battle item slot opened for stars first
