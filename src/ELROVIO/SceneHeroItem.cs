@@ -111,6 +111,7 @@ namespace ELROVIO
 		private void OnUseItem()
 		{
 			JsonWriter writer = NetUtil.GetDefaultJsonWriter(640);
+			// the hero's key where the inn's names the mercenary (chosen here)
 			writer.WritePropertyName("hero_no");
 			writer.Write(_hero.mHeroNo);
 			writer.WritePropertyName("item_no");
