@@ -84,10 +84,15 @@ namespace UnityEngine
 
         /// <summary>Called with each component Fill has filled (the player sets the values a missing prefab gave its script).</summary>
         public static Action<Component> Filled;
-        /// <summary>Called on each blank object Fill made for a field (the script, the field's name, or an array's name and
-        /// the element's index, the object), so the
-        /// player gives it what the missing prefab gave that part: set by the player.</summary>
+        /// <summary>Called on each blank object Fill made for a field or an array's element (the script, the field's name,
+        /// with the element's index for an array, the object), so the player gives it what the missing prefab gave that
+        /// part: set by the player.</summary>
         public static Action<Component, string, GameObject> Made;
+
+        static void TellMade(Component c, string name, object made)
+        {
+            if (Made != null && ((made as GameObject) ?? (made as Component)?.gameObject) is GameObject part) Made(c, name, part);
+        }
 
         static bool IsObjectType(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
@@ -110,9 +115,8 @@ namespace UnityEngine
                     for (int i = 0; i < slots.Length; i++)
                         if (slots.GetValue(i) == null)
                         {
-                            object element = Make(t.GetElementType(), f.Name + i, c.transform);
-                            slots.SetValue(element, i);
-                            if (Made != null && ((element as GameObject) ?? (element as Component)?.gameObject) is GameObject part) Made(c, f.Name + i, part);
+                            slots.SetValue(Make(t.GetElementType(), f.Name + i, c.transform), i);
+                            TellMade(c, f.Name + i, slots.GetValue(i));
                         }
                     continue;
                 }
@@ -126,7 +130,7 @@ namespace UnityEngine
                     if (script == null && IsSceneScript != null && IsSceneScript(t)) continue;
                     object made = script ?? Make(t, f.Name, c.transform);
                     f.SetValue(c, made);
-                    if (script == null && Made != null && ((made as GameObject) ?? (made as Component)?.gameObject) is GameObject part) Made(c, f.Name, part);
+                    if (script == null) TellMade(c, f.Name, made);
                 }
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
