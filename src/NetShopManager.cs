@@ -7,7 +7,9 @@ using LitJson;
 /// request per shop) and keeps their prices in MetaData, then calls loadComplete (once).
 /// Shop 107 holds the AP/CP charge (read as MetaData.apChargeSale by GlobalInfoWindow), shop 111
 /// the limit-break reset (MetaData.limitBreakResetSale, PopupLimitBreakItem), shop HERO_SHOP the heroes on sale
-/// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect).
+/// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect), shop
+/// SKILL_UP_SHOP the hero skill upgrades (MetaData.skillUpSale and skillUpPrime by the product codes of
+/// the skill-up cost table, MetaData.GetSkillUpgradeSale).
 /// </summary>
 public class NetShopManager : MonoBehaviour
 {
@@ -17,6 +19,9 @@ public class NetShopManager : MonoBehaviour
 
 	/// <summary>The heroes' shop: chosen here (the code states no number for it).</summary>
 	public const int HERO_SHOP = 112;
+
+	/// <summary>The hero skill upgrades' shop: chosen here (the code states no number for it).</summary>
+	public const int SKILL_UP_SHOP = 110;
 
 	private Queue<int> _shops = new Queue<int>();
 	private int _loadingShop;
@@ -115,6 +120,13 @@ public class NetShopManager : MonoBehaviour
 			{
 				MetaData.heroBuySale[(int)products[i]["target_no"]] = (int)products[i]["sale_cost"];
 				MetaData.heroBuyProductCode[(int)products[i]["target_no"]] = (string)products[i]["product_code"];
+			}
+			break;
+		case SKILL_UP_SHOP:
+			for (int i = 0; i < products.Count; i++)
+			{
+				MetaData.skillUpSale[(string)products[i]["product_code"]] = (int)products[i]["sale_cost"];
+				MetaData.skillUpPrime[(string)products[i]["product_code"]] = (int)products[i]["prime_cost"];
 			}
 			break;
 		}

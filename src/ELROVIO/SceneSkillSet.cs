@@ -3,31 +3,33 @@ using UnityEngine;
 namespace ELROVIO
 {
 	/// <summary>
-	/// The hero select's skill set sub-screen: the hero's ten active and passive skills (slots 0 to 9)
-	/// with their levels; a tap shows the skill's name, level and description and whether the hero
-	/// can learn or raise it now (HeroUtil.IsSkillUpgradable). Refresh redraws it after the skills
-	/// changed. The request that learns or raises a hero skill is not among these scripts, so this
-	/// screen sends none.
+	/// The hero select's skill set sub-screen: the hero's ten active and passive skills (slots 0 to 9),
+	/// each in a row (SkillUpgradeRow) with its level, description and, while the hero can learn or
+	/// raise it, its star price; a tap on such a row upgrades the skill, and the screen and the hero
+	/// select redraw. A tap on a row's icon shows the skill (PopupSkillInfo). The prices are the
+	/// skill-up shop's (NetShopManager.SKILL_UP_SHOP), loaded when the screen opens.
 	/// </summary>
 	public class SceneSkillSet : MonoBehaviour
 	{
 		public HeroSelect main;
 
-		public SkillIcon[] skillIcons;
-
-		public UILabel txtName;
-		public UILabel txtLv;
-		public UILabel txtDesc;
-		public UISprite plusMark;
+		public SkillUpgradeRow[] rows = new SkillUpgradeRow[10];
 
 		private HeroInfo _hero;
-		private SkillInfo _currentSkill;
 
 		public void SetData(HeroInfo hero)
 		{
-			_hero = hero;
-			_currentSkill = null;
-			Refresh();
+			_hero = null;
+			foreach (SkillUpgradeRow row in rows)
+				row.gameObject.SetActive(false);
+
+			GameInfo.Instance.netShopManager.Add(NetShopManager.SKILL_UP_SHOP);
+			GameInfo.Instance.netShopManager.loadComplete = delegate()
+			{
+				_hero = hero;
+				Refresh();
+			};
+			GameInfo.Instance.netShopManager.Load();
 		}
 
 		public void Refresh()
@@ -35,71 +37,40 @@ namespace ELROVIO
 			if (_hero == null)
 				return;
 
-			foreach (SkillIcon icon in skillIcons)
-			{
-				icon.eventReciver = gameObject;
-				icon.SetData(null);
-			}
-
-			// Skills are packed into the icons in list order, as the info boxes do.
+			// Skills are packed into the rows in list order, as the info boxes do; rows left over hide.
 			int i = 0;
-			SkillInfo first = null;
 			if (_hero.mSkills != null)
 			{
 				foreach (SkillInfo skill in _hero.mSkills)
 				{
-					if (skill.mSlot < (int)SkillInfo.Slot.ACTIVE_0 || skill.mSlot > (int)SkillInfo.Slot.PASSIVE_5)
+					if (skill.mSlot < (int)SkillInfo.Slot.ACTIVE_0 || skill.mSlot > (int)SkillInfo.Slot.PASSIVE_5 || skill.mForm == null)
 						continue;
-					if (i >= skillIcons.Length)
+					if (i >= rows.Length)
 						break;
 
-					skillIcons[i].SetData(skill);
-					if (first == null)
-						first = skill;
-					i++;
+					SkillUpgradeRow row = rows[i++];
+					row.gameObject.SetActive(true);
+					row.skillIcon.eventReciver = gameObject;
+					row.OnStatusChange = OnUpgraded;
+					row.SetData(_hero, skill);
 				}
 			}
-
-			// The skill shown before stays shown when it is still in the list.
-			SkillInfo show = first;
-			if (_currentSkill != null && _hero.mSkills != null)
-			{
-				foreach (SkillInfo skill in _hero.mSkills)
-				{
-					if (skill.mSkillInfoNo == _currentSkill.mSkillInfoNo)
-					{
-						show = skill;
-						break;
-					}
-				}
-			}
-			PrintSkill(show);
+			for (; i < rows.Length; i++)
+				rows[i].gameObject.SetActive(false);
 		}
 
-		private void PrintSkill(SkillInfo skill)
+		private void OnUpgraded()
 		{
-			_currentSkill = skill;
-
-			if (skill == null || skill.mForm == null)
-			{
-				txtName.text = string.Empty;
-				txtLv.text = string.Empty;
-				txtDesc.text = string.Empty;
-				plusMark.gameObject.SetActive(false);
-				return;
-			}
-
-			txtName.text = skill.mForm.name;
-			txtLv.text = "LV " + skill.mLevel;
-			txtDesc.text = skill.mForm.desc;
-			// Only an owned hero learns skills.
-			plusMark.gameObject.SetActive(_hero.mHeroNo >= 0 && HeroUtil.IsSkillUpgradable(_hero, skill));
+			if (main != null)
+				main.RefreshSkills();
+			else
+				Refresh();
 		}
 
 		void OnSkillIconClick(SkillIcon icon)
 		{
 			if (icon.skill == null) return;
-			PrintSkill(icon.skill);
+			PopupSkillInfo.Show(icon.skill);
 		}
 
 		private void Exit(GameObject go)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using LitJson;
 
 namespace SYVEVIO
 {
@@ -8,10 +9,15 @@ namespace SYVEVIO
 	/// the skill's name, level and description) and lists the other mercenaries of the roster, of
 	/// which the player picks the ones to spend into the boxes (MerSkilBox; a tap on a box gives the
 	/// mercenary back). Locked mercenaries are not offered, as in the evolve screen.
-	/// The request that performs the skill-up is not among these scripts, so this screen sends none.
+	/// SkillUp spends the picked mercenaries on the chosen skill: the server raises its level and the
+	/// picked ones leave the roster, here and in the inn.
 	/// </summary>
 	public class PopupMerSkillUp : MonoBehaviour
 	{
+		/// <summary>The request that raises a mercenary's skill by spending others: chosen here (the code
+		/// states no number for it), beside the inn's other mercenary requests (610 dismiss, 630 level up).</summary>
+		public const int CMD_MER_SKILL_UP = 620;
+
 		public Inn main;
 		public UIGrid grid;
 
@@ -25,6 +31,8 @@ namespace SYVEVIO
 		MercenaryInfo _mer;
 		List<InnMerSlot> _slots = new List<InnMerSlot>();
 		SkillBox _currentSkill;
+		// the mercenary skill table's slot of each skill box's skill
+		int[] _slotNos = new int[6];
 
 		public MercenaryInfo mer
 		{
@@ -79,6 +87,7 @@ namespace SYVEVIO
 					// skill_level_0 to skill_level_5 hold the levels of slots 1 to 6.
 					skill.mLevel = _mer.GetSkillLevel(form.slotNo - 1);
 					skillBoxs[i].SetData(skill);
+					_slotNos[i] = form.slotNo;
 					if (first == null)
 						first = skillBoxs[i];
 					i++;
@@ -189,6 +198,87 @@ namespace SYVEVIO
 			txtSkillName.text = skill.mForm.name;
 			txtSkillLv.text = "LV" + skill.mLevel;
 			txtSkillDesc.text = skill.mForm.desc;
+		}
+
+		/// <summary>
+		/// The screen's skill-up button: needs a chosen skill and at least one picked mercenary (the
+		/// inn's SELECT_MERSLOT otherwise). Sends the mercenary, the chosen skill's slot (from 1, as in
+		/// the mercenary skill table) and the picked mercenaries.
+		/// </summary>
+		void SkillUp(GameObject go)
+		{
+			if (_currentSkill == null || _currentSkill.skillInfo == null)
+				return;
+
+			List<int> merNos = new List<int>();
+			foreach (MerSkilBox box in merBoxs)
+			{
+				if (box.mer != null)
+					merNos.Add(box.mer.mMerNo);
+			}
+			if (merNos.Count == 0)
+			{
+				Popup.Show(DataString.Get("SELECT_MERSLOT"));
+				return;
+			}
+
+			JsonWriter jw = NetUtil.GetDefaultJsonWriter(CMD_MER_SKILL_UP);
+			jw.WritePropertyName("mercenary_no");
+			jw.Write(_mer.mMerNo);
+			jw.WritePropertyName("slot_no");
+			jw.Write(_slotNos[System.Array.IndexOf(skillBoxs, _currentSkill)]);
+			jw.WritePropertyName("skill_info_no");
+			jw.Write(_currentSkill.skillInfo.mSkillInfoNo);
+			jw.WritePropertyName("mercenary_list");
+			jw.WriteArrayStart();
+			foreach (int no in merNos)
+				jw.Write(no);
+			jw.WriteArrayEnd();
+			jw.WriteObjectEnd();
+
+			ScreenLock.Instance.Lock();
+			Connector.Instance.Query(jw.ToString(), gameObject, "ResultMerSkillUp", "ShowMessageRetryIgnore", true);
+		}
+
+		/// <summary>
+		/// The mercenary's skill levels are the server's; the spent mercenaries leave the user's roster,
+		/// their boxes and the lists (this screen's and the inn's); the raised skill's box shines and
+		/// the code's skill-upgrade popup tells its new level.
+		/// </summary>
+		void ResultMerSkillUp(Result res)
+		{
+			ScreenLock.Instance.UnLock();
+
+			int status = (int)res.output["status"];
+			if (status != 200)
+			{
+				if (NetErrorManager.CheckCommonError(status)) return;
+				Popup.ShowUpFader("error ResultMerSkillUp " + status.ToString(), Popup.Type.OK);
+				return;
+			}
+
+			JsonData data = res.output["data"];
+			UserInfo userInfo = GameInfo.Instance.mUserInfo;
+			_mer.SetSkillLevel(data["mercenary_skill"]);
+			for (int i = 0; i < data["mercenary_list"].Count; i++)
+				userInfo.RemoveMercenary((int)data["mercenary_list"][i]);
+			foreach (MerSkilBox box in merBoxs)
+			{
+				if (box.mer != null)
+					box.SendMessage("MerConsume");
+			}
+
+			int index = System.Array.IndexOf(skillBoxs, _currentSkill);
+			SetSkills();
+			SetMerSlot();
+			main.RefreshBySynth();
+
+			SkillBox raised = skillBoxs[index];
+			PrintSkillInfo(raised);
+			raised.SetSkillUpSlot();
+			TweenScale.Begin(raised.lvBox, 0.5f, Vector3.one).from = Vector3.one * 1.5f;
+			ESoundManager.Instance.Play("event_39");
+			Popup.Show(DataString.Get("SKILL_UPGRADE_SUCCESS", "<>SKILL<>", raised.skillInfo.mForm.name, "<>LV<>", raised.skillInfo.mLevel));
 		}
 
 		void ClearSkillInfo()

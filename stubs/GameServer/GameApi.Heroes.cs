@@ -1,8 +1,9 @@
-// Stands in for the game server's commands of the heroes and mercenaries screens: hero select (510, 530, 570,
-// 590, and the shop lists of the heroes, 3500 shop 112, and of the limit-break reset, shop 111), the inn (430, 610, 630, 640, 650, 680, 690, 730, 735, 3570),
+// Stands in for the game server's commands of the heroes and mercenaries screens: hero select (510, 530, 550, 570,
+// 590, and the shop lists of the heroes, 3500 shop 112, of the limit-break reset, shop 111, and of the skill upgrades,
+// shop 110), the inn (430, 610, 620, 630, 640, 650, 680, 690, 730, 735, 3570),
 // the recruit shop (660-677) and the monster book (710). Each is answered from the player's record and the sample
-// tables with the fields its result method in src/ reads; prices, the recruits' grades and the heroes on sale are in
-// Heroes_settings.json. A request the record can't pay gets 403 and leaves the record unchanged.
+// tables with the fields its result method in src/ reads; prices, the recruits' grades, the heroes and the skill upgrades
+// on sale are in Heroes_settings.json. A request the record can't pay gets 403 and leaves the record unchanged.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,11 +27,16 @@ namespace GameServer
                 _playerCommands[cmd] = (rec, req) => Hire(rec, cmd);
             _playerCommands[430] = (rec, req) => MerSlotExtend(rec);
             // The heroes on sale are the shop list (3500) of the heroes' shop, NetShopManager.HERO_SHOP (112), the
-            // limit-break reset that of shop 111; the other shops' lists stay as they are answered.
+            // limit-break reset that of shop 111, the skill upgrades that of NetShopManager.SKILL_UP_SHOP (110); the
+            // other shops' lists stay as they are answered.
             var shopList = _playerCommands.GetValueOrDefault(3500);
             _playerCommands[3500] = (rec, req) => Int(req, "shop_type") == 112 ? HeroShop()
                 : Int(req, "shop_type") == 111 ? LimitBreakResetShop()
+                : Int(req, "shop_type") == 110 ? SkillUpShop()
                 : shopList != null ? shopList(rec, req) : Answer(UnknownCommand);
+            _playerCommands[550] = (rec, req) => HeroSkillUp(rec, FindNo(rec, "heroes", "hero_no", Int(req, "hero_no")), Int(req, "hero_skill_no"));
+            _playerCommands[620] = (rec, req) => MerSkillUp(rec, FindNo(rec, "mercenaries", "mercenary_no", Int(req, "mercenary_no")),
+                Int(req, "slot_no"), req["mercenary_list"] as JsonArray);
             _playerCommands[530] = (rec, req) => HeroChange(rec, Int(req, "hero_no"));
             _playerCommands[510] = (rec, req) => HeroBuy(rec, Str(req, "product_code"));
             _playerCommands[630] = (rec, req) => MerGrow(rec, Int(req, "mercenary_no"), req["item_no"] as JsonArray);
@@ -159,6 +165,44 @@ namespace GameServer
             return Ok(new JsonObject { ["products"] = new JsonArray(new JsonObject { ["product_code"] = "limit_break.reset", ["sale_cost"] = star, ["prime_cost"] = star }) });
         }
 
+        /// <summary>cmd 3500, shop 110 (NetShopManager): the settings' skill upgrades, by the product codes of the skill-up
+        /// cost table.</summary>
+        string SkillUpShop()
+        {
+            var products = new JsonArray();
+            foreach (var sale in ((JsonArray)_heroSettings["skill_up_products"]).OfType<JsonObject>())
+                products.Add(new JsonObject { ["product_code"] = (string)sale["product_code"], ["sale_cost"] = Int(sale, "star"), ["prime_cost"] = Int(sale, "star") });
+            return Ok(new JsonObject { ["products"] = products });
+        }
+
+        /// <summary>A skill's highest level (HeroUtil.IsSkillLvMax): 1 for a skill of type 3, else 10.</summary>
+        int SkillMaxLevel(int skillInfoNo) => Cell(_tables.Row("skill_info", "skill_info_no", skillInfoNo), "skill_type") == 3 ? 1 : 10;
+
+        /// <summary>cmd 550 (SkillUpgradeRow.ResultSkillUpgrade): the hero's skill of that hero_skill_no rises a level, for
+        /// the settings' stars of the product its level has in the skill-up cost table. What HeroUtil.IsSkillUpgradable
+        /// checks holds here too (the hero skill table's open_lv, its pre_skill at pre_skill_lv, below the highest level):
+        /// else 405; 404 no such hero, skill or product, 403 too few stars.</summary>
+        string HeroSkillUp(JsonObject rec, JsonObject hero, int heroSkillNo)
+        {
+            var skills = (hero?["skills"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
+            var skill = skills.FirstOrDefault(o => Int(o, "hero_skill_no") == heroSkillNo);
+            if (skill == null) return Answer(404);
+            int skillInfoNo = Int(skill, "skill_info_no"), level = Int(skill, "level");
+            var row = _tables.Table("hero_skill_info").FirstOrDefault(r => Cell(r, "hero_info_no") == Int(hero, "hero_info_no") && Cell(r, "skill_info_no") == skillInfoNo);
+            var pre = skills.FirstOrDefault(o => Int(o, "skill_info_no") == Cell(row, "pre_skill"));
+            if (row == null || level >= SkillMaxLevel(skillInfoNo) || Cell(row, "open_lv") > Int(hero, "level")
+                || Cell(row, "pre_skill") > 0 && (pre == null || Int(pre, "level") < Cell(row, "pre_skill_lv"))) return Answer(405);
+            var cost = _tables.Row("skill_info_cost", "skill_info_no", skillInfoNo);
+            string code = cost?.GetValueOrDefault("skill_up_product_code_" + level + "To" + (level + 1));
+            var sale = ((JsonArray)_heroSettings["skill_up_products"]).OfType<JsonObject>().FirstOrDefault(o => (string)o["product_code"] == code);
+            if (sale == null) return Answer(404);
+            if (Int(rec, "star") < Int(sale, "star")) return Answer(403);
+            rec["star"] = Int(rec, "star") - Int(sale, "star");
+            skill["level"] = level + 1;
+            _users.Save(rec);
+            return Ok(new JsonObject { ["hero_skill_no"] = heroSkillNo, ["level"] = level + 1, ["star"] = Int(rec, "star") });
+        }
+
         /// <summary>cmd 510 (HeroSelect.ResultHeroBuy): the settings' hero of that product code for its stars.
         /// 404 no such product, 405 the hero is owned, 403 too few stars.</summary>
         string HeroBuy(JsonObject rec, string productCode)
@@ -222,6 +266,25 @@ namespace GameServer
                 if (lv > level && lv <= maxLv && Cell(row, "exp") * rate / 100 <= exp) level = lv;
             }
             return level;
+        }
+
+        /// <summary>cmd 620 (PopupMerSkillUp.ResultMerSkillUp): the mercenaries the request names leave, and the skill of the
+        /// mercenary's slot_no in the mercenary skill table (its level in skill_level_ slot_no - 1) rises a level for each,
+        /// up to its highest level. 404 no such mercenary, skill or material (or none), 405 the skill is at its highest.</summary>
+        string MerSkillUp(JsonObject rec, JsonObject mer, int slotNo, JsonArray materialNos)
+        {
+            var row = mer == null ? null : _tables.Table("mercenary_skill_info")
+                .FirstOrDefault(r => Cell(r, "mercenary_info_no") == Int(mer, "mercenary_info_no") && Cell(r, "slot_no") == slotNo);
+            var materials = (materialNos ?? new JsonArray()).Select(n => FindNo(rec, "mercenaries", "mercenary_no", (int)n)).ToList();
+            if (row == null || slotNo < 1 || materials.Count == 0 || materials.Any(m => m == null || m == mer)) return Answer(404);
+            var levels = (JsonObject)mer["mercenary_skill"];
+            string key = "skill_level_" + (slotNo - 1);
+            int max = SkillMaxLevel(Cell(row, "skill_info_no"));
+            if (Int(levels, key) >= max) return Answer(405);
+            levels[key] = Math.Min(max, Math.Max(1, Int(levels, key)) + materials.Count);
+            foreach (var m in materials) Arr(rec, "mercenaries").Remove(m);
+            _users.Save(rec);
+            return Ok(new JsonObject { ["mercenary_no"] = Int(mer, "mercenary_no"), ["mercenary_skill"] = Copy(levels), ["mercenary_list"] = Copy(materialNos) });
         }
 
         /// <summary>cmd 610 (MultiFire.ResultFireMercenary): the mercenary leaves; its table row's fire item

@@ -43,6 +43,7 @@ namespace Game.Tests
             rec["items"].AsArray().Where(i => (int)i["item_info_no"] == itemInfoNo).Select(i => i.ToJsonString()).FirstOrDefault();
 
         const string ToInn = PlayerRun.ToVillage + "; click AT vbutton Button_inn; wait 10";
+        const string ToSkillSet = PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click OnSkillSet; wait 2";
 
         [Fact]
         public void RecruitTwiceWithGoldThenBothStayInTheInn()
@@ -163,14 +164,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSkillUpScreenShowsTheSkillsAndTakesAMercenary()
+        public void RaiseAMercenarysSkillWithTwoOthers()
         {
-            Give(0, 0, new[] { Mer(20, 101, 1, 5), Mer(21, 110, 1, 5) });
-            string log = PlayerRun.Play(_data, ToInn + "; click OnSkillUp; wait 1; click AT_merSlot110; wait 1; show");
+            Give(0, 0, new[] { Mer(20, 101, 1, 5), Mer(21, 102, 1, 5), Mer(22, 110, 1, 5) });
+            string log = PlayerRun.Play(_data, ToInn + "; click OnSkillUp; wait 1; click SkillUp; wait 1; show; click OkClick; " +
+                "click AT_merSlot102; click AT_merSlot110; click SkillUp; wait 3; show");
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: inn")));
-            string screen = log.Substring(log.LastIndexOf("PopupMerSkillUp"));
-            Assert.Contains("txtSkillName  \"Club\"", screen);
-            Assert.Contains("faces0  <mer_110>", screen.Substring(screen.IndexOf("merBoxs0")));
+            Assert.Contains("txt  \"SELECT_MERSLOT\"", log);                  // no mercenary picked: nothing sent
+            string screen = log.Substring(log.LastIndexOf("[inn]"));
+            Assert.Contains("txtSkillLv  \"LV3\"", screen);
+            Assert.DoesNotContain("AT_merSlot102", screen);
+            Assert.DoesNotContain("AT_merSlot110", screen);
+            JsonNode mer = PlayerRun.Record(_data)["mercenaries"].AsArray().Single();
+            Assert.Equal(3, (int)mer["mercenary_skill"]["skill_level_0"]);       // Club, slot 1 of mercenary 101
         }
 
         [Fact]
@@ -333,6 +339,32 @@ namespace Game.Tests
             Assert.Contains("\nSceneSkillSet\n", log);
             string item = log.Substring(log.LastIndexOf("\nSceneHeroItem\n"));
             Assert.Matches("heroName  <ui_base_nametag_hero_[0-9]+>", item);
+        }
+
+        [Fact]
+        public void RaiseTheHerosFirstSkillForStars()
+        {
+            PlayerRun.EditRecord(_data, r => r["star"] = 100);
+            string log = PlayerRun.Play(_data, ToSkillSet + "; show; click rows0; wait 3; show");
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: heroSelect")));
+            Assert.Contains("txtStar  \"5\"", log);                             // the price of skill_up_2
+            string after = log.Substring(log.LastIndexOf("[heroSelect]"));
+            Assert.Matches("txtSuccess  \"SKILL_UPGRADE_SUCCESS <>SKILL<> \\w+ <>LV<> 2\"", after);
+            Assert.Contains("txtLv  \"LV 2\"", after.Substring(after.IndexOf("\nSceneSkillSet\n")));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(95, (int)rec["star"]);
+            Assert.Equal(2, (int)rec["heroes"][0]["skills"][0]["level"]);
+        }
+
+        [Fact]
+        public void TooFewStarsForAHeroSkillShowTheCashShopOffer()
+        {
+            PlayerRun.EditRecord(_data, r => r["star"] = 4);
+            string log = PlayerRun.Play(_data, ToSkillSet + "; click rows0; wait 3; show");
+            Assert.Contains("txt  \"SHOP_NOSTAR\"", log);
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(4, (int)rec["star"]);
+            Assert.Equal(1, (int)rec["heroes"][0]["skills"][0]["level"]);
         }
 
         [Fact]
