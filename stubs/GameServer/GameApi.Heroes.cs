@@ -36,7 +36,7 @@ namespace GameServer
                 : shopList != null ? shopList(rec, req) : Answer(UnknownCommand);
             _playerCommands[550] = (rec, req) => HeroSkillUp(rec, FindNo(rec, "heroes", "hero_no", Int(req, "hero_no")), Int(req, "hero_skill_no"));
             _playerCommands[620] = (rec, req) => MerSkillUp(rec, FindNo(rec, "mercenaries", "mercenary_no", Int(req, "mercenary_no")),
-                Int(req, "slot_no"), req["mercenary_list"] as JsonArray);
+                Int(req, "slot_no"), Int(req, "skill_info_no"), req["mercenary_list"] as JsonArray);
             _playerCommands[530] = (rec, req) => HeroChange(rec, Int(req, "hero_no"));
             _playerCommands[510] = (rec, req) => HeroBuy(rec, Str(req, "product_code"));
             _playerCommands[630] = (rec, req) => MerGrow(rec, Int(req, "mercenary_no"), req["item_no"] as JsonArray);
@@ -268,13 +268,14 @@ namespace GameServer
             return level;
         }
 
-        /// <summary>cmd 620 (PopupMerSkillUp.ResultMerSkillUp): the mercenaries the request names leave, and the skill of the
-        /// mercenary's slot_no in the mercenary skill table (its level in skill_level_ slot_no - 1) rises a level for each,
-        /// up to its highest level. 404 no such mercenary, skill or material (or none), 405 the skill is at its highest.</summary>
-        string MerSkillUp(JsonObject rec, JsonObject mer, int slotNo, JsonArray materialNos)
+        /// <summary>cmd 620 (PopupMerSkillUp.ResultMerSkillUp): the mercenaries the request names leave, and the mercenary's
+        /// skill (the mercenary skill table's row of its slot_no and skill_info_no; its level in skill_level_ slot_no - 1)
+        /// rises a level for each, up to its highest level. 404 no such mercenary, skill or material (or none), 405 the
+        /// skill is at its highest.</summary>
+        string MerSkillUp(JsonObject rec, JsonObject mer, int slotNo, int skillInfoNo, JsonArray materialNos)
         {
-            var row = mer == null ? null : _tables.Table("mercenary_skill_info")
-                .FirstOrDefault(r => Cell(r, "mercenary_info_no") == Int(mer, "mercenary_info_no") && Cell(r, "slot_no") == slotNo);
+            var row = mer == null ? null : _tables.Table("mercenary_skill_info").FirstOrDefault(r => Cell(r, "mercenary_info_no") == Int(mer, "mercenary_info_no")
+                && Cell(r, "slot_no") == slotNo && Cell(r, "skill_info_no") == skillInfoNo);
             var materials = (materialNos ?? new JsonArray()).Select(n => FindNo(rec, "mercenaries", "mercenary_no", (int)n)).ToList();
             if (row == null || slotNo < 1 || materials.Count == 0 || materials.Any(m => m == null || m == mer)) return Answer(404);
             var levels = (JsonObject)mer["mercenary_skill"];
