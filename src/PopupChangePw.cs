@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,12 @@ using UnityEngine;
 /// </summary>
 public class PopupChangePw : PopupBase
 {
+	/// <summary>
+	/// The account password, set (PopupSetPw) or changed alike: the code names no number for it
+	/// (chosen here, among the options' account commands 325-350).
+	/// </summary>
+	public const int CMD_SET_PW = 340;
+
 	public UIInput inputPw;
 
 	public UIInput inputPwConfirm;
@@ -34,9 +41,42 @@ public class PopupChangePw : PopupBase
 	}
 
 	/// <summary>
+	/// Sends a password, hashed, as the account's password; the reply goes to the receiver's
+	/// ResultSetPw.
+	/// </summary>
+	public static void SendPassword(GameObject receiver, string pw)
+	{
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_SET_PW);
+		writer.WritePropertyName("user_pw"); writer.Write(SetSha256(pw));
+		writer.WriteObjectEnd();
+		ScreenLock.Instance.Lock();
+		Connector.Instance.Query(writer.ToString(), receiver, "ResultSetPw", "ShowMessageRetryIgnore", true);
+	}
+
+	/// <summary>
+	/// The reply to SendPassword: true when the server keeps the password, and from then on the
+	/// player has one (the options offer the change popup).
+	/// </summary>
+	public static bool PasswordSet(Result res)
+	{
+		ScreenLock.Instance.UnLock();
+		int status = (int)res.output["status"];
+		if (status != 200)
+		{
+			if (NetErrorManager.CheckCommonError(status))
+			{
+				return false;
+			}
+			Popup.Show(DataString.Get("NET_ERROR") + " ResultSetPw  " + status);
+			return false;
+		}
+		GameInfo.Instance.mUserInfo.hasPassWord = true;
+		return true;
+	}
+
+	/// <summary>
 	/// A new password needs 4 characters or more and the same text in both fields (the rule the
-	/// register scene applies). The code holds no command for the change itself, so nothing is
-	/// sent and the popup stays open.
+	/// register scene applies).
 	/// </summary>
 	private void OkClick()
 	{
@@ -50,7 +90,15 @@ public class PopupChangePw : PopupBase
 			Popup.Show(DataString.Get("PASSWORD_INPUT3"));
 			return;
 		}
-		Debug.LogWarning("PopupChangePw: no password change command is known");
+		SendPassword(gameObject, pw);
+	}
+
+	private void ResultSetPw(Result res)
+	{
+		if (PasswordSet(res))
+		{
+			ClosePopup();
+		}
 	}
 
 	private void CancelClick()

@@ -4,10 +4,14 @@ using UnityEngine;
 /// <summary>
 /// The recommend (invite) code popup: shows the player's own code (380, the code FBFriend puts
 /// in its Facebook invitations) and takes a friend's code, as the register scene takes one at
-/// sign-up.
+/// sign-up; the friend's code brings the player a reward.
 /// </summary>
 public class PopupRecommandCode : PopupBase
 {
+	/// <summary>A friend's code after sign-up: the code names no number for it (chosen here, beside
+	/// the player's own code, 380).</summary>
+	public const int CMD_RECOMMAND_CODE = 385;
+
 	public UILabel txtMyCode;
 
 	public UIInput inputCode;
@@ -46,11 +50,7 @@ public class PopupRecommandCode : PopupBase
 		txtMyCode.text = (string)res.output["data"]["recommand_code"];
 	}
 
-	/// <summary>
-	/// An empty or untouched field is ignored. The code sends a friend's code only with the
-	/// registration (310) and holds no command for it afterwards, so nothing is sent and the popup
-	/// stays open.
-	/// </summary>
+	/// <summary>An empty or untouched field sends nothing.</summary>
 	private void OkClick()
 	{
 		if (isClosed)
@@ -62,7 +62,43 @@ public class PopupRecommandCode : PopupBase
 		{
 			return;
 		}
-		Debug.LogWarning("PopupRecommandCode: no recommend code command is known");
+		JsonWriter writer = NetUtil.GetDefaultJsonWriter(CMD_RECOMMAND_CODE);
+		writer.WritePropertyName("recommand_code"); writer.Write(code);
+		writer.WriteObjectEnd();
+		ScreenLock.Instance.Lock();
+		Connector.Instance.Query(writer.ToString(), gameObject, "ResultRecommandCode", "ShowMessageRetryIgnore", true);
+	}
+
+	/// <summary>403 the player's own code, 404 no player's code, 405 a friend's code already given
+	/// (its key chosen here); the popup stays open. On success the reward is shown and the popup
+	/// closes.</summary>
+	private void ResultRecommandCode(Result res)
+	{
+		ScreenLock.Instance.UnLock();
+		int status = (int)res.output["status"];
+		switch (status)
+		{
+		case 200:
+			PopupCoupon.ShowReceived(res.output["data"]["items"]);
+			ClosePopup();
+			break;
+		case 403:
+			Popup.Show(DataString.Get("FRIEND_CANT_INVITE_SELF"));
+			break;
+		case 404:
+			Popup.Show(DataString.Get("FRIEND_NO_USER"));
+			break;
+		case 405:
+			Popup.Show(DataString.Get("RECOMMAND_CODE_ALREADY"));
+			break;
+		default:
+			if (NetErrorManager.CheckCommonError(status))
+			{
+				return;
+			}
+			Popup.Show(DataString.Get("NET_ERROR") + " ResultRecommandCode  " + status);
+			break;
+		}
 	}
 
 	private void CancelClick()

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sets the account password of a player who has none (Option.OnChagnePw): the password the
-/// register scene's "continue" login (305) checks, which goes to the server hashed
-/// (PopupChangePw.SetSha256).
+/// register scene's "continue" login (305) checks, sent hashed as PopupChangePw sends a change
+/// (PopupChangePw.SendPassword). Once the server keeps it, the player has a password.
 /// </summary>
 public class PopupSetPw : PopupBase
 {
@@ -24,7 +24,7 @@ public class PopupSetPw : PopupBase
 
 	/// <summary>
 	/// A password needs 4 characters or more and the same text in both fields (the register scene's
-	/// rule). The code holds no command for setting it, so nothing is sent and the popup stays open.
+	/// rule).
 	/// </summary>
 	private void OkClick()
 	{
@@ -38,7 +38,20 @@ public class PopupSetPw : PopupBase
 			Popup.Show(DataString.Get("PASSWORD_INPUT3"));
 			return;
 		}
-		Debug.LogWarning("PopupSetPw: no password set command is known");
+		PopupChangePw.SendPassword(gameObject, pw);
+	}
+
+	private void ResultSetPw(Result res)
+	{
+		if (!PopupChangePw.PasswordSet(res))
+		{
+			return;
+		}
+		ClosePopup();
+		if (clickOk != null)
+		{
+			clickOk();
+		}
 	}
 
 	private void CancelClick()

@@ -35,7 +35,7 @@ namespace GameServer
             _playerCommands[5060] = (rec, req) => DeleteFriend(rec, Int(req, "friend_user_no"));
             _playerCommands[5090] = (rec, req) => ExtendFriendSlot(rec);
             _playerCommands[7030] = (rec, req) => SendAp(rec, Int(req, "recv_user_no"));
-            _playerCommands[380] = (rec, req) => Ok(new JsonObject { ["recommand_code"] = "ETM" + ((int)rec["user_no"]).ToString("D6") });
+            _playerCommands[380] = (rec, req) => Ok(new JsonObject { ["recommand_code"] = RecommendCode(rec) });
 
             // ---- guild (50000-50220, ECMD) ----
             _playerCommands[50005] = (rec, req) => MyGuild(rec);

@@ -36,9 +36,7 @@ namespace GameServer
         {
             _users = users;
             _tables = tables;
-            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("new_user.json");
-            using var r = new StreamReader(s);
-            var root = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            var root = Settings("new_user.json");
             _newRecord = (JsonObject)root["record"];
             _newHero = (JsonObject)root["new_hero"];
 
@@ -79,6 +77,7 @@ namespace GameServer
             AddBattleCommands();
             AddStoneTutorialCommands();
             AddArenaCommands();
+            AddOptionCommands();
         }
 
         partial void AddHeroCommands();
@@ -88,12 +87,21 @@ namespace GameServer
         partial void AddBattleCommands();
         partial void AddStoneTutorialCommands();
         partial void AddArenaCommands();
+        partial void AddOptionCommands();
 
         /// <summary>The boss-raid API's commands of a logged-in player, by number.</summary>
         readonly System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>> _bossRaidCommands;
 
         /// <summary>The commands of a logged-in player, by number.</summary>
         readonly System.Collections.Generic.Dictionary<int, Func<JsonObject, JsonNode, string>> _playerCommands;
+
+        /// <summary>A settings file beside new_user.json (new_user.json itself, a screen group's settings), by name.</summary>
+        static JsonObject Settings(string file)
+        {
+            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream(file);
+            using var r = new StreamReader(s);
+            return (JsonObject)JsonNode.Parse(r.ReadToEnd());
+        }
 
         static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
