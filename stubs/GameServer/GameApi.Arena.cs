@@ -178,8 +178,8 @@ namespace GameServer
         static JsonObject NoBoost() => new JsonObject { ["exp"] = 10, ["gold"] = 10, ["capture"] = 10, ["drop"] = 10 };
 
         /// <summary>cmd 6040 (CoreCls.ResultBattleComplete): the battle's end as the request states it
-        /// (type 1 won, 0 lost) with the settings' BP, gold and exp; the opponent's BP and both
-        /// histories change too. 404 no such battle open.</summary>
+        /// (type 1 won, 0 lost) with the settings' BP, gold and exp (the hero levelled by AddHeroExp); the
+        /// opponent's BP and both histories change too. 404 no such battle open.</summary>
         string ClsComplete(JsonObject rec, JsonNode req)
         {
             var c = ClsOf(rec);
@@ -193,7 +193,7 @@ namespace GameServer
             rec["bp"] = Int(rec, "bp") + addBp;
             rec["gold"] = Int(rec, "gold") + Int(gain, "gold");
             var hero = HeroOf(rec);
-            hero["exp"] = Int(hero, "exp") + Int(gain, "exp");
+            AddHeroExp(rec, hero, Int(gain, "exp"));
             if (!friendly)
             {
                 c[type == 1 ? "win" : "lose"] = Int(c, type == 1 ? "win" : "lose") + 1;
@@ -214,7 +214,11 @@ namespace GameServer
             return Ok(new JsonObject
             {
                 ["type"] = type, ["win"] = Int(c, "win"), ["lose"] = Int(c, "lose"), ["bp"] = Int(rec, "bp"), ["add_bp"] = addBp,
-                ["reward"] = new JsonObject { ["gold"] = Int(gain, "gold"), ["exp"] = Int(gain, "exp"), ["level"] = Int(hero, "level") },
+                ["reward"] = new JsonObject
+                {
+                    ["gold"] = Int(gain, "gold"), ["exp"] = Int(gain, "exp"), ["level"] = Int(hero, "level"),
+                    ["ap"] = Int(rec, "ap"), ["ap_max"] = Int(rec, "ap_max"),
+                },
             });
         }
 
@@ -383,14 +387,16 @@ namespace GameServer
             });
         }
 
-        /// <summary>cmd 30060 (CoreBossRaid.ResultAddDamage): the damage the request states is added to the
-        /// player's; the others' damage since the last report comes back as friend_attack. 406 the raid closed
-        /// (its hours over or its boss down).</summary>
+        /// <summary>cmd 30060 (CoreBossRaid.ResultAddDamage): the damage the request states, capped at the boss's
+        /// hit points left, is added to the player's; the others' damage since the last report comes back as
+        /// friend_attack. The battle the player joined reports on after the boss is down. 406 no battle joined
+        /// (30050) or the raid's hours over.</summary>
         string RaidDamage(JsonObject rec, JsonNode req)
         {
             var r = RaidOf(rec);
-            if (r == null || RaidTime().status != 1) return Answer(406);
-            r["total_damage"] = Int(r, "total_damage") + Math.Max(0, Int(req, "damage"));
+            var (start, end, _) = RaidTime();
+            if (r == null || r["log_no"] == null || Now < start || Now >= end) return Answer(406);
+            r["total_damage"] = Int(r, "total_damage") + Math.Min(Math.Max(0, Int(req, "damage")), RaidHp());
             int others = OthersDamage(rec);
             int friendAttack = others - Int(r, "others_seen");
             r["others_seen"] = others;
@@ -398,17 +404,18 @@ namespace GameServer
             return Ok(new JsonObject { ["friend_attack"] = friendAttack });
         }
 
-        /// <summary>cmd 30070 (CoreBossRaid.ResultBattleComplete): the settings' gold and exp, answered as the
-        /// record's totals. 403 not the battle the player joined.</summary>
+        /// <summary>cmd 30070 (CoreBossRaid.ResultBattleComplete): the settings' gold and exp of a win (type 1) or
+        /// a loss, the hero levelled by AddHeroExp, answered as the record's totals. 403 not the battle the player
+        /// joined.</summary>
         string RaidComplete(JsonObject rec, JsonNode req)
         {
             var r = RaidOf(rec);
             if (r == null || Str(r, "log_no") != Str(req, "log_no")) return Answer(403);
             r.Remove("log_no");
             var hero = HeroOf(rec, Int(req, "hero_no")) ?? HeroOf(rec);
-            var gain = (JsonObject)_raid["reward"];
+            var gain = (JsonObject)_raid[Int(req, "type") == 1 ? "win" : "lose"];
             rec["gold"] = Int(rec, "gold") + Int(gain, "gold");
-            hero["exp"] = Int(hero, "exp") + Int(gain, "exp");
+            AddHeroExp(rec, hero, Int(gain, "exp"));
             _users.Save(rec);
             return Ok(new JsonObject
             {

@@ -263,19 +263,22 @@ namespace GameServer
             return b != null && (int)b["battle_no"] == Int(req, "battle_no") ? b : null;
         }
 
-        /// <summary>The hero's level by its exp: the highest level of the level table whose exp it reaches.</summary>
-        int LevelOf(int exp)
+        /// <summary>The hero takes exp (3050, 6040, 30070): its level rises by the level table at its hero row's
+        /// rate, up to its max level (the mercenaries' rule, MerLevelOf); a level-up fills the AP.</summary>
+        void AddHeroExp(JsonObject rec, JsonObject hero, int exp)
         {
-            int level = 1;
-            foreach (var row in _tables.Table("level_up_exp_info"))
-                if (Cell(row, "exp") <= exp) level = Math.Max(level, Cell(row, "level"));
-            return level;
+            var info = _tables.Row("hero_info", "hero_info_no", Int(hero, "hero_info_no"));
+            hero["exp"] = Int(hero, "exp") + exp;
+            int level = MerLevelOf(Int(hero, "exp"), Cell(info, "level_up_exp_rate"), Cell(info, "max_lv"), Int(hero, "level"));
+            if (level == Int(hero, "level")) return;
+            hero["level"] = level;
+            rec["ap"] = Int(rec, "ap_max");   // a level-up fills the AP
         }
 
         /// <summary>cmd 3050 (CoreNormal.ResultNextWave): the wave the request names is cleared: the hero takes the
-        /// stage's wave gold and exp (Battle_settings.json stage_rewards), its level follows its exp by the level
-        /// table, a daily quest of the type a wave counts counts one (complete at its row's need count); the answer
-        /// carries the totals, the next wave and the daily quests. 404 no such battle or wave.</summary>
+        /// stage's wave gold and exp (Battle_settings.json stage_rewards), its level rising by AddHeroExp, a daily
+        /// quest of the type a wave counts counts one (complete at its row's need count); the answer carries the
+        /// totals, the next wave and the daily quests. 404 no such battle or wave.</summary>
         string NextWave(JsonObject rec, JsonNode req)
         {
             var battle = Battle(rec, req);
@@ -284,13 +287,7 @@ namespace GameServer
             var reward = _battleSettings["stage_rewards"]?[((int)battle["stage_info_no"]).ToString()];
             var hero = SelectedHero(rec);
             rec["gold"] = (int)rec["gold"] + Int(reward, "wave_gold");
-            hero["exp"] = (int)hero["exp"] + Int(reward, "wave_exp");
-            int level = LevelOf((int)hero["exp"]);
-            if (level != (int)hero["level"])
-            {
-                hero["level"] = level;
-                rec["ap"] = (int)rec["ap_max"];   // a level-up fills the AP
-            }
+            AddHeroExp(rec, hero, Int(reward, "wave_exp"));
             battle["wave_no"] = (int)battle["wave_no"] + 1;
             var next = WaveData(battle, stage, (int)battle["wave_no"]);
             // the record's open daily quests of the type a wave counts (Battle_settings.json wave_daily_quest_type)
@@ -318,7 +315,8 @@ namespace GameServer
 
         /// <summary>cmd 3060 (CoreNormal.ResultBattleComplete): type 1 with every wave cleared is a clear: the stage
         /// is kept among the record's clears (stars: 3 within the row's clear_limit_time, else 1), a first clear
-        /// gives the row's first-clear item; anything else is a loss. The battle ends. 404 no such battle.</summary>
+        /// gives the row's first-clear item, star answers the record's star balance (the clear's stars are
+        /// clear_rank); anything else is a loss. The battle ends. 404 no such battle.</summary>
         string CompleteBattle(JsonObject rec, JsonNode req)
         {
             var battle = Battle(rec, req);
@@ -354,7 +352,7 @@ namespace GameServer
                 c["best_star_cnt"] = Math.Max((int)c["best_star_cnt"], star);
                 c["clear_cnt"] = (int)c["clear_cnt"] + 1;
                 data["clear_rank"] = star;
-                data["star"] = star;
+                data["star"] = (int)rec["star"];
             }
             _users.Save(rec);
             return Ok(data);

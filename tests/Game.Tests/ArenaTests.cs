@@ -98,6 +98,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWonColosseumBattleWithEnoughExpLevelsTheHeroUp()
+        {
+            // 50 exp short of level 11 (3250 in the level table): the win's 50 exp levels the hero up and fills the AP
+            Level10("player1", r => { r["bp"] = 100; r["heroes"][0]["str"] = 500; r["heroes"][0]["exp"] = 3200; });
+            Level10("player2", r => r["bp"] = 100);
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click VillageClsBtn; wait 10; click rank0002/OnChallenge; wait 10; " +
+                "click ButtonDone; wait 60; click GoCls; wait 10; key escape; wait 10; show");
+            string village = log.Substring(log.LastIndexOf("scene: village")).Replace("\r", "");
+            Assert.Matches("nosLv0  <ui_base_status_lv_0>\\n\\s+nosLv1  <ui_base_status_lv_1>\\n\\s+nosLv2  <ui_base_status_lv_1>", village);
+            Assert.Contains("noAp  \"30/30\"", village);
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: battleMain")));
+            JsonObject rec = PlayerRun.Record(_data);
+            Assert.Equal(11, (int)rec["heroes"][0]["level"]);
+            Assert.Equal((int)rec["ap_max"], (int)rec["ap"]);
+        }
+
+        [Fact]
         public void AFriendlyBattleBetweenFriendsReturnsToFriend()
         {
             Level10("player1", r => { r["bp"] = 100; r["friends"] = new JsonArray(2); r["heroes"][0]["str"] = 500; });
@@ -120,9 +137,10 @@ namespace Game.Tests
             JsonObject rec = PlayerRun.Record(_data);
             int damage = (int)rec["raid"]["total_damage"];                             // the damage the battle reported (30060)
             string percent = (damage / 130f * 100).ToString("N3");                    // of the boss's 130 hit points
-            Assert.True(damage >= 90);                                                // the boss's 90 left, all dealt
+            Assert.Equal(90, damage);                                                 // the boss's 90 left, all dealt
             Assert.Contains("scene: bossRaidResult", log);
-            Assert.Contains("nosGold6  <battle_result_time_count01>", log);            // the raid's 100 gold
+            Assert.DoesNotContain("BRADE_CLOSED", log);                               // the killing battle reports to its end
+            Assert.Contains("nosGold6  <battle_result_time_count01>", log);            // the raid's 100 gold of a win
             Assert.Contains("txtMyInfo  \"BOSSRAID_MYINFO <>RANK<> 1 <>DAMAGE_PER<> " + percent + " <>DAMAGE<> " + damage + "\"", log);
             Assert.Matches("rank00001\\n(.*\\n){1,4}\\s+nick  \"Alice\"\\n\\s+damagerPer  \"\\(" + percent + "%\\)\"", log.Replace("\r", ""));
             Assert.Equal(2, (int)rec["items"][0]["item_cnt"]);                       // the herb used in the raid (30080)

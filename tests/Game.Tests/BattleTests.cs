@@ -125,6 +125,7 @@ namespace Game.Tests
             string field = battle.Substring(battle.LastIndexOf("scene: Field"));
             Assert.Contains("bg  <field_stage_boss_bg>", field);
             Assert.Contains("e_9009(Clone)", field);
+            Assert.Contains("noStar  \"20\"", field);                       // the top bar: the record's stars, not the clear's
         }
 
         [Fact]
