@@ -141,6 +141,7 @@ namespace Game.Tests
             Assert.Contains("scene: bossRaidResult", log);
             Assert.DoesNotContain("BRADE_CLOSED", log);                               // the killing battle reports to its end
             Assert.Contains("nosGold6  <battle_result_time_count01>", log);            // the raid's 100 gold of a win
+            Assert.Matches("nosDamage7  <battle_result_time_count09>\\n\\s+nosDamage8  <battle_result_time_count00>", log.Replace("\r", "")); // the result's 90, the herb healing the party
             Assert.Contains("txtMyInfo  \"BOSSRAID_MYINFO <>RANK<> 1 <>DAMAGE_PER<> " + percent + " <>DAMAGE<> " + damage + "\"", log);
             Assert.Matches("rank00001\\n(.*\\n){1,4}\\s+nick  \"Alice\"\\n\\s+damagerPer  \"\\(" + percent + "%\\)\"", log.Replace("\r", ""));
             Assert.Equal(2, (int)rec["items"][0]["item_cnt"]);                       // the herb used in the raid (30080)
