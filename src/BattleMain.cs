@@ -1633,7 +1633,7 @@ public class BattleMain : SceneManager , IBattleMain {
         _preset.SetUsers(locInfos, false);
 
         IActor hero = _actorListManager.GetHero();
-        hero.additive.Add(Additive.GetAdditive(FormAdditive.DAMAGE_UP, -1, 10000, 1, 100, hero, hero, true));
+        hero.additive.Add(Additive.GetAdditive((int)ZALLEREX.GameMain.ATTRIBUTES.DAMAGE_UP, -1, 10000, 1, 100, hero, hero, true));
 
         int idx = 0;
         foreach(IActor actor in _actorListManager.userList)

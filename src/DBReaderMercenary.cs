@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Fills DataMercenary from mercenary_info, with the stat columns it shares with hero_info.
-/// isHave4MonBook is left false; the monster book answer sets it later.
+/// isHave4MonBook is left false; the monster book answer sets it later. The story is its text from
+/// DataString ("title|text", as the inn's story popup shows it), not its key.
 /// </summary>
 public class DBReaderMercenary : DBReader<DataMercenary>
 {
@@ -33,7 +34,7 @@ public class DBReaderMercenary : DBReader<DataMercenary>
 			dataForm.dischargeRewared = GameData.GetInt(rowData, "discharge_reward");
 			dataForm.avatarSize = GameData.GetInt(rowData, "avatar_size");
 			dataForm._fireItemInfoNo = GameData.GetInt(rowData, "fire_item_info_no");
-			dataForm._stroy = GameData.GetValue(rowData, "story");
+			dataForm._stroy = DataString.Get(GameData.GetValue(rowData, "story"));
 			dataForm.mer_eff = GameData.GetValue(rowData, "mer_eff");
 			dataForm.lpMax = GameData.GetInt(rowData, "lp_max");
 			dataForm.evoType = GameData.GetInt(rowData, "number_type");

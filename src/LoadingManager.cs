@@ -1269,6 +1269,10 @@ public class LoadingManager : SceneManager {
 		
 		jw.WriteObjectEnd();
 		
+		// The star prices the screens show and check, into MetaData.
+		GameInfo.Instance.netShopManager.Add(NetShopManager.STAR_PRICE_SHOP);
+		GameInfo.Instance.netShopManager.Load();
+
 		// This lock is released by UnLockAll in ResultShopList.
 		ScreenLock.Instance.Lock();
 		Connector.Instance.Query(jw.ToString(),

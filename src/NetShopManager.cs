@@ -7,13 +7,19 @@ using LitJson;
 /// request per shop) and keeps their prices in MetaData, then calls loadComplete (once).
 /// Shop 107 holds the AP/CP charge (read as MetaData.apChargeSale by GlobalInfoWindow), shop 111
 /// the limit-break reset (MetaData.limitBreakResetSale, PopupLimitBreakItem), shop HERO_SHOP the heroes on sale
-/// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect).
+/// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect), shop
+/// STAR_PRICE_SHOP the star prices of the MetaData block the screens show and check (loaded with the
+/// player's data, LoadingManager).
 /// </summary>
 public class NetShopManager : MonoBehaviour
 {
 	public delegate void LoadComplete();
 
 	public LoadComplete loadComplete;
+
+	/// <summary>The star prices' shop: chosen here (the code states no number for it); one product a price,
+	/// by the product codes of ResultShopList.</summary>
+	public const int STAR_PRICE_SHOP = 110;
 
 	/// <summary>The heroes' shop: chosen here (the code states no number for it).</summary>
 	public const int HERO_SHOP = 112;
@@ -93,6 +99,25 @@ public class NetShopManager : MonoBehaviour
 		JsonData products = res.output["data"]["products"];
 		switch (_loadingShop)
 		{
+		case STAR_PRICE_SHOP:
+			for (int i = 0; i < products.Count; i++)
+			{
+				int sale = (int)products[i]["sale_cost"];
+				int prime = (int)products[i]["prime_cost"];
+				switch ((string)products[i]["product_code"])
+				{
+				case "star.mer_rare":			MetaData.starMerLareGachaSale = sale;			MetaData.starMerLareGachaPrime = prime; break;
+				case "star.mer_rare_continue":	MetaData.starMerLareGachaContinueSale = sale;	MetaData.starMerLareGachaContinuePrime = prime; break;
+				case "star.mer_theme":			MetaData.starMerThemeGachaSale = sale;			MetaData.starMerThemeGachaPrime = prime; break;
+				case "star.mer_theme_continue":	MetaData.starMerThemeGachaContinueSale = sale;	MetaData.starMerThemeGachaContinuePrime = prime; break;
+				case "star.mer_slot":			MetaData.starMerSlotExtendSale = sale;			MetaData.starMerSlotExtendPrime = prime; break;
+				case "star.mer_revival":		MetaData.starMerReivalCostSale = sale;			MetaData.starMerReivalCostPrime = prime; break;
+				case "star.battle_item_slot":	MetaData.starBattleItemSlotExtendSale = sale;	MetaData.starBattleItemSlotExtendPrime = prime; break;
+				case "star.friend_slot":		MetaData.starFriendSlotExtendSale = sale;		MetaData.starFriendSlotExtendPrime = prime; break;
+				case "star.guild_buff_init":	MetaData.initGuildBuffSale = sale;				MetaData.initGuildBuffPrime = prime; break;
+				}
+			}
+			break;
 		case 107:
 			// The AP and CP charges are both bought as product "ap.0001" (GlobalInfoWindow).
 			JsonData ap = FindProduct(products, "ap.0001");

@@ -27,6 +27,15 @@ public class GameMain
 		FRIENDSKILL = 8,
 	};
 
+	/// <summary>
+	/// Additive numbers the battle gives by name (BattleMain.MakeHelpMer4AT). DAMAGE_UP is Additive215,
+	/// whose Add raises the holder's physical attack by its value (in percent).
+	/// </summary>
+	public enum ATTRIBUTES
+	{
+		DAMAGE_UP = 215,
+	};
+
 	private STATE _CURRENT_STATE;
 	public STATE CURRENT_STATE
 	{

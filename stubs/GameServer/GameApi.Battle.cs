@@ -299,7 +299,7 @@ namespace GameServer
                 var row = _tables.Row("daily_quest_info", "daily_quest_info_no", (int)q["daily_quest_info_no"]);
                 if (row == null || (int)q["complete"] == 1 || Cell(row, "daily_quest_type") != Int(_battleSettings, "wave_daily_quest_type")) continue;
                 q["daily_quest_cnt"] = (int)q["daily_quest_cnt"] + 1;
-                if ((int)q["daily_quest_cnt"] >= Cell(row, "daily_quest_need_cnt")) q["complete"] = 1;
+                if ((int)q["daily_quest_cnt"] >= ShownDailyQuest((int)q["daily_quest_info_no"]).Value.Need) q["complete"] = 1;
             }
             _users.Save(rec);
             return Ok(new JsonObject

@@ -1,5 +1,6 @@
-// Stands in for the game server's shop commands: the shop lists (3500), buying (3510/3520 items, 3550
-// gold, 3535 theme, 4000 point), selling (3530), using bag items (4010, 3560, 450, 3565, 3580, 3590, 580,
+// Stands in for the game server's shop commands: the shop lists (3500; shop 110 the star prices, from the
+// other groups' settings), buying (3510/3520 items, 3550 gold, 3535 theme, 4000 point), selling (3530),
+// using bag items (4010, 3560, 450, 3565, 3580, 3590, 580,
 // 3600, 3610, 3620, 430), the AP charge (420), the package offers (100010, 100020), the banners (10000),
 // the daily login event (360) and the options' push, Facebook and unregister commands (350, 327, 330).
 // Products, prices, packages, banners, the event and the boxes' contents are the stand-in's settings
@@ -30,6 +31,9 @@ namespace GameServer
             var shopList = _playerCommands.GetValueOrDefault(3500);
             _playerCommands[3500] = (rec, req) => ShopProducts(Int(req, "shop_type")) != null || shopList == null
                 ? Ok(new JsonObject { ["products"] = Copy(ShopProducts(Int(req, "shop_type")) ?? new JsonArray()) }) : shopList(rec, req);
+            // The star prices' list, NetShopManager.STAR_PRICE_SHOP (110), from the settings the commands charge by.
+            var otherShops = _playerCommands[3500];
+            _playerCommands[3500] = (rec, req) => Int(req, "shop_type") == 110 ? StarPrices() : otherShops(rec, req);
             _playerCommands[100045] = (rec, req) => Ok(new JsonObject { ["products"] = Copy(ShopProducts(8)) });
             _playerCommands[100010] = (rec, req) => Packages(rec);
             _playerCommands[100020] = (rec, req) => Ok(new JsonObject { ["isBuy"] = Bought(rec, Int(req, "package_info_no")) });
@@ -68,6 +72,27 @@ namespace GameServer
 
         /// <summary>A shop's products, or null when the settings hold no such shop.</summary>
         JsonArray ShopProducts(int shopType) => _shop["shops"][shopType.ToString()] as JsonArray;
+
+        /// <summary>cmd 3500, shop 110 (NetShopManager.STAR_PRICE_SHOP): one product a star price, by NetShopManager's
+        /// product codes, each the price its command charges: the recruits 670 and 677 (their continues send the same
+        /// commands) and the inn's slots 430 and revival 690 (Heroes_settings.json), the battle item slot 440
+        /// (Battle_settings.json), the friend slot 5090 and the guild buff reset (FriendGuild_settings.json).</summary>
+        string StarPrices()
+        {
+            var hire = _heroSettings["hire"];
+            var prices = new (string Code, int Star)[]
+            {
+                ("star.mer_rare", Int(hire["670"], "price")), ("star.mer_rare_continue", Int(hire["670"], "price")),
+                ("star.mer_theme", Int(hire["677"], "price")), ("star.mer_theme_continue", Int(hire["677"], "price")),
+                ("star.mer_slot", Int(_heroSettings["slot_extend"], "star")), ("star.mer_revival", Int(_heroSettings["revive"], "star")),
+                ("star.battle_item_slot", Int(_battleSettings["battle_item_slot_extend"], "star")),
+                ("star.friend_slot", Int(_fg["friend_slot_extend"], "star")), ("star.guild_buff_init", Int(_fg, "guild_buff_init_star")),
+            };
+            var products = new JsonArray();
+            foreach (var p in prices)
+                products.Add(new JsonObject { ["product_code"] = p.Code, ["sale_cost"] = p.Star, ["prime_cost"] = p.Star });
+            return Ok(new JsonObject { ["products"] = products });
+        }
 
         JsonObject ShopProduct(string code)
         {

@@ -188,6 +188,19 @@ namespace GameServer
             return null;
         }
 
+        /// <summary>A daily quest's need count and reward as QuestSlot shows them: the client's table (DBReaderAchieve)
+        /// keeps achieve_info's row of a number before daily_quest_info's, so that row where there is one (status
+        /// not D), else the daily_quest_info row; null where neither holds the number.</summary>
+        (int Need, int ItemInfoNo, int ItemCnt)? ShownDailyQuest(int infoNo)
+        {
+            var row = _tables.Row("achieve_info", "achieve_info_no", infoNo);
+            if (row != null && row["status"] != "D")
+                return (Cell(row, "achieve_need_cnt"), Cell(row, "achieve_item_info_no"), Cell(row, "achieve_item_info_cnt"));
+            row = _tables.Row("daily_quest_info", "daily_quest_info_no", infoNo);
+            if (row == null) return null;
+            return (Cell(row, "daily_quest_need_cnt"), Cell(row, "quest_reward_item_info_no"), Cell(row, "quest_reward_item_info_cnt"));
+        }
+
         /// <summary>cmd 9000 (LoadingManager / Quest.ResultDailyQuestInfo): the record's tokens and daily quests.</summary>
         static string DailyQuestInfo(JsonObject rec)
         {
@@ -196,19 +209,19 @@ namespace GameServer
             return Ok(data);
         }
 
-        /// <summary>cmd 9010 (QuestSlot.ResultDailyQuestComplete): a complete quest's daily_quest_info reward
-        /// lands in the record, the quest is rewarded and the day's token count grows by it.
+        /// <summary>cmd 9010 (QuestSlot.ResultDailyQuestComplete): a complete quest's reward as the slot shows it
+        /// (ShownDailyQuest) lands in the record, the quest is rewarded and the day's token count grows by it.
         /// 404 no such quest, 403 not complete or already rewarded.</summary>
         string DailyQuestComplete(JsonObject rec, int infoNo)
         {
             var q = DailyQuestOf(rec, infoNo);
-            var row = _tables.Row("daily_quest_info", "daily_quest_info_no", infoNo);
-            if (q == null || row == null) return Answer(404);
+            var shown = ShownDailyQuest(infoNo);
+            if (q == null || shown == null) return Answer(404);
             if ((int)q["complete"] != 1 || (int)q["complete_reward"] == 1) return Answer(403);
             q["complete_reward"] = 1;
             var dq = (JsonObject)rec["daily_quest"];
             dq["daily_Token"] = (int)dq["daily_Token"] + 1;
-            int itemInfoNo = Cell(row, "quest_reward_item_info_no"), cnt = Cell(row, "quest_reward_item_info_cnt");
+            int itemInfoNo = shown.Value.ItemInfoNo, cnt = shown.Value.ItemCnt;
             var item = GiveItem(rec, itemInfoNo, cnt);
             _users.Save(rec);
             return Ok(new JsonObject { ["item_no"] = (int)item["item_no"], ["item_info_no"] = itemInfoNo, ["add_cnt"] = cnt });

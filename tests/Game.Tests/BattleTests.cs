@@ -214,9 +214,9 @@ namespace Game.Tests
         [Fact]
         public void DailyQuestCompletedByAWaveShowsItsToastInBattle()
         {
-            // one wave short of the daily quest's need count (10 in daily_quest_info)
+            // one wave short of the need count its quest slot shows (11: achieve_info's row 1)
             PlayerRun.EditRecord(_data, rec => rec["daily_quests"] = new JsonArray { new JsonObject { ["daily_quest_info_no"] = 1,
-                ["complete_reward"] = 0, ["complete"] = 0, ["type"] = 1, ["daily_quest_cnt"] = 9, ["reset_cnt"] = 0 } });
+                ["complete_reward"] = 0, ["complete"] = 0, ["type"] = 1, ["daily_quest_cnt"] = 10, ["reset_cnt"] = 0 } });
             // the toast stays a second: the screen is looked at every half second
             string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click ButtonAutoPlacement; " +
                 "click ButtonDone; wait 10; click GoBattle" + string.Concat(Enumerable.Repeat("; wait 0.5; show", 400)));
@@ -226,7 +226,7 @@ namespace Game.Tests
             Assert.Contains("txtTitle  \"ACHIEVE_NAME_1\"", battle);
             JsonNode quest = PlayerRun.Record(_data)["daily_quests"][0];
             Assert.Equal(1, (int)quest["complete"]);
-            Assert.Equal(10, (int)quest["daily_quest_cnt"]);
+            Assert.Equal(11, (int)quest["daily_quest_cnt"]);
         }
 
         [Fact]

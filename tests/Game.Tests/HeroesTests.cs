@@ -64,14 +64,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TooLittleGoldToRecruitShowsTheShopsPopupAndChangesNothing()
+        public void TooLittleGoldOrTooFewStarsToRecruitShowTheShopsPopupsAndChangeNothing()
         {
-            PlayerRun.EditRecord(_data, r => r["gold"] = 100);
-            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoMerShop; wait 10; click OnButtonClickGold; wait 1; show");
+            PlayerRun.EditRecord(_data, r => { r["gold"] = 100; r["star"] = 20; });   // the star recruit's price is 30
+            string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoMerShop; wait 10; click OnButtonClickGold; wait 1; show; " +
+                "click CancelClick; click OnButtonClickRare; wait 1; show");
             Assert.Contains("txt  \"SHOP_NOGOLD\"", log);
+            Assert.Contains("txt  \"SHOP_NOSTAR\"", log);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Empty(rec["mercenaries"].AsArray());
             Assert.Equal(100, (int)rec["gold"]);
+            Assert.Equal(20, (int)rec["star"]);
         }
 
         [Fact]
@@ -290,7 +293,8 @@ namespace Game.Tests
             PlayerRun.EditRecord(_data, r => r["star"] = 100);
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoMerShop; wait 10; click OnButtonClickRare; click OkClick; wait 5; show");
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: MerShop")));
-            Assert.Contains("txtBuyContinue  \"MER_SHOP_SALE_STAR", log);
+            Assert.Contains("txtStarNeed  \"MER_SHOP_NEED_STAR <>VAL<> 30\"", log);     // the price 670 charges
+            Assert.Contains("txtBuyContinue  \"MER_SHOP_SALE_STAR <>STAR<> 30\"", log);
             Assert.Matches("gradeMark  <mer_star_[23]>", log);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Single(rec["mercenaries"].AsArray());
@@ -366,6 +370,16 @@ namespace Game.Tests
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click GoHeroSelect; wait 10; click ShowStroy; wait 1; show");
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: heroSelect")));
             Assert.Matches("_title  \"The (Swordsman|Archer)\"", log);
+        }
+
+        [Fact]
+        public void AMercenarysStory()
+        {
+            Give(0, 0, new[] { Mer(20, 101, 1, 5) });
+            string log = PlayerRun.Play(_data, ToInn + "; click ShowStroy; wait 1; show");
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: inn")));
+            Assert.Contains("_title  \"Goblin\"", log);
+            Assert.Contains("_descript  \"A goblin who fights for whoever feeds it.\"", log);
         }
 
         [Fact]

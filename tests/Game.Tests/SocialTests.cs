@@ -72,11 +72,11 @@ namespace Game.Tests
             string log = PlayerRun.Play(_data, Village + "; click GoQuest; wait 10; click OnClickRecieve; wait 2; show; click OkClick; wait 2; show");
             Assert.Contains("scene: quest", log);
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: quest")));
-            Assert.Contains("txt  \"RECIVE_ITEM <>ITEM<> Potion <>EA<> 2\"", log);
+            Assert.Contains("txt  \"RECIVE_ITEM <>ITEM<> Potion <>EA<> 3\"", log);   // the reward its slot shows (achieve_info 1)
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(1, (int)rec["daily_quests"][0]["complete_reward"]);
             Assert.Equal(1, (int)rec["daily_quest"]["daily_Token"]);
-            Assert.Equal(2, rec["items"].AsArray().Single(i => (int)i["item_info_no"] == 1)["item_cnt"].GetValue<int>());
+            Assert.Equal(3, rec["items"].AsArray().Single(i => (int)i["item_info_no"] == 1)["item_cnt"].GetValue<int>());
         }
 
         [Fact]
