@@ -4,9 +4,7 @@
 // code never states (6000 ranking, 6005 match, 6020 history) are those chosen in src/Colosseum.cs.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -17,9 +15,7 @@ namespace GameServer
 
         partial void AddArenaCommands()
         {
-            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("Arena_settings.json");
-            using var r = new StreamReader(s);
-            var root = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            var root = Settings("Arena_settings.json");
             _cls = (JsonObject)root["colosseum"];
             _raid = (JsonObject)root["raid"];
 

@@ -7,8 +7,6 @@
 // commands' (GameApi.FriendGuild.cs).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -19,9 +17,7 @@ namespace GameServer
 
         partial void AddBattleCommands()
         {
-            using (var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("Battle_settings.json"))
-            using (var r = new StreamReader(s))
-                _battleSettings = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            _battleSettings = Settings("Battle_settings.json");
 
             // field
             _playerCommands[3000] = (rec, req) => FieldStages(rec, Int(req, "field_info_no"));

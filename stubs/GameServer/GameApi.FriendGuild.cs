@@ -6,9 +6,7 @@
 // An AP gift lands in the receiver's "mails" as the mailbox (7000) lists it.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -19,9 +17,7 @@ namespace GameServer
 
         partial void AddFriendGuildCommands()
         {
-            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("FriendGuild_settings.json");
-            using var r = new StreamReader(s);
-            _fg = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            _fg = Settings("FriendGuild_settings.json");
 
             // ---- friends (ETM_FRIEND.ResIP, 5015, 5030, 5070, 7030, 380) ----
             _playerCommands[5085] = (rec, req) => Ok(new JsonObject { ["list"] = ApSendHistory(rec) });

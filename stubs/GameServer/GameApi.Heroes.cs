@@ -6,9 +6,7 @@
 // on sale are in Heroes_settings.json. A request the record can't pay gets 403 and leaves the record unchanged.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -19,9 +17,7 @@ namespace GameServer
 
         partial void AddHeroCommands()
         {
-            using (var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("Heroes_settings.json"))
-            using (var r = new StreamReader(s))
-                _heroSettings = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            _heroSettings = Settings("Heroes_settings.json");
 
             foreach (int cmd in new[] { 660, 667, 665, 670, 675, 677 })
                 _playerCommands[cmd] = (rec, req) => Hire(rec, cmd);

@@ -8,8 +8,6 @@
 // player's record and changes it by what the request and those rows state. No store purchase completes.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -23,17 +21,14 @@ namespace GameServer
 
         partial void AddShopCommands()
         {
-            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("Shop_settings.json");
-            using var r = new StreamReader(s);
-            _shop = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            _shop = Settings("Shop_settings.json");
 
-            // The shops of the settings; other shop types (another screen's shop) go on to the handler before.
+            // The star prices' list, NetShopManager.STAR_PRICE_SHOP (113), from the settings the commands charge by;
+            // the shops of the settings; other shop types (another screen's shop) go on to the handler before.
             var shopList = _playerCommands.GetValueOrDefault(3500);
-            _playerCommands[3500] = (rec, req) => ShopProducts(Int(req, "shop_type")) != null || shopList == null
+            _playerCommands[3500] = (rec, req) => Int(req, "shop_type") == 113 ? StarPrices()
+                : ShopProducts(Int(req, "shop_type")) != null || shopList == null
                 ? Ok(new JsonObject { ["products"] = Copy(ShopProducts(Int(req, "shop_type")) ?? new JsonArray()) }) : shopList(rec, req);
-            // The star prices' list, NetShopManager.STAR_PRICE_SHOP (113), from the settings the commands charge by.
-            var otherShops = _playerCommands[3500];
-            _playerCommands[3500] = (rec, req) => Int(req, "shop_type") == 113 ? StarPrices() : otherShops(rec, req);
             _playerCommands[100045] = (rec, req) => Ok(new JsonObject { ["products"] = Copy(ShopProducts(8)) });
             _playerCommands[100010] = (rec, req) => Packages(rec);
             _playerCommands[100020] = (rec, req) => Ok(new JsonObject { ["isBuy"] = Bought(rec, Int(req, "package_info_no")) });

@@ -3,9 +3,7 @@
 // "daily_star") and the sample tables (achieve_info, daily_quest_info), and changes the record by what the
 // request and the table rows state. Settings the client never holds (the daily-quest reset prices, the
 // daily-token reward count) are in Social_settings.json beside new_user.json.
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -16,9 +14,7 @@ namespace GameServer
 
         partial void AddSocialCommands()
         {
-            using (var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("Social_settings.json"))
-            using (var r = new StreamReader(s))
-                _socialSettings = (JsonObject)JsonNode.Parse(r.ReadToEnd());
+            _socialSettings = Settings("Social_settings.json");
 
             // mailbox (Message, VilliageMsgBtn)
             _playerCommands[7000] = (rec, req) => MailList(rec);

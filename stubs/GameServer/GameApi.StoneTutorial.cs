@@ -2,8 +2,6 @@
 // ResultStoneStatus), 9070 ends it (StoneManager.ResultEndStone). The stone's HP and its reward rounds are the
 // server's settings (StoneTutorial_settings.json); a game spends one of the record's joins, and its end gives the
 // record the pouches the request says were collected, at most those the game's rounds dropped.
-using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -14,9 +12,7 @@ namespace GameServer
 
         partial void AddStoneTutorialCommands()
         {
-            using var s = Assembly.GetExecutingAssembly().GetManifestResourceStream("StoneTutorial_settings.json");
-            using var r = new StreamReader(s);
-            _gemMine = (JsonObject)JsonNode.Parse(r.ReadToEnd())["gem_mine"];
+            _gemMine = (JsonObject)Settings("StoneTutorial_settings.json")["gem_mine"];
 
             _playerCommands[9060] = (rec, req) => StartStone(rec, req);
             _playerCommands[9070] = (rec, req) => EndStone(rec, req);
