@@ -1269,8 +1269,9 @@ public class LoadingManager : SceneManager {
 		
 		jw.WriteObjectEnd();
 		
-		// The star prices the screens show and check, into MetaData.
+		// The star prices the screens show and check, and the hero skill upgrades' prices, into MetaData.
 		GameInfo.Instance.netShopManager.Add(NetShopManager.STAR_PRICE_SHOP);
+		GameInfo.Instance.netShopManager.Add(NetShopManager.SKILL_UP_SHOP);
 		GameInfo.Instance.netShopManager.Load();
 
 		// This lock is released by UnLockAll in ResultShopList.

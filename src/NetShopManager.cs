@@ -10,7 +10,7 @@ using LitJson;
 /// (MetaData.heroBuySale and heroBuyProductCode by the hero_info_no in target_no, HeroSelect), shop
 /// SKILL_UP_SHOP the hero skill upgrades (MetaData.skillUpSale and skillUpPrime by the product codes of
 /// the skill-up cost table, MetaData.GetSkillUpgradeSale), shop
-/// STAR_PRICE_SHOP the star prices of the MetaData block the screens show and check (loaded with the
+/// STAR_PRICE_SHOP the star prices of the MetaData block the screens show and check (both loaded with the
 /// player's data, LoadingManager).
 /// </summary>
 public class NetShopManager : MonoBehaviour

@@ -7,7 +7,7 @@ namespace ELROVIO
 	/// each in a row (SkillUpgradeRow) with its level, description and, while the hero can learn or
 	/// raise it, its star price; a tap on such a row upgrades the skill, and the screen and the hero
 	/// select redraw. A tap on a row's icon shows the skill (PopupSkillInfo). The prices are the
-	/// skill-up shop's (NetShopManager.SKILL_UP_SHOP), loaded when the screen opens.
+	/// skill-up shop's (NetShopManager.SKILL_UP_SHOP), loaded with the player's data (LoadingManager).
 	/// </summary>
 	public class SceneSkillSet : MonoBehaviour
 	{
@@ -19,17 +19,8 @@ namespace ELROVIO
 
 		public void SetData(HeroInfo hero)
 		{
-			_hero = null;
-			foreach (SkillUpgradeRow row in rows)
-				row.gameObject.SetActive(false);
-
-			GameInfo.Instance.netShopManager.Add(NetShopManager.SKILL_UP_SHOP);
-			GameInfo.Instance.netShopManager.loadComplete = delegate()
-			{
-				_hero = hero;
-				Refresh();
-			};
-			GameInfo.Instance.netShopManager.Load();
+			_hero = hero;
+			Refresh();
 		}
 
 		public void Refresh()
