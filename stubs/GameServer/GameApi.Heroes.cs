@@ -163,13 +163,8 @@ namespace GameServer
 
         /// <summary>cmd 3500, shop 110 (NetShopManager): the settings' skill upgrades, by the product codes of the skill-up
         /// cost table.</summary>
-        string SkillUpShop()
-        {
-            var products = new JsonArray();
-            foreach (var sale in ((JsonArray)_heroSettings["skill_up_products"]).OfType<JsonObject>())
-                products.Add(new JsonObject { ["product_code"] = (string)sale["product_code"], ["sale_cost"] = Int(sale, "star"), ["prime_cost"] = Int(sale, "star") });
-            return Ok(new JsonObject { ["products"] = products });
-        }
+        string SkillUpShop() => StarProducts(((JsonArray)_heroSettings["skill_up_products"]).OfType<JsonObject>()
+            .Select(sale => ((string)sale["product_code"], Int(sale, "star"))));
 
         /// <summary>A skill's highest level (HeroUtil.IsSkillLvMax): 1 for a skill of type 3, else 10.</summary>
         int SkillMaxLevel(int skillInfoNo) => Cell(_tables.Row("skill_info", "skill_info_no", skillInfoNo), "skill_type") == 3 ? 1 : 10;

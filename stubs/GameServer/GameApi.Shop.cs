@@ -83,6 +83,12 @@ namespace GameServer
                 ("star.battle_item_slot", Int(_battleSettings["battle_item_slot_extend"], "star")),
                 ("star.friend_slot", Int(_fg["friend_slot_extend"], "star")), ("star.guild_buff_init", Int(_fg, "guild_buff_init_star")),
             };
+            return StarProducts(prices);
+        }
+
+        /// <summary>A shop list of products priced in stars (sale and prime cost alike), by product code.</summary>
+        static string StarProducts(IEnumerable<(string Code, int Star)> prices)
+        {
             var products = new JsonArray();
             foreach (var p in prices)
                 products.Add(new JsonObject { ["product_code"] = p.Code, ["sale_cost"] = p.Star, ["prime_cost"] = p.Star });
