@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class Additive195 : Additive
 {
+	private bool applied;
+
 	public Additive195()
 	{
 	}
@@ -35,6 +37,7 @@ public class Additive195 : Additive
 			if (actor.tribeType == Constants.TRIBE_TYPE.DEMON)
 			{
 				this.targetActor.additive.TP_SPEED = this.targetActor.additive.TP_SPEED + this.addValue;
+				this.applied = true;
 				break;
 			}
 		}
@@ -42,7 +45,11 @@ public class Additive195 : Additive
 
 	public override void Remove()
 	{
-		// Remove subtracts even when Add found no demon and added nothing.
-		this.targetActor.additive.TP_SPEED = this.targetActor.additive.TP_SPEED - this.addValue;
+		// Remove subtracts only what Add actually added.
+		if (this.applied)
+		{
+			this.targetActor.additive.TP_SPEED = this.targetActor.additive.TP_SPEED - this.addValue;
+			this.applied = false;
+		}
 	}
 }
