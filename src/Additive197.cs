@@ -50,10 +50,10 @@ public class Additive197 : Additive
         {
             foreach (var actor in targets)
             {
-                // Every listed ally gets the target's PHYSICS_DEF minus a percent of the target's
-                // base, e.g. base 200 at 10% subtracts 20.
+                // Every listed ally adds a percent of the target's base to its own PHYSICS_DEF,
+                // e.g. base 200 at 10% adds 20.
                 this._value = (int)(this.targetActor.PHYSICS_DEF_BASE * this.addValue * 0.01f);
-                actor.additive.PHYSICS_DEF = this.targetActor.additive.PHYSICS_DEF - this._value;
+                actor.additive.PHYSICS_DEF = actor.additive.PHYSICS_DEF + this._value;
             }
         }
 	}
@@ -65,7 +65,7 @@ public class Additive197 : Additive
         foreach (var actor in targets)
         {
             this._value = (int)(this.targetActor.PHYSICS_DEF_BASE * this.addValue * 0.01f);
-            actor.additive.PHYSICS_DEF = this.targetActor.additive.PHYSICS_DEF + this._value;
+            actor.additive.PHYSICS_DEF = actor.additive.PHYSICS_DEF - this._value;
         }
         this._value = 0;
 	}
