@@ -49,10 +49,10 @@ public class Additive198 : Additive
         {
             foreach (var actor in targets)
             {
-                // Each listed demon receives the target's additive PHYSICS_DEF plus a percent of
-                // the target's base; the value is assigned, not added.
+                // Each listed demon's additive PHYSICS_DEF is lowered by a percent of
+                // the target's base.
                 this._value = (int)(this.targetActor.PHYSICS_DEF_BASE * this.addValue * 0.01f);
-                actor.additive.PHYSICS_DEF = this.targetActor.additive.PHYSICS_DEF + this._value;
+                actor.additive.PHYSICS_DEF -= this._value;
             }
         }
 	}
@@ -61,9 +61,9 @@ public class Additive198 : Additive
 	{
         foreach (var actor in targets)
         {
-            // Remove assigns, not restores, so allies' prior PHYSICS_DEF is not brought back.
+            // Remove gives back the amount taken, restoring allies' prior PHYSICS_DEF.
             this._value = (int)(this.targetActor.PHYSICS_DEF_BASE * this.addValue * 0.01f);
-            actor.additive.PHYSICS_DEF = this.targetActor.additive.PHYSICS_DEF - this._value;
+            actor.additive.PHYSICS_DEF += this._value;
         }
         this._value = 0;
 	}
