@@ -52,7 +52,7 @@ public class Additive199 : Additive
                 // The percent is of the target's attack without bonuses, e.g. (500 - 100) * 10% =
                 // 40.
                 this._value1 = (int)((targetActor.PHYSICS_ATTACK - targetActor.additive.PHYSICS_ATTACK) * this.addValue / 100f);
-                actor.additive.PHYSICS_ATTACK = this.targetActor.additive.PHYSICS_ATTACK + this._value1;            
+                actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK - this._value1;            
             }
         }
 	}
@@ -61,10 +61,8 @@ public class Additive199 : Additive
 	{
         foreach (var actor in targets)
         {
-            // Remove changes only the target, once per listed ally, using a freshly computed
-            // amount.
-            this._value1 = (int)((targetActor.PHYSICS_ATTACK - targetActor.additive.PHYSICS_ATTACK) * this.addValue / 100f);
-            this.targetActor.additive.PHYSICS_ATTACK = this.targetActor.additive.PHYSICS_ATTACK - this._value1;
+            // Remove gives each listed ally back the amount taken in Add.
+            actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK + this._value1;
         }
 	}
 }
