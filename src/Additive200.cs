@@ -49,10 +49,10 @@ public class Additive200 : Additive
         {
             foreach (var actor in targets)
             {
-                // Each demon ally receives the target's additive attack minus a percent of the
-                // target's unboosted attack.
+                // Each demon ally's additive attack is lowered by a percent of the target's
+                // unboosted attack.
                 this._value1 = (int)((targetActor.PHYSICS_ATTACK - targetActor.additive.PHYSICS_ATTACK) * this.addValue / 100f);
-                actor.additive.PHYSICS_ATTACK = this.targetActor.additive.PHYSICS_ATTACK - this._value1;            
+                actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK - this._value1;            
             }
         }
 	}
@@ -61,9 +61,8 @@ public class Additive200 : Additive
 	{
         foreach (var actor in targets)
         {
-            // Remove adjusts the target once per listed ally, not the allies.
-            this._value1 = (int)((targetActor.PHYSICS_ATTACK - targetActor.additive.PHYSICS_ATTACK) * this.addValue / 100f);
-            this.targetActor.additive.PHYSICS_ATTACK = this.targetActor.additive.PHYSICS_ATTACK + this._value1;
+            // Remove adjusts each listed ally by the amount applied in Add.
+            actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK + this._value1;
         }
 	}
 }
