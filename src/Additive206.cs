@@ -6,6 +6,7 @@ public class Additive206 : Additive
 {
     int _value = 0;
     List<IActor> targets = null;
+    Dictionary<IActor, int> _values = null;
 
 	public Additive206()
 	{
@@ -17,6 +18,7 @@ public class Additive206 : Additive
 
 		bool flag = false;
         targets = new List<IActor>();
+        _values = new Dictionary<IActor, int>();
 
 		List<IActor> actorList;
 
@@ -52,6 +54,7 @@ public class Additive206 : Additive
                 this._value = (int)((actor.HP_MAX - (int)actor.additive.HP_MAX) * this.addValue * 0.01f);
                 
                 actor.additive.HP_MAX = (SecInt)((int)actor.additive.HP_MAX + this._value);
+                _values[actor] = this._value;
                 // The ally is healed to full after the cap rises, with the heal shown on screen.
                 int heal = actor.HP_MAX - actor.HP;
                 actor.ChangeHp(heal);
@@ -64,9 +67,8 @@ public class Additive206 : Additive
 	{
         foreach (var actor in targets)
         {
-            // The shared _value is reset after the first ally, so later allies lose nothing on
-            // removal.
-            actor.additive.HP_MAX = (SecInt)((int)actor.additive.HP_MAX - this._value);
+            // Each ally loses the amount recorded for it when the bonus was added.
+            actor.additive.HP_MAX = (SecInt)((int)actor.additive.HP_MAX - _values[actor]);
             // HP is cut back to the lowered cap so it never exceeds max.
             if (actor.HP > actor.HP_MAX)
             {
