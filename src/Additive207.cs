@@ -6,6 +6,7 @@ public class Additive207 : Additive
 {
     int _value = 0;
     List<IActor> targets = null;
+    Dictionary<IActor, int> _values = new Dictionary<IActor, int>();
 
 	public Additive207()
 	{
@@ -17,6 +18,7 @@ public class Additive207 : Additive
 
 		bool flag = false;
         targets = new List<IActor>();
+        _values = new Dictionary<IActor, int>();
 
 		List<IActor> actorList;
 
@@ -47,9 +49,9 @@ public class Additive207 : Additive
         {
             foreach (var actor in targets)
             {
-                // _value is overwritten per ally, so Remove subtracts only the last ally's amount
-                // from each.
+                // Each ally's amount is kept so Remove subtracts it from the same ally.
                 this._value = (int)((actor.PHYSICS_ATTACK - actor.additive.PHYSICS_ATTACK) * this.addValue / 100f);
+                _values[actor] = this._value;
                 actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK + this._value;            
             }
         }
@@ -59,8 +61,8 @@ public class Additive207 : Additive
 	{
         foreach (var actor in targets)
         {
-            // Allies with differing base attack get back a different amount than they received.
-            actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK - this._value;
+            // Each ally gives back the amount it received.
+            actor.additive.PHYSICS_ATTACK = actor.additive.PHYSICS_ATTACK - _values[actor];
         }
         this._value = 0;
 	}
