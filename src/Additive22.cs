@@ -66,8 +66,8 @@ public class Additive22 : Additive
         }
 
         // Damage is a percent of max HP minus skill defence, e.g. 1000 * 5% - 20 = 30; high
-        // defence can make it negative.
-        this._value = (int)(this.targetActor.HP_MAX * this.addValue * 0.01f - this.targetActor.SKILL_DEF);
+        // defence lowers it to no less than zero.
+        this._value = Mathf.Max(0, (int)(this.targetActor.HP_MAX * this.addValue * 0.01f - this.targetActor.SKILL_DEF));
 
         this.targetActor.ChangeHp(-this._value);
         this.targetActor.MakeHudDamage(this._value);
