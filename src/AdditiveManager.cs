@@ -461,9 +461,8 @@ public class AdditiveManager
 
 		foreach (Additive ad in _list)
 		{
-			// Effects flagged for removal are not filtered out here, unlike the other trigger
-			// lists.
-			if (ad.isAttack)
+			// Effects flagged for removal are filtered out here, as in the other trigger lists.
+			if (ad.isAttack && ad.isRemove == false)
 				list.Add(ad);
 		}
 
