@@ -90,7 +90,7 @@ public class BattleCamera : UnityEngine.MonoBehaviour {
 		stateTimer = 0f;
 
 		curZoomEffParam.srcFOV = this.camera.orthographicSize;
-		curZoomEffParam.destFOV = option.destFOV;
+		if(option != null) curZoomEffParam.destFOV = option.destFOV;
 
 		if(option == null){
 			nextState = STATE.ZoomHold;
@@ -113,7 +113,7 @@ public class BattleCamera : UnityEngine.MonoBehaviour {
 		stateTimer = 0f;
 	
 		curZoomEffParam.srcFOV = this.camera.orthographicSize;
-		curZoomEffParam.destFOV = option.destFOV;
+		if(option != null) curZoomEffParam.destFOV = option.destFOV;
 
 		if(option == null){
 			nextState = STATE.ZoomHold;
