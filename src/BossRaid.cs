@@ -61,6 +61,9 @@ public class BossRaid : SceneManager {
 	}
 	
 	void ResultBossRaidInfo(Result res) {
+		if((int)res.output["status"] != 200) {
+			FadeIn( );
+		}
 		loader.ReadJsonData(res);
 	}
 
