@@ -153,11 +153,22 @@ public class MerShop : SceneManager
 
         Debug.Log("res >>>" + res.data.ToString() );
         
-        // On a non-200 status it returns before the isFirst block, so a failed first load leaves
-        // the scene faded out and the groups uninitialised.
+        // On a non-200 status the banner list is skipped; a first load still fades the scene in
+        // and initialises the groups.
         int status = (int)res.output["status"];
         if (status != 200)
+        {
+            if (isFirst)
+            {
+                FadeIn();
+                openMotion1.enabled = false;
+                openMotion2.enabled = false;
+                openMotion3.enabled = false;
+                InitGroup();
+                isFirst = false;
+            }
             return;
+        }
 
         LitJson.JsonData jsonData = res.output["data"]["list"];
         
