@@ -239,7 +239,7 @@ public class EActorStatus : MonoBehaviour
 
             if (isTired)
             {
-                def = (int)((int)_PHYSICS_DEF + additive.PHYSICS_DEF + additive.TIRED_PHYSICS_DEF * additive.INCREASE_STAT);
+                def = (int)(((int)_PHYSICS_DEF + additive.PHYSICS_DEF + additive.TIRED_PHYSICS_DEF) * additive.INCREASE_STAT);
                 return Mathf.Max(def, 0);
             }
             else
@@ -260,7 +260,7 @@ public class EActorStatus : MonoBehaviour
 
             if (isTired)
             {
-                def = (int)((int)_SKILL_DEF + additive.SKILL_DEF + additive.TIRED_SKILL_DEF * additive.INCREASE_STAT);
+                def = (int)(((int)_SKILL_DEF + additive.SKILL_DEF + additive.TIRED_SKILL_DEF) * additive.INCREASE_STAT);
                 return Mathf.Max(def, 0);
             }
             else
@@ -288,7 +288,7 @@ public class EActorStatus : MonoBehaviour
         { 
             if (isTired)
             {
-                return (int)(((int)_CRI_RATE + additive.CRI_RATE) + (additive.TIRED_CRI_RATE * additive.INCREASE_STAT));
+                return (int)(((int)_CRI_RATE + additive.CRI_RATE + additive.TIRED_CRI_RATE) * additive.INCREASE_STAT);
             }
             else
             {
