@@ -154,7 +154,7 @@ namespace ETM_ACHIEVE {
                             }
                         }
                         else {
-                            if (!Application.isEditor) {
+                            if (!Application.isEditor && index >= 0 && MetaData._ACHIEVE_LIST.Length > index) {
                                 UnityEngine.Social.ReportProgress(MetaData._ACHIEVE_LIST[index], 100.0f, (bool success) => {
 
                                 });
