@@ -929,16 +929,23 @@ namespace ETM_PLACEMENT
 	}
 	class CompareSlotRandom:IComparer<PlacementSlot>
 	{
+		Dictionary<PlacementSlot, float> _keys = new Dictionary<PlacementSlot, float>();
+
 		public int Compare(PlacementSlot s1, PlacementSlot s2)
 		{
-			// Each comparison is a coin flip that ignores both slots, so sorting with this
-			// comparer shuffles the list.
-			if (UnityEngine.Random.value < 0.5f) {
-				return -1;
+			// Each slot draws one random key on first use and slots are ordered by that key, so
+			// sorting with this comparer shuffles the list.
+			return GetKey(s1).CompareTo(GetKey(s2));
+		}
+
+		private float GetKey(PlacementSlot s)
+		{
+			float key;
+			if (!_keys.TryGetValue(s, out key)) {
+				key = UnityEngine.Random.value;
+				_keys[s] = key;
 			}
-			
-			return 1;
-			
+			return key;
 		}
 	}
 	}
