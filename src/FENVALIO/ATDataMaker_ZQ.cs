@@ -111,6 +111,7 @@ namespace FENVALIO
             {
                 BattleMain battle = (BattleMain)scene;
                 battle.pause = false;
+                battle.battleTime.ResumeTime();
                 battle.OnBurstMode(false);
                 battle.MakeHelpMer4AT();
             };
