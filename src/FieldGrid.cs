@@ -47,7 +47,7 @@ public class FieldGrid : MonoBehaviour {
 				continue;
 			}
 			posX = -(basePosX * (testMaxLine-1) / 2);
-			posY = -(basePosX * (testMaxColumn-1) / 2);
+			posY = -(height * (testMaxColumn-1) / 2);
 			child.localPosition = new Vector3(posX + (basePosX* countMaxLine), -posY - (height*countMaxColumn), child.localPosition.z);
 			countMaxLine ++;
 			if(countMaxLine >= testMaxLine) {
