@@ -60,6 +60,8 @@ public class GlobalInfoWindow : MonoBehaviour
 
 	private int lastCpTime = -1;
 
+	private int lastEscapeFrame = -1;
+
 	/// <summary>
 	/// The mark is switched to the honor sprite and resized with MakePixelPerfect after the name
 	/// change, so it takes the new sprite's size. The CP timer label stays hidden.
@@ -119,8 +121,9 @@ public class GlobalInfoWindow : MonoBehaviour
 			}
 			// Escape acts as Back only when the screen is unlocked, the lock stack is at most one
 			// deep and no other escape handler is waiting.
-			if (this.showBackButton && Input.GetKeyUp(KeyCode.Escape) && !ScreenLock.Instance.isLocked() && ScreenLock.GetStackMax() <= 1 && GameInfo.Instance.IsEscapeEventNone())
+			if (this.showBackButton && Input.GetKeyUp(KeyCode.Escape) && this.lastEscapeFrame != Time.frameCount && !ScreenLock.Instance.isLocked() && ScreenLock.GetStackMax() <= 1 && GameInfo.Instance.IsEscapeEventNone())
 			{
+				this.lastEscapeFrame = Time.frameCount;
 				// A ray is cast from the camera through the back button. The back action fires
 				// only if the first collider within 5 units is the button itself, so anything
 				// covering it blocks Escape.
