@@ -190,8 +190,8 @@ public class GuildMemberPage : MonoBehaviour
 		return "s" + (999 - member.mLevel).ToString("000") + "_" + member.rank.ToString( "000");
 	}
 	/// <summary>
-	/// The level handler renames slots with the point key, not GetSortNameLevel, so it orders by
-	/// rank like OnSortByPoint. Setting sorted makes UIGrid order children by name.
+	/// The level handler renames slots with the level key from GetSortNameLevel, so it orders by
+	/// level. Setting sorted makes UIGrid order children by name.
 	/// </summary>
 	void OnSortByLevel()
 	{
@@ -203,7 +203,7 @@ public class GuildMemberPage : MonoBehaviour
 			GuildMemberSlot slot = tr.GetComponent<GuildMemberSlot>();
 			if( slot.member != null)
 			{
-				tr.name = GetSortNamePoint( slot.member);
+				tr.name = GetSortNameLevel( slot.member);
 			}
 		} 
 		memberList.sorted = true;
