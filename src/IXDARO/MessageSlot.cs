@@ -36,10 +36,11 @@ namespace IXDARO
  	   		txtNick.text = data.nick;
 			txtMsg.text  = data.msg;
 			
-			// Messages with sendUserNo 0 come from the system and use the fixed sprite. face is
-			// only set in the other branches, so this one depends on an earlier assignment.
+			// Messages with sendUserNo 0 come from the system and use the fixed sprite; a new
+			// slot has no face yet, so it is left as it is.
 			if(data.sendUserNo == 0) {
-				face.spriteName = "system_char_img";
+				if(face != null)
+					face.spriteName = "system_char_img";
 			} else if(data.thumbnail == string.Empty) {
 				FaceLoader.Instance.SetFaces(faces);
 				face = faces[GameData.Instance.mHeros.GetHero(data.heroInfoNo).atlas_index];
@@ -51,7 +52,8 @@ namespace IXDARO
 				_dragPanelContents.SetActive(face, true);				
 				face.spriteName = data.thumbnail;
 			}
-			face.MakePixelPerfect();
+			if(face != null)
+				face.MakePixelPerfect();
 			
 			Refresh();
 		}
