@@ -717,8 +717,8 @@ public class LoadingManager_StartOnly_ZQ : SceneManager
             dataAchieve.Get(id).isComplete = true;
         }
 
-        // After achievements the sequence goes to SHOW_BANNER.
-        mState = State.SHOW_BANNER;
+        // After achievements the sequence goes to GET_MONBOOK.
+        mState = State.GET_MONBOOK;
     }
 
     private void GetMonBookList()
