@@ -726,7 +726,7 @@ public class LoadingManager_ZQ : SceneManager
 			achieve.isComplete = true;
 		}
 
-		mState = State.SHOW_BANNER;
+		mState = State.GET_MONBOOK;
 	}
 
 	void GetMonBookList ()
