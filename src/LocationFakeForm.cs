@@ -26,6 +26,12 @@ public class LocationFakeForm : MonoBehaviour
 		}
 		
 		
+		if(_slot != null && _slot != slot)
+		{
+			_slot.UnSelected();
+			if(_slot.fakeSlot == this)
+				_slot.fakeSlot = null;
+		}
 		_slot = slot;
 		_slot.fakeSlot = this;
 		
