@@ -100,6 +100,12 @@ public class MakeGuildManager : SceneManager
 			Popup.Show(DataString.Get("E_MAKE_GUILD_NO_NAME"), Popup.Type.OK);
 			return;
 		}
+		// A password that differs from its confirmation keeps the form open.
+		if (txtGuildPW.text != txtGuildPW2.text)
+		{
+			Popup.Show(DataString.Get("PASSWORD_INPUT3"), Popup.Type.OK);
+			return;
+		}
 		makeGuild();
 	}
 
@@ -120,8 +126,8 @@ public class MakeGuildManager : SceneManager
 		jsonWriter.WritePropertyName("name");
 		jsonWriter.Write(txtGuildName.text);
 		jsonWriter.WritePropertyName("pwd");
-		// Only the hash of the guild password is sent; the confirm field is not compared with it
-		// here.
+		// Only the hash of the guild password is sent; it was compared with the confirm field
+		// before this call.
 		jsonWriter.Write(PopupChangePw.SetSha256(txtGuildPW.text));
 		jsonWriter.WriteObjectEnd();
 		Connector.Instance.Query(jsonWriter.ToString(), base.gameObject, "resultMakeGuild", "ShowMessageRetry", true);
