@@ -258,6 +258,7 @@ namespace PELNOZA
 				PushMarkItem (slot);
 			}
 			
+			_currentSlot = slot;
 			txtName.text = slot.item.name;
 			txtDesc.text = slot.itemForm.desc;
 			
