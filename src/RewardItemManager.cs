@@ -62,6 +62,7 @@ public class RewardItemManager : MonoBehaviour {
 	
 	public void Init () 
 	{
+		slotCnt = 0;
 		MakeRewardItemSlot ();
 		MakeStoneItem ();	
 	}
