@@ -241,8 +241,8 @@ namespace SELSALIX
 		}
 
 		/// <summary>
-		/// On success, every field slot in the current world gets the same join, max and cash
-		/// values from the response. Statuses other than 402 to 406 show nothing.
+		/// On success, every field slot in the current world with this slot's field type gets the
+		/// join, max and cash values from the response. Statuses other than 402 to 406 show nothing.
 		/// </summary>
 		void ResultCashMode(Result res)
 		{
@@ -254,6 +254,7 @@ namespace SELSALIX
 
 				foreach(FieldFieldSlot slot in main._currentWorld.fields){					
 					if (slot.data == null) continue; // a slot the world's fields left unused
+					if (slot.data.fieldType != data.fieldType) continue;
 					slot.data.joinCount = (int)(res.output["data"]["join_count"]);
 					slot.data.maxCount = (int)(res.output["data"]["max_count"]);
 					slot.data.cashMode = (int)(res.output["data"]["cash_mode"]);
