@@ -91,6 +91,7 @@ namespace SYVEVIO
 			}
 			else
 			{
+				slots.Remove(_slot4Sell);
 				Destroy(_slot4Sell.gameObject);
 				itemGrid.repositionNow = true;
 			}
@@ -101,6 +102,7 @@ namespace SYVEVIO
 		public void RemoveSlot(HeroItemSlot slot)
 		{
 			itemGrid.repositionNow = true;
+			slots.Remove(slot);
 			Destroy(slot.gameObject);
 			
 			_currentSlot = null;
