@@ -65,6 +65,12 @@ namespace SYVEVIO
 
         // Make _merEvo
         MakeEvoMer();
+        if (_evo == null)
+        {
+            Popup.Show(DataString.Get("EVO_MAX", "<>NAME<>", _mer.mForm.name));
+            gameObject.SetActive(false);
+            return true;
+        }
 
         Debug.Log(_mer.mMerInfoNo);
         Debug.Log(_mer.mMerNo);
@@ -211,7 +217,7 @@ namespace SYVEVIO
             _evo = GameData.Instance.mMerEvo.Get(_mer.mMerInfoNo);
         }
 
-        // With no evolution entry _merEvo is not rebuilt, and SetData goes on to read it.
+        // With no evolution entry _merEvo is not rebuilt, and SetData stops before reading it.
         if (_evo == null)
             return;
 
