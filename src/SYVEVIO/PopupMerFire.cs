@@ -32,6 +32,7 @@ namespace SYVEVIO
 		internal void SetData(InnMerSlot slot)
 		{
 			this._slot	= slot;
+			_isFired = false;
 			ani.ResetTween();
 			SetBase(slot.mer);
 		
