@@ -251,7 +251,7 @@ public class StageSkill {
 
     //回避
     bool GetEva (IActor target) {
-        if (target.EVA_RATE > 0) {
+        if (target.EVA_RATE > 0 && Random.Range (0, 100) < target.EVA_RATE) {
             return true;
         }
         return false;
