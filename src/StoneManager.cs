@@ -153,7 +153,8 @@ public class StoneManager : SceneManager
 		
 		if(status != 200)
 		{
-			Popup.Show("status error : " + status);
+			Popup.Show("status error : " + status).clickOk = GoVillage;
+			return;
 		}
 		GEM_MINE_LOG_NO = (int)res.output["data"]["gem_mine_log_no"];
 		stone_Max_hp = (int)res.output["data"]["max_hp"];
