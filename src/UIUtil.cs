@@ -366,8 +366,8 @@ public class UIUtil
 
     public static int GetUnixTime()
     {
-        // Uses local time, so the result includes the device's UTC offset.
-        System.DateTime time = System.DateTime.Now;
+        // Uses UTC, so the result does not depend on the device's time zone.
+        System.DateTime time = System.DateTime.UtcNow;
         int unixTime = (int)(time - new System.DateTime(1970, 1, 1)).TotalSeconds;
         return unixTime;
     }
