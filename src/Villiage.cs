@@ -271,7 +271,6 @@ public class Villiage : SceneManager {
 
 	private void GoAchieve() {
 		LoadScene("achieve");
-		LoadScene("guild");
 	}
 
 	private void GoQuest() {
@@ -336,6 +335,7 @@ public class Villiage : SceneManager {
 			TweenScale.Begin(ncucuPopup, 0.1f, Vector3.zero).onFinished = DeactiveNcucuPopup;
 		} else {
 			ncucuPopup.SetActive(true);
+			TweenScale.Begin(ncucuPopup, 0f, Vector3.one).onFinished = null;
 		}
 		isNcucuOpend = !isNcucuOpend;
 	}

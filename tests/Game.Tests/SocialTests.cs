@@ -54,7 +54,6 @@ namespace Game.Tests
         {
             PlayerRun.EditRecord(_data, r => r["gold"] = 500);
             string log = PlayerRun.Play(_data, Village + "; click VilliageAchieveBtn; wait 10; click OnClickRecieve; wait 2; show");
-            // Villiage.GoAchieve asks for the guild scene right after; the screen lock keeps the player in achieve
             Assert.Contains("scene: achieve", log);
             Assert.DoesNotContain("scene: guild", log);
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: achieve")));
