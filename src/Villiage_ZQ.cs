@@ -144,6 +144,11 @@ public class Villiage_ZQ : SceneManager, FiveRocksActionRequestHandler
     {
         TutorialBase.Show("village");
     }
+
+    void OnDestroy()
+    {
+        FiveRocks.OnPlacementContentClick -= OnPlacementContentDismiss;
+    }
     private void SetData()
     {
         GameInfo.Instance.loadServerTime();
@@ -244,7 +249,6 @@ public class Villiage_ZQ : SceneManager, FiveRocksActionRequestHandler
 
     private void GoAchieve() {
         LoadScene("achieve");
-        LoadScene("guild");
     }
     private void GoSELVONIA(){
     }
