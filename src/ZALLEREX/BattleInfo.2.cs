@@ -364,14 +364,19 @@ namespace ZALLEREX
 
             // Counts down the actors still to spawn so the one reaching zero gets the finished
             // callback.
-            var idx = list.Count;
+            var idx = 0;
+
+            foreach (var step in list)
+            {
+                if (!(step.dataMer != null && step.dataMer.canUse == false))
+                    idx += 1;
+            }
 
             foreach (var step in list)
             {
                 // Unusable mercenaries are dropped and do not count toward the last-actor check.
                 if (step.dataMer != null && step.dataMer.canUse == false)
                 {
-                    idx -= 1;
                     continue;
                 }
 
