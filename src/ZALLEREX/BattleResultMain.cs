@@ -417,6 +417,9 @@ namespace ZALLEREX
                     case 11:
                         Popup.Show(DataString.Get("USER_GUIDE11")).clickOk = fn;
                         return;
+                    case 15:
+                    case 20:
+                        return;
                 }
             }
 
