@@ -141,10 +141,24 @@ namespace ZALLEREX
 				}
 			}
 
-			// With no hero slot in the party, slot index 4 becomes the hero's position.
+			// With no hero slot in the party, slot index 4 becomes the hero's position, or the
+			// first slot without a mercenary when index 4 holds one.
 			if (!isHasSupportMer)
 			{
-				locs[4] = -1;
+				int heroSlot = 4;
+				JsonData partyMers = clsResult.output["data"]["target"]["mercenaries"];
+				if (IsMerSlot(locs[heroSlot], partyMers))
+				{
+					for (int i = 0; i < locs.Length; i++)
+					{
+						if (!IsMerSlot(locs[i], partyMers))
+						{
+							heroSlot = i;
+							break;
+						}
+					}
+				}
+				locs[heroSlot] = -1;
 			}
 			
 			List<BattleLocationInfo> usersList = new List<BattleLocationInfo>();
@@ -181,6 +195,16 @@ namespace ZALLEREX
 			main.preset.RunSpecialSKill(clsEnemyHero, main.actorListManager.npcList, main.actorListManager.GetNpcLeader());
 			main.preset.RunPassiveSkill(main.actorListManager.npcList);
 			main.preset.SetStageAttribute(main.actorListManager.npcList, stageData);
+		}
+
+		private bool IsMerSlot(int merNo, JsonData merData)
+		{
+			for (int k = 0; k < merData.Count; k++)
+			{
+				if ((int)merData[k]["mercenary_no"] == merNo)
+					return true;
+			}
+			return false;
 		}
 
 		private BattleLocationInfo FindLoc(BattleLocationInfo info, int[] locs)
