@@ -33,6 +33,10 @@ public class ShakeEffect : MonoBehaviour {
 		this._dealyDs = 0.0f;
 		this._durationDs =0.0f;
 		this._skipVlaueDs =0;
+		if(this._isStarted && this.target != null)
+		{
+			this.target.transform.localPosition = this._defPos ;
+		}
 		this._isStarted =true ;
 		
 		if(this.target == null)
