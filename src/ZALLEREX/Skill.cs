@@ -838,7 +838,8 @@ namespace ZALLEREX {
                                 
             } else if (rangeType == DEFINE.SKILL_RANGE_TYPE_LINE) {
                 // Row and column ranges pick their own random anchor from the pool and ignore the
-                // target chosen above. An empty pool makes this index throw.
+                // target chosen above. An empty pool gives no targets.
+                if (plus.Count == 0) return targetList;
                 int num = Random.Range (0, plus.Count);
                 
                 IActor t = plus [num];
@@ -856,6 +857,7 @@ namespace ZALLEREX {
                     }
                 }                
             } else if (rangeType == DEFINE.SKILL_RANGE_TYPE_COLUMN) {
+                if (plus.Count == 0) return targetList;
                 int num = Random.Range (0, plus.Count);
                 IActor t = plus [num];
                 
@@ -917,6 +919,7 @@ namespace ZALLEREX {
                 
                 // SINGLE_FRONT picks randomly from the whole pool. Its effect position comes from
                 // the transform, not from goalPosition.
+                if (plus.Count == 0) return targetList;
                 int num = Random.Range (0, plus.Count);
                 targetList.Add(plus [num]);
                 Vector3 f = plus[num].transform.position;
