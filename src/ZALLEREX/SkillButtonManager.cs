@@ -89,7 +89,7 @@ namespace ZALLEREX
 				skillButtons[i].SetSelected(false);
 				
 				if (count > i) {					
-					Debug.Log("GetSkillBySlotNo(i, act.skills) >>" + GetSkillBySlotNo(i, act.skills).mSkillInfoNo);
+					Debug.Log("GetSkillBySlotNo(i, act.skills) >>" + (GetSkillBySlotNo(i, act.skills) != null ? GetSkillBySlotNo(i, act.skills).mSkillInfoNo.ToString() : "null"));
 					// Skills are matched by slot number, not list order, so a slot with no
 					// matching skill gets null.
 					skillBtn.SetSkill(GetSkillBySlotNo(i, act.skills));
