@@ -138,9 +138,9 @@ namespace ZALLEREX
 				return string.Empty;
 			}
 			
-			// The index is the length scaled by Random.value and cut down to a whole number, e.g.
-			// 3 lines and 0.5 give index 1.
-			return _cri[(int)(_cri.Length * Random.value)];
+			// The index is picked at random from 0 to Length - 1, e.g.
+			// 3 lines give index 0, 1 or 2.
+			return _cri[Random.Range(0, _cri.Length)];
 		}
 		
 		public static string GetEvaMsg()
@@ -150,7 +150,7 @@ namespace ZALLEREX
 				return string.Empty;
 			}
 			
-			return _eva[(int)(_eva.Length * Random.value)];
+			return _eva[Random.Range(0, _eva.Length)];
 		}
 		
 		public static string GetDamageMsg(IActor target)
@@ -161,7 +161,7 @@ namespace ZALLEREX
 				return string.Empty;
 			}
 			
-			return _damage[(int)(_damage.Length * Random.value)];
+			return _damage[Random.Range(0, _damage.Length)];
 		}
 		
 		public static string GetNpcStartMsg(IActor target)
@@ -172,7 +172,7 @@ namespace ZALLEREX
 				return string.Empty;
 			}
 			
-			return _npcStart[(int)(_npcStart.Length * Random.value)];
+			return _npcStart[Random.Range(0, _npcStart.Length)];
 		}
 		
 		public static string GetSkillUseMsg(SkillInfo skill)
@@ -188,7 +188,7 @@ namespace ZALLEREX
 				return string.Empty;
 			}
 			
-			return _die[(int)(_die.Length * Random.value)];
+			return _die[Random.Range(0, _die.Length)];
 		}
 
 		public static string GetBurningMsg(IActor target)
@@ -200,90 +200,89 @@ namespace ZALLEREX
 			}
 			else
 			{
-				return _burning[(int)(_burning.Length * Random.value)];
+				return _burning[Random.Range(0, _burning.Length)];
 			}
 		}
 
 		public static string GetTypeStrong()
 		{
-			return _typeStrong[(int)(_typeStrong.Length * Random.value)];
+			return _typeStrong[Random.Range(0, _typeStrong.Length)];
 		}
 
 		public static string GetCounter()
 		{
-			return _counter[(int)(_counter.Length * Random.value)];
+			return _counter[Random.Range(0, _counter.Length)];
 		}
 
 		public static string GetDoubleAttack()
 		{
-			return _doubleAttack[(int)(_doubleAttack.Length * Random.value)];
+			return _doubleAttack[Random.Range(0, _doubleAttack.Length)];
 		}
 
 		/// <summary>
-		/// The splash, sendback, guard and immune sets each hold one line, so they always return it
-		/// unless the index reaches Length.
+		/// The splash, sendback, guard and immune sets each hold one line, so they always return it.
 		/// </summary>
 		public static string GetSplashHorizen()
 		{
-			return _splashHorizen[(int)(_splashHorizen.Length * Random.value)];
+			return _splashHorizen[Random.Range(0, _splashHorizen.Length)];
 		}
 
 		public static string GetSplashVertical()
 		{
-			return _splashVertical[(int)(_splashVertical.Length * Random.value)];
+			return _splashVertical[Random.Range(0, _splashVertical.Length)];
 		}
 
 		public static string GetSplashEvery()
 		{
-			return _splashEvery[(int)(_splashEvery.Length * Random.value)];
+			return _splashEvery[Random.Range(0, _splashEvery.Length)];
 		}
 
 
 		public static string GetSendback()
 		{
-			return _sendback[(int)(_sendback.Length * Random.value)];
+			return _sendback[Random.Range(0, _sendback.Length)];
 		}
 		public static string GetSGuard()
 		{
-			return _guard[(int)(_guard.Length * Random.value)];
+			return _guard[Random.Range(0, _guard.Length)];
 		}
 		public static string GetRivival()
 		{
-			return _revival[(int)(_revival.Length * Random.value)];
+			return _revival[Random.Range(0, _revival.Length)];
 		}
 
 		public static string GetShareHp()
 		{
-			return _shareHp[(int)(_shareHp.Length * Random.value)];
+			return _shareHp[Random.Range(0, _shareHp.Length)];
 		}
 		public static string GetOut()
 		{
-			return _out[(int)(_out.Length * Random.value)];
+			return _out[Random.Range(0, _out.Length)];
 		}
 		
 		public static string GetPoisonDefence()
 		{
-			return _poisonDefence[(int)(_poisonDefence.Length * Random.value)];
+			return _poisonDefence[Random.Range(0, _poisonDefence.Length)];
 		}
 		public static string GetBleedingDefence()
 		{
-			return _bleedingDefence[(int)(_bleedingDefence.Length * Random.value)];
+			return _bleedingDefence[Random.Range(0, _bleedingDefence.Length)];
 		}
 		public static string GetCantAttackDefence()
 		{
-			return _cantattackDefence[(int)(_cantattackDefence.Length * Random.value)];
+			return _cantattackDefence[Random.Range(0, _cantattackDefence.Length)];
 		}
 		public static string GetCantSkillDefence()
 		{
-			return _cantskillDefence[(int)(_cantskillDefence.Length * Random.value)];
+			return _cantskillDefence[Random.Range(0, _cantskillDefence.Length)];
 		}
 		public static string GetCantTurnDefence()
 		{
-			return _cantTurnDefence[(int)(_cantTurnDefence.Length * Random.value)];
+			return _cantTurnDefence[Random.Range(0, _cantTurnDefence.Length)];
 		}
 		public static string GetImmune()
 		{
-			return _Immune[(int)(_Immune.Length * Random.value)];
+			return _Immune[Random.Range(0, _Immune.Length)];
 		}	
 	}
 }
