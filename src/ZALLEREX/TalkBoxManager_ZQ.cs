@@ -141,7 +141,7 @@ public class TalkBoxManager_ZQ
 												return string.Empty;
 								}
 				
-								return _cri [(int)(_cri.Length * UnityEngine.Random.value)];
+								return _cri [UnityEngine.Random.Range (0, _cri.Length)];
 				}
 				
 				public static string GetEvaMsg ()
@@ -150,7 +150,7 @@ public class TalkBoxManager_ZQ
 												return string.Empty;
 								}
 				
-								return _eva [(int)(_eva.Length * UnityEngine.Random.value)];
+								return _eva [UnityEngine.Random.Range (0, _eva.Length)];
 				}
 				
 				public static string GetDamageMsg (IActor target)
@@ -159,7 +159,7 @@ public class TalkBoxManager_ZQ
 												return string.Empty;
 								}
 				
-								return _damage [(int)(_damage.Length * UnityEngine.Random.value)];
+								return _damage [UnityEngine.Random.Range (0, _damage.Length)];
 				}
 		
 				public static string GetNpcStartMsg (IActor target)
@@ -168,7 +168,7 @@ public class TalkBoxManager_ZQ
 												return string.Empty;
 								}
 				
-								return _npcStart [(int)(_npcStart.Length * UnityEngine.Random.value)];
+								return _npcStart [UnityEngine.Random.Range (0, _npcStart.Length)];
 				}
 				public static string GetSkillUseMsg (SkillInfo skill)
 				{
@@ -183,105 +183,105 @@ public class TalkBoxManager_ZQ
 								}
 				
 				
-								return _die [(int)(_die.Length * UnityEngine.Random.value)];
+								return _die [UnityEngine.Random.Range (0, _die.Length)];
 				}
 				public static string GetBurningMsg (IActor target)
 				{
 				
 				
-								return _burning [(int)(_burning.Length * UnityEngine.Random.value)];
+								return _burning [UnityEngine.Random.Range (0, _burning.Length)];
 				}
 				public static string GetTypeStrong ()
 				{
 				
-								return _typeStrong [(int)(_typeStrong.Length * UnityEngine.Random.value)];
+								return _typeStrong [UnityEngine.Random.Range (0, _typeStrong.Length)];
 				}
 				public static string GetCounter ()
 				{
 				
-								return _counter [(int)(_counter.Length * UnityEngine.Random.value)];
+								return _counter [UnityEngine.Random.Range (0, _counter.Length)];
 				}
 
 				public static string GetDoubleAttack ()
 				{
 				
-								return _doubleAttack [(int)(_doubleAttack.Length * UnityEngine.Random.value)];
+								return _doubleAttack [UnityEngine.Random.Range (0, _doubleAttack.Length)];
 				}
 				public static string GetSplashHorizen ()
 				{
 				
-								return _splashHorizen [(int)(_splashHorizen.Length * UnityEngine.Random.value)];
+								return _splashHorizen [UnityEngine.Random.Range (0, _splashHorizen.Length)];
 				}
 				public static string GetSplashVertical ()
 				{
 				
-								return _splashVertical [(int)(_splashVertical.Length * UnityEngine.Random.value)];
+								return _splashVertical [UnityEngine.Random.Range (0, _splashVertical.Length)];
 				}
 
 				public static string GetSplashEvery ()
 				{
 				
-								return _splashEvery [(int)(_splashEvery.Length * UnityEngine.Random.value)];
+								return _splashEvery [UnityEngine.Random.Range (0, _splashEvery.Length)];
 				}
 
 				public static string GetSendback ()
 				{
 				
-								return _sendback [(int)(_sendback.Length * UnityEngine.Random.value)];
+								return _sendback [UnityEngine.Random.Range (0, _sendback.Length)];
 				}
 				public static string GetSGuard ()
 				{
 				
-								return _guard [(int)(_guard.Length * UnityEngine.Random.value)];
+								return _guard [UnityEngine.Random.Range (0, _guard.Length)];
 				}
 				public static string GetRivival ()
 				{
 				
-								return _revival [(int)(_revival.Length * UnityEngine.Random.value)];
+								return _revival [UnityEngine.Random.Range (0, _revival.Length)];
 				}
 
 				public static string GetShareHp ()
 				{
 				
-								return _shareHp [(int)(_shareHp.Length * UnityEngine.Random.value)];
+								return _shareHp [UnityEngine.Random.Range (0, _shareHp.Length)];
 				}
 				public static string GetOut ()
 				{
 				
-								return _out [(int)(_out.Length * UnityEngine.Random.value)];
+								return _out [UnityEngine.Random.Range (0, _out.Length)];
 				}
 				public static string GetPoisonDefence ()
 				{
 				
-								return _poisonDefence [(int)(_poisonDefence.Length * UnityEngine.Random.value)];
+								return _poisonDefence [UnityEngine.Random.Range (0, _poisonDefence.Length)];
 				}
 				public static string GetBleedingDefence ()
 				{
 				
-								return _bleedingDefence [(int)(_bleedingDefence.Length * UnityEngine.Random.value)];
+								return _bleedingDefence [UnityEngine.Random.Range (0, _bleedingDefence.Length)];
 				}
 				public static string GetCantAttackDefence ()
 				{
 				
-								return _cantattackDefence [(int)(_cantattackDefence.Length * UnityEngine.Random.value)];
+								return _cantattackDefence [UnityEngine.Random.Range (0, _cantattackDefence.Length)];
 				}
 
 				public static string GetCantSkillDefence ()
 				{
 				
-								return _cantskillDefence [(int)(_cantskillDefence.Length * UnityEngine.Random.value)];
+								return _cantskillDefence [UnityEngine.Random.Range (0, _cantskillDefence.Length)];
 				}
 
 				public static string GetCantTurnDefence ()
 				{
 				
-								return _cantTurnDefence [(int)(_cantTurnDefence.Length * UnityEngine.Random.value)];
+								return _cantTurnDefence [UnityEngine.Random.Range (0, _cantTurnDefence.Length)];
 				}
 
 				public static string GetImmune ()
 				{
 				
-								return _Immune [(int)(_Immune.Length * UnityEngine.Random.value)];
+								return _Immune [UnityEngine.Random.Range (0, _Immune.Length)];
 				}
 
 }
