@@ -233,8 +233,8 @@ namespace ZALVAZO {
 				}
 				moneyType.MakePixelPerfect();
 
-				// A bought daily item is greyed out. Event items are otherwise left alone so the
-				// tint set above survives.
+				// A bought daily item is greyed out. Other items are focused; event items keep the
+				// tint set above.
 				if (data.IsDailyItem() && GameInfo.Instance.mUserInfo._dailyStarCheck.IsBuy())
 				{
 					UnFocus();
@@ -243,6 +243,14 @@ namespace ZALVAZO {
 					if (data.product_event == false)
 					{
 						Focus();
+					}
+					else
+					{
+						Color saleColor = txtSale.color;
+						Color nameColor = txtName.color;
+						Focus();
+						txtSale.color = saleColor;
+						txtName.color = nameColor;
 					}
 				}
 			}
