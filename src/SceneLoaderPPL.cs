@@ -16,9 +16,8 @@ public class SceneLoaderPPL : MonoBehaviour {
 
     void Start(){
         EAvatar.ResetAvatarData();
-        // Random.value can return 1.0, which makes the index equal to the list length; an empty
-        // list also fails here.
-        DataFormPPLMer data = DataPPLMer.list[(int)(Random.value * DataPPLMer.list.Length)];
+        // An empty list fails here.
+        DataFormPPLMer data = DataPPLMer.list[Random.Range(0, DataPPLMer.list.Length)];
         DataFormMercenary merData = GameData.Instance.mMercenaries.GetMercenary(data.merInfoNo);
 
         txtName.text = data.nick + " " + merData.name;

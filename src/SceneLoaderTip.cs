@@ -12,7 +12,7 @@ public class SceneLoaderTip : MonoBehaviour {
         // Retries random picks until a non-empty tip is found, giving up after Length + 1 tries
         // and falling back to the first tip.
         do {
-            txtTip.text = DataTIP.tips[(int)(DataTIP.tips.Length * Random.value)];
+            txtTip.text = DataTIP.tips[Random.Range(0, DataTIP.tips.Length)];
             ++i;
             if(DataTIP.tips.Length < i){
                 txtTip.text = DataTIP.tips[0];
@@ -20,8 +20,8 @@ public class SceneLoaderTip : MonoBehaviour {
             }
         } while (string.IsNullOrEmpty(txtTip.text));
 
-        // Picks illustration 0, 1 or 2; a Random.value of exactly 1.0 gives 3.
-        string imgPath = "illust_loadong/loading_sd_img0" + (int)(Random.value * 3);
+        // Picks illustration 0, 1 or 2.
+        string imgPath = "illust_loadong/loading_sd_img0" + Random.Range(0, 3);
         illust.mainTexture = Resources.Load(imgPath) as Texture2D;
         // The optional "_alpha" texture supplies transparency through the material's _AlphaTex
         // slot.

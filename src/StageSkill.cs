@@ -76,9 +76,7 @@ public class StageSkill {
             return;
         }
         
-        // Random.value can return exactly 1.0, which would make the index equal to Count. With
-        // Count 3, a value of 0.5 gives index 1.
-        t = plus [(int)(plus.Count * Random.value)];
+        t = plus [Random.Range (0, plus.Count)];
                 
         int rangeType = _skill.mForm.range;
         // Ranges 4 and 9 both take the whole pool. Damage still tells them apart, because 4 plays

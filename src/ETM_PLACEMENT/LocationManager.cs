@@ -154,7 +154,7 @@ namespace ETM_PLACEMENT
             if (nullLocs.Count == 0)
                 return null;
             else
-                return nullLocs[(int)(nullLocs.Count * Random.value)];
+                return nullLocs[Random.Range(0, nullLocs.Count)];
         }
 
         public int currentGorupIndex

@@ -624,7 +624,7 @@ namespace ZALLEREX
                         do
                         {
                             // Loops forever if every slot is already occupied.
-                            loc = locations[(int)(locations.Count * Random.value)];
+                            loc = locations[Random.Range(0, locations.Count)];
                         } while (loc.isLocated);
 
                         if (colPos == loc.j)

@@ -596,7 +596,7 @@ public class GameMain
 			// The list must not be empty. After 30 dead picks the last pick stays dead and is
 			// rejected below.
 			do{
-				_burningActor = list[(int)(list.Count * Random.value)];
+				_burningActor = list[Random.Range(0, list.Count)];
 				if(_burningActor.isDead == false)
 					break;
 				errorCnt++;
