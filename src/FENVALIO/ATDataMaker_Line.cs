@@ -116,6 +116,7 @@ namespace FENVALIO
             {
                 BattleMain battle = (BattleMain)scene;
                 battle.pause = false;
+                battle.battleTime.ResumeTime();
                 battle.MakeHelpMer4AT();
             };
             content.subs[9].autoComplete = true;

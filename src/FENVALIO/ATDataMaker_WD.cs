@@ -112,6 +112,7 @@ namespace FENVALIO
             {
                 BattleMain battle = (BattleMain)scene;
                 battle.pause = false;
+                battle.battleTime.ResumeTime();
                 battle.OnBurstMode(false);
                 battle.MakeHelpMer4AT();
             };
