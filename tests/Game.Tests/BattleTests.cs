@@ -93,9 +93,11 @@ namespace Game.Tests
         [Fact]
         public void ItemShopOpensASlotThenBuysTheMarkedPotionWithGoldAndStartsTheBattle()
         {
-            // the second (locked) battle item slot opened for stars first
-            string log = PlayerRun.Play(_data, ToShop + "; click battleItems1; wait 1; click OkClick; wait 3; show; click slots0; click GoBattle; wait 5");
+            // the second (locked) battle item slot opened for stars first; Buy on the selected potion asks first (cancelled)
+            string log = PlayerRun.Play(_data, ToShop + "; click battleItems1; wait 1; click OkClick; wait 3; show; click slots0; click OnBuy; " +
+                "wait 1; show; click CancelClick; click GoBattle; wait 5");
             Assert.Contains("txt  \"BATTLEITEM_EXTEND_CMPT <>EA<> 2\"", log);
+            Assert.Contains("txt  \"BATTLE_SHOP_BUY_GOLD <>NAME<> Potion <>GOLD<> 100\"", log);
             Assert.Contains("scene: battleMain", log);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(2, (int)rec["battle_itemslot_cnt"]);
@@ -131,8 +133,10 @@ namespace Game.Tests
         [Fact]
         public void LostBattleEndsInTheResultSayingSo()
         {
+            // the second mercenary is tired (no life points left): placed in the last cell, it sits the battle out
+            PlayerRun.EditRecord(_data, rec => rec["mercenaries"][1]["lp"] = 0);
             string log = PlayerRun.Play(_data, ToField + "; click stages2; wait 2; click GoBattle; wait 10; click AT_mer_slot0; " +
-                "click locGroup0/loc1; click ButtonDone; wait 10; click GoBattle; wait 300; show");
+                "click locGroup0/loc1; click AT_mer_slot1; click locGroup0/loc5; click ButtonDone; wait 10; click GoBattle; wait 300; show");
             string battle = log.Substring(log.IndexOf("scene: battleMain"));
             Assert.DoesNotContain("Exception", battle);
             Assert.Contains("scene: battleResult", battle);
@@ -163,8 +167,13 @@ namespace Game.Tests
         {
             // a loss's guide popup shows before the next battle: the back key closes it and goes on
             // a healing herb in the bag: the shop puts it in the first battle item slot
-            PlayerRun.EditRecord(_data, rec => rec["items"] = new JsonArray { new JsonObject { ["item_no"] = 50, ["item_info_no"] = 4, ["item_cnt"] = 3 } });
-            string log = PlayerRun.Play(_data, ToShop + "; click GoBattle; wait 40; click itemButtons0; wait 20; click OnFastFoward; click OnAiMode; " +
+            // the first mercenary is a 110, whose only skill sits in slot 1: its info box selects it and raises its skill buttons
+            PlayerRun.EditRecord(_data, rec =>
+            {
+                rec["items"] = new JsonArray { new JsonObject { ["item_no"] = 50, ["item_info_no"] = 4, ["item_cnt"] = 3 } };
+                rec["mercenaries"][0]["mercenary_info_no"] = 110;
+            });
+            string log = PlayerRun.Play(_data, ToShop + "; click GoBattle; wait 40; click itemButtons0; wait 20; click boxs1; click OnFastFoward; click OnAiMode; " +
                 "click OnAutoAttackMode; click OnInfo; wait 2; click OnPauseClick; click OnPauseClick; wait 1; show; click OnBGM; click OnExitHanddler; " +
                 "wait 1; click OkClick; wait 20; show; click GoBattle; wait 1; key escape; wait 10");
             string battle = log.Substring(log.IndexOf("scene: battleMain"));
@@ -210,6 +219,25 @@ namespace Game.Tests
             Assert.Contains("txt  \"FRIEND_INVITE_SENT <>NICK<> Bob\"", battle);
             Assert.Contains(2, PlayerRun.Record(_data)["helper_uses"].AsArray().Select(u => (int)u["user_no"]));
             Assert.Contains(1, PlayerRun.Record(_data, "player2")["friend_invites"].AsArray().Select(n => (int)n));
+        }
+
+        [Fact]
+        public void HelpersSkillAloneFellsTheFirstWaveWhileTheHeroHoldsItsAttack()
+        {
+            // Bob lends his hero 1000 at level 40 to Alice's level 30 hero, who fights alone with auto attack off. His skill
+            // (3000001) at level 4 (his level, capped at hers plus 10) deals 135 less a goblin's defence of 8: a goblin
+            // (120 HP) falls at a blow, unless it dodges, 6 times in 100 (its dex). Five uses (one every time the gauge
+            // fills) fell the first wave's two goblins unless four of them are dodged.
+            PlayerRun.Play(_data, string.Format(PlayerRun.SignUp, "Bob"), "player2");
+            PlayerRun.EditRecord(_data, rec => { rec["heroes"][0]["hero_info_no"] = 1000; rec["heroes"][0]["level"] = 40; }, "player2");
+            PlayerRun.EditRecord(_data, rec => rec["heroes"][0]["level"] = 30);
+            // from hero level 15 the placement opens on the helpers
+            string log = PlayerRun.Play(_data, ToField + "; click AT_btn1; wait 2; click GoBattle; wait 10; click a959; click ButtonDone; wait 10; " +
+                "click GoBattle; wait 3; click OnAutoAttackMode" + string.Concat(Enumerable.Repeat("; wait 65; click RunFriendSkill; wait 2; show", 5)));
+            string battle = log.Substring(log.IndexOf("scene: battleMain"));
+            Assert.DoesNotContain("Exception", battle);
+            Assert.Contains("autoAttackButton  <battle_button_mauto_dis>", battle);
+            Assert.Contains("currentWave1  <battle_info_count2>", battle);     // the second wave came
         }
 
         [Fact]
