@@ -89,15 +89,19 @@ namespace Game.Tests
         public void GuildIsMadeWithLevelAndGold()
         {
             Level30(null, 150000);
+            // a mistyped confirmation first: the form stays, and the guild is made once both passwords agree
             string log = PlayerRun.Play(_data, ToGuild + "; click OnMakeGuild; wait 5; show; click checkAgree; click OnAgreeTerm; click OnAgreeOk; " +
-                "type txtGuildName Knights; click OnMakeGuild; wait 5; click OnGuildIn; wait 3; show");
+                "type txtGuildName Knights; type txtGuildPW 1234; type txtGuildPW2 1243; click OnMakeGuild; wait 5; show; click OkClick; " +
+                "type txtGuildPW2 1234; click OnMakeGuild; wait 5; click OnGuildIn; wait 3; show");
             Assert.Contains("scene: makeGuild", log);
             Assert.Contains("txtTerm  \"This text stands in for the terms of making a guild.\"", log);
+            Assert.Contains("txt  \"PASSWORD_INPUT3\"", log);
             Assert.Contains("guildName  \"Knights\"", log);
             Assert.Contains("masterTag  \"TAG_GUILD_MASTER\"", log);
             JsonObject rec = PlayerRun.Record(_data);
             Assert.Equal(50000, (int)rec["gold"]);
             Assert.Equal("Knights", (string)rec["guild"]["name"]);
+            Assert.Equal(Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("1234"))).ToLowerInvariant(), (string)rec["guild"]["pwd"]);
         }
 
         [Fact]

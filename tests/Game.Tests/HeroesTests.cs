@@ -156,6 +156,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASelfGrowingMercenaryOneLevelBelowItsMaxWithoutAnEvolutionRowIsAtItsMax()
+        {
+            Give(0, 0, new[] { Mer(20, 110, 39, 5) });   // Wisp: evoType 2, maxLv 40, no mercenary_evolution_info row
+            string log = PlayerRun.Play(_data, ToInn + "; click Evolve; wait 1; show");
+            Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: inn")));
+            Assert.Contains("txt  \"EVO_MAX <>NAME<> Wisp\"", log);
+            Assert.DoesNotContain("PopupMerEvo", log.Substring(log.LastIndexOf("[inn]")));
+        }
+
+        [Fact]
         public void LockAMercenaryAndFindItLockedOnTheNextVisit()
         {
             Give(0, 0, new[] { Mer(20, 101, 1, 5) });

@@ -28,10 +28,21 @@ namespace Game.Tests
             "{\"message_no\":" + no + ",\"thumbnail\":\"\",\"hero_info_no\":1,\"send_user_no\":2,\"nick\":\"Bobby\"," +
             "\"msg\":\"gift\",\"item_info_no\":" + itemInfoNo + ",\"item_cnt\":" + cnt + ",\"is_new\":1,\"event\":" + eventMail + "}");
 
+        /// <summary>A mail of the system (no sender, no hero), as the server stand-in's SendMail makes one.</summary>
+        static JsonObject SystemMail(int no, int itemInfoNo, int cnt)
+        {
+            JsonObject mail = Mail(no, itemInfoNo, cnt);
+            mail["send_user_no"] = 0;
+            mail["hero_info_no"] = 0;
+            mail["nick"] = "";
+            mail["msg"] = "welcome";
+            return mail;
+        }
+
         [Fact]
         public void MailsItemsAreTakenOneAndAllAndTheEventMailShowsInTheVillage()
         {
-            PlayerRun.EditRecord(_data, r => r["mails"] = new JsonArray(Mail(900, 3, 2), Mail(901, 1, 1), Mail(902, 2, 4, 1)));
+            PlayerRun.EditRecord(_data, r => r["mails"] = new JsonArray(Mail(900, 3, 2), SystemMail(901, 1, 1), Mail(902, 2, 4, 1)));
             string log = PlayerRun.Play(_data, Village + "; show; click OkClick; click btnMessage; wait 10; show; " +
                 "click OnReceive; wait 2; show; click OkClick; click ReciveItemAll; wait 2; show");
             Assert.Contains("txt  \"EVENT_MSG_1_ITEM <>NICK<> Bobby <>MSG<> gift <>ITEM<> Ether <>EA<> 4\"", log);
@@ -39,6 +50,7 @@ namespace Game.Tests
             string mailbox = log.Substring(log.IndexOf("scene: message"));
             Assert.DoesNotContain("Exception", mailbox);
             Assert.Contains("txtMsgcnt  \"2\"", mailbox);
+            Assert.Contains("txtNick  \"\"\n      txtMsg  \"welcome\"", mailbox);
             Assert.Contains("txt  \"RECIVE_ITEM <>ITEM<> Potion <>EA<> 1\"", mailbox);
             Assert.Contains("txt  \"RECIVE_ITEM_ALL\"", mailbox);
             JsonObject rec = PlayerRun.Record(_data);
