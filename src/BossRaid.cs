@@ -243,7 +243,7 @@ public class BossRaid : SceneManager {
 	}
 	
 	void OnGUI() {
-		if(raidInfo.status == 1) {
+		if(raidInfo.status == STATUS_PLAYING) {
 			int diffTime = _raidInfo.endDt - _raidInfo.startDt;
 			
 			// Remaining time is clamped at 0. For example, start 1000, end 4600 and now 2800 give
@@ -277,7 +277,7 @@ public class BossRaid : SceneManager {
 	}
 	
 	private void JoinBossRaid(GameObject go) {
-		if(_raidInfo.status != 1) {
+		if(_raidInfo.status != STATUS_PLAYING) {
 			Popup.Show(DataString.Get("BOSSRAID_END_TIME"));
 			return;
 		}

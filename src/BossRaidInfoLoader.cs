@@ -57,7 +57,7 @@ public class BossRaidInfoLoader
 		if( status == 402 )// 서버 점검 
 		{
 			BossRaid.raidInfo = new RaidInfo();
-			BossRaid.raidInfo.status = -99;
+			BossRaid.raidInfo.status = BossRaid.STATUS_NODATA;
 			return;
 		}
 
@@ -66,7 +66,7 @@ public class BossRaidInfoLoader
 		if (status != 200)
 		{
 			BossRaid.raidInfo = new RaidInfo();
-			BossRaid.raidInfo.status = -99;
+			BossRaid.raidInfo.status = BossRaid.STATUS_NODATA;
 
 			if( NetErrorManager.CheckCommonError(status) )
 			{

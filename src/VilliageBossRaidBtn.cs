@@ -36,7 +36,7 @@ public class VilliageBossRaidBtn : MonoBehaviour
 
         if (BossRaid.raidInfo != null)
         {
-            if (BossRaid.raidInfo.status == 0 || BossRaid.raidInfo.status == 1)
+            if (BossRaid.raidInfo.status == BossRaid.STATUS_READY || BossRaid.raidInfo.status == BossRaid.STATUS_PLAYING)
             {
                 if (!cource)
                 {
@@ -72,21 +72,21 @@ public class VilliageBossRaidBtn : MonoBehaviour
     {
         // Status -1 or 2 shows the plain button, 0 the ready countdown, 1 the playing countdown,
         // and -99 stays greyed.
-        if (BossRaid.raidInfo.status == -1 || BossRaid.raidInfo.status == 2)
+        if (BossRaid.raidInfo.status == BossRaid.STATUS_END || BossRaid.raidInfo.status == BossRaid.STATUS_END_SOON)
         {
             imgBg.color = Color.white;
         }
-        else if (BossRaid.raidInfo.status == 0)
+        else if (BossRaid.raidInfo.status == BossRaid.STATUS_READY)
         {
             goReady.SetActive(true);
         }
-        else if (BossRaid.raidInfo.status == 1)
+        else if (BossRaid.raidInfo.status == BossRaid.STATUS_PLAYING)
         {
             goPlaying.SetActive(true);
             imgBg.color = Color.white;
             ESoundManager.Instance.Play("event_18");
         }
-        else if (BossRaid.raidInfo.status == -99)
+        else if (BossRaid.raidInfo.status == BossRaid.STATUS_NODATA)
         {
             imgBg.color = _colorDis;
         }
@@ -97,7 +97,7 @@ public class VilliageBossRaidBtn : MonoBehaviour
         // OnGUI can run several times a frame, so countdowns only run once loading is done.
         if (_nowLoading || BossRaid.raidInfo == null) return;
 
-        if (BossRaid.raidInfo.status == 0)
+        if (BossRaid.raidInfo.status == BossRaid.STATUS_READY)
         {
             int timeLeft = BossRaid.raidInfo.startDt - GameInfo.Instance.GetCurrentUnixTime();
 
@@ -114,7 +114,7 @@ public class VilliageBossRaidBtn : MonoBehaviour
             }
 
         }
-        else if (BossRaid.raidInfo.status == 1)
+        else if (BossRaid.raidInfo.status == BossRaid.STATUS_PLAYING)
         {
             int timeLeft = BossRaid.raidInfo.endDt - GameInfo.Instance.GetCurrentUnixTime();
 
@@ -151,13 +151,13 @@ public class VilliageBossRaidBtn : MonoBehaviour
 
         // Statuses -99 and 0 block entry with a message; every other status is forwarded to
         // methodName.
-        if (BossRaid.raidInfo.status == -99)
+        if (BossRaid.raidInfo.status == BossRaid.STATUS_NODATA)
         {
             Popup.Show(DataString.Get("BOSSRAID_END_TIME"));
             return;
         }
 
-        if (BossRaid.raidInfo.status == 0)
+        if (BossRaid.raidInfo.status == BossRaid.STATUS_READY)
         {
             Popup.Show(DataString.Get("BOSSRAID_IN_READY"));
             return;
