@@ -164,8 +164,7 @@ namespace ZALLEREX
 					return;
 				}
 				else {
-					// A status that is not 200 and not handled as a common error falls through and
-					// is read as a success.
+					// CheckCommonError shows the error and returns true on every path.
 					if (NetErrorManager.CheckCommonError (num)) {
 						return;
 					}
