@@ -160,11 +160,7 @@ public class MerShop : SceneManager
         {
             if (isFirst)
             {
-                FadeIn();
-                openMotion1.enabled = false;
-                openMotion2.enabled = false;
-                openMotion3.enabled = false;
-                InitGroup();
+                OpenFirst();
                 isFirst = false;
             }
             return;
@@ -199,15 +195,7 @@ public class MerShop : SceneManager
         
         if (isFirst)
         {
-            FadeIn();
-
-            // The open tweens are turned off before InitGroup, so the group selection is not
-            // animated over.
-            openMotion1.enabled = false;
-            openMotion2.enabled = false;
-            openMotion3.enabled = false;
-            
-            InitGroup();
+            OpenFirst();
         }
         else
         {
@@ -220,6 +208,19 @@ public class MerShop : SceneManager
         }
 
         isFirst = false;
+    }
+
+    void OpenFirst()
+    {
+        FadeIn();
+
+        // The open tweens are turned off before InitGroup, so the group selection is not
+        // animated over.
+        openMotion1.enabled = false;
+        openMotion2.enabled = false;
+        openMotion3.enabled = false;
+        
+        InitGroup();
     }
     
     #region Hire Coupone
