@@ -23,8 +23,8 @@ namespace BELLETO
 			_data = data;
 			txtName.text = data.nick;
 			
-			// Only result 1 counts as a win. Any other value shows the lose marker.
-			if (data.result == 1)
+			// Only result 0 counts as a win. Any other value shows the lose marker.
+			if (data.result == 0)
 			{
 				markWin.SetActive(true);
 				markLose.SetActive(false);

@@ -198,12 +198,12 @@ namespace GameServer
                 {
                     int tBp = Math.Max(Int((JsonObject)_cls["defender"], type == 1 ? "lose_bp" : "win_bp"), -Int(t, "bp"));
                     t["bp"] = Int(t, "bp") + tBp;
-                    AddHistory(t, rec, tBp, 1 - type, 0);
+                    AddHistory(t, rec, tBp, type == 1 ? 2 : 0, 0);
                     _users.Save(t);
                     // a revenge: the row of the battle the opponent started is answered
                     foreach (var h in Arr(c, "history").OfType<JsonObject>())
                         if (Int(h, "user_no") == Int(t, "user_no") && Int(h, "deck_type") == 0) h["revenge"] = 1;
-                    AddHistory(rec, t, addBp, type, 1);
+                    AddHistory(rec, t, addBp, type == 1 ? 0 : 2, 1);
                 }
             }
             _users.Save(rec);
@@ -218,7 +218,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>A row of a player's battle history (ClsHistoryData), newest first.</summary>
+        /// <summary>A row of a player's battle history (ClsHistoryData: result 0 won, 2 lost), newest first.</summary>
         void AddHistory(JsonObject rec, JsonObject other, int changeBp, int result, int deckType)
         {
             var h = Arr(ClsOf(rec), "history");

@@ -34,7 +34,8 @@ namespace Game.Tests
             {
                 r["bp"] = 80;
                 r["colosseum"]["history"] = JsonNode.Parse("[{\"user_no\":1,\"nick\":\"Alice\",\"change_bp\":-10," +
-                    "\"result\":0,\"date\":0,\"deck_type\":0,\"revenge\":0}]");
+                    "\"result\":2,\"date\":0,\"deck_type\":0,\"revenge\":0},{\"user_no\":1,\"nick\":\"Alice\",\"change_bp\":15," +
+                    "\"result\":0,\"date\":0,\"deck_type\":0,\"revenge\":0}]");      // a loss, then a win (ClsHistoryData: 0 win, 2 lose)
             });
             string log = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click VillageClsBtn; wait 10; click ShowReward; wait 3; show; " +
                 "click history0000/OnClickRevenge; wait 10", "player2");
@@ -43,6 +44,8 @@ namespace Game.Tests
             Assert.Matches("mySlot\\n(.*\\n){2,4}\\s+txtBattlePoint  \"80\"\\n\\s+nick  \"Bob\"", log.Replace("\r", ""));
             Assert.Contains("txtGroup  \"CLS_GROUP_1\"", log);
             Assert.Matches("history0000\\n\\s+txtName  \"Alice\"(.*\\n)*\\s+txtChange_bp  \"-10\"", log.Replace("\r", ""));
+            Assert.Matches("history0000\\n\\s+txtName  \"Alice\"\\n\\s+markLose\\n", log.Replace("\r", ""));
+            Assert.Matches("history0001\\n\\s+txtName  \"Alice\"\\n\\s+markWin\\n", log.Replace("\r", ""));
             Assert.Contains("itemCnt_Label  \"3\"", log);
             Assert.Contains("scene: battlePlacement", log);
             Assert.DoesNotContain("Exception", log.Substring(log.IndexOf("scene: colosseum"), log.IndexOf("scene: battlePlacement") - log.IndexOf("scene: colosseum")));
@@ -87,6 +90,7 @@ namespace Game.Tests
             Assert.Contains("nosAddBp0  <battle_result_time_count02>", first);     // +20
             Assert.Contains("[Play Games] SubmitScore YOUR_LEADERBOARD_ID 120", first);
             Assert.Matches("rank0002\\n(.*\\n){2,4}\\s+txtBattlePoint  \"90\"\\n\\s+nick  \"Bob\"", first.Replace("\r", ""));
+            Assert.Matches("history0000\\n\\s+txtName  \"Bob\"\\n\\s+markWin\\n", first.Replace("\r", ""));     // her win in her history
             Assert.DoesNotContain("Exception", first.Substring(first.IndexOf("scene: colosseum")));
 
             string revenge = PlayerRun.Play(_data, PlayerRun.ToVillage + "; click VillageClsBtn; wait 10; click history0000/OnClickRevenge; " +
