@@ -64,10 +64,9 @@ public class PopupLvEvent : PopupBase
 		
 		isClosed = true;
 		
-		// With no clickOk set, OK marks the pop-up closed but never destroys it.
+		StartCoroutine(Destroy());
 		if(clickOk != null)
 		{
-			StartCoroutine(Destroy());
 			clickOk();
 		}
 	}
