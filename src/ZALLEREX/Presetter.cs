@@ -740,9 +740,9 @@ namespace ZALLEREX
         }
 
         /// <summary>
-        /// The tower parameter is a copy; assigning it here does not reach the caller.
+        /// The made tower reaches the caller through the tower parameter.
         /// </summary>
-        public void MakeTower(MercenaryInfo towerMer, IActor tower)
+        public void MakeTower(MercenaryInfo towerMer, ref IActor tower)
         {
             var temp = _main.addInstance(_prefabChar);
             tower = temp.GetComponent<IActor>();
